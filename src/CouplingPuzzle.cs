@@ -1,0 +1,58 @@
+using UnityEngine;
+using System;
+using System.Collections;
+
+[AddComponentMenu("Scripts/CouplingPuzzle")]
+public class CouplingPuzzle : MonoBehaviour
+{
+	public CouplingTarget[] m_targets;
+	
+	public CouplingGun m_gun;
+	
+	public ActionQueue m_onCompleted;
+	
+	public void FireGunAt(CouplingTarget t)
+	{
+		StartCoroutine(GunCoroutine(t));
+	}
+	
+	protected void Start()
+	{
+		foreach (CouplingTarget ct in m_targets)
+		{
+			ct.ParentPuzzle = this;
+		}
+	}
+	
+	/// <summary>
+	/// Waits for the gun to settle on its last target with input frozen, then fires at the clicked
+	/// target.
+	/// </summary>
+	protected IEnumerator GunCoroutine(CouplingTarget t)
+	{
+		// Held until the shot lands so a skip cannot cut in mid-shot.
+		SkippableLockout.Add();
+		m_gun.IgnoreInput = true;
+		while (m_gun.Seeking)
+		{
+			yield return 0;
+		}
+		
+		m_gun.Fire();
+		t.ShotOff = true;
+		
+		m_gun.IgnoreInput = false;
+		SkippableLockout.Subtract();
+		
+		CheckCompleted();
+	}
+	
+	protected void CheckCompleted()
+	{
+		if (Array.TrueForAll(m_targets, delegate(CouplingTarget t) { return t.ShotOff; }))
+		{
+			m_onCompleted.MakeCritical();
+			m_onCompleted.StartActionQueue();
+		}
+	}
+}

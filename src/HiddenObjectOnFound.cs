@@ -1,0 +1,64 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class HiddenObjectOnFound : MonoBehaviour {
+    public HiddenObject m_hiddenObject;
+
+    /// <summary>
+    /// Static across scenes; only one handler per object, and the latest Start wins.
+    /// </summary>
+    protected static Dictionary<HiddenObject, HiddenObjectOnFound> m_extant = new Dictionary<HiddenObject, HiddenObjectOnFound>();
+
+    public static bool Exists(HiddenObject ho) {
+        return m_extant.ContainsKey(ho);
+    }
+
+    public static bool CheckPickupSoundOverride(HiddenObject ho) {
+        return Exists(ho) && m_extant[ho].OverridePickupSound;
+    }
+    public static AudioClip GetPickupSoundOverride(HiddenObject ho) {
+        if(!Exists(ho)) return null;
+        return m_extant[ho].PickupSound(ho);
+    }
+
+    /// <summary>
+    /// Returns null when no handler exists, so callers must allow for a missing coroutine.
+    /// </summary>
+    public static Coroutine OnFound(HiddenObject ho) {
+        if(Exists(ho)) {
+            HiddenObjectOnFound establishedMe = m_extant[ho];
+            return establishedMe.StartCoroutine(establishedMe.OnFoundCoroutine(ho));
+        }
+        return null;
+    }
+
+    protected struct AudioOverridePair {
+        public bool doOverride;
+        public AudioClip overrideWith;
+    }
+    protected virtual bool OverridePickupSound {
+        get {
+            return false;
+        }
+    }
+    protected virtual void Start() {
+        m_extant[m_hiddenObject] = this;
+    }
+
+    /// <summary>
+    /// Removed on disable but added again only in Start, so a re-enabled handler stays
+    /// unregistered.
+    /// </summary>
+    protected virtual void OnDisable() {
+        m_extant.Remove(m_hiddenObject);
+    }
+
+    protected virtual AudioClip PickupSound(HiddenObject ho) {
+        return null;
+    }
+
+    protected virtual IEnumerator OnFoundCoroutine(HiddenObject ho) {
+        yield break;
+    }
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Paired calls for when a lockout starts and ends.
+/// </summary>
+public interface ILockoutWatcher
+{
+	void OnLockoutEnable();
+	void OnLockoutDisable();
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Called whenever an option value changes.
+/// </summary>
+public interface IOptionListener
+{
+	void OnOptionChange();
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Two peg colours.
+/// </summary>
+public enum PegType
+{
+    Blue,
+    Red
+}

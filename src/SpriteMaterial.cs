@@ -1,0 +1,10 @@
+/// <summary>
+/// Blending mode used to render a sprite.
+/// </summary>
+public enum SpriteMaterial
+{
+	Solid,
+	Transparent,
+	Additive,
+	Multiplicative
+}

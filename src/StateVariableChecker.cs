@@ -1,0 +1,52 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Bool takes priority if both fields are set; with neither set, Check always fails.
+/// </summary>
+[Serializable]
+public class StateVariableChecker {
+    public StateBool m_bool;
+
+    public StateInt m_int;
+    public int m_meetOrExceed;
+
+    public StateVariableChecker() {}
+
+    public StateVariableChecker(StateBool stateBool) {
+        m_bool = stateBool;
+    }
+
+    public StateVariableChecker(StateInt stateInt, int meetOrExceed) {
+        m_int = stateInt;
+        m_meetOrExceed = meetOrExceed;
+    }
+
+    public bool Check() {
+        if(m_bool != null)
+            return m_bool.Value;
+        if(m_int != null)
+            return m_int.Value >= m_meetOrExceed;
+        return false;
+    }
+
+    public StateVariable Relevant() {
+        if(m_bool != null)
+            return m_bool;
+        if(m_int != null)
+            return m_int;
+        return null;
+    }
+
+    public void DrawInspector() {
+        GUILayout.BeginHorizontal();
+        if(Relevant() == null)
+            GUILayout.Label("MISSING");
+        else {
+            GUILayout.Label(Relevant().name);
+            if(m_int != null)
+                GUILayout.Label(" >= ");
+        }
+        GUILayout.EndHorizontal();
+    }
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// How a scene transition is presented.
+/// </summary>
+public enum TransitionType
+{
+	WALK,
+	TRAINDOOR
+}

@@ -1,0 +1,43 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Accepts only the trigram item, and is clickable on layer 0 only while that item is selected in
+/// the inventory.
+/// </summary>
+public class TrigramAccepter : ItemUser
+{
+	public TrigramMaster m_master;
+	
+	public InventoryItem m_trigram;
+	
+	public override ItemUsage TryUsing(InventoryItem item)
+	{
+		if (item == m_trigram)
+		{
+			m_master.AddTrigram();
+			return ItemUsage.Accepted;
+		}
+		return ItemUsage.WrongItem;
+	}
+	public override List<InventoryItem> DesiredItems()
+	{
+		var items = new List<InventoryItem>();
+		items.Add(m_trigram);
+		return items;
+	}
+	
+	protected void Update()
+	{
+		InventoryItem currentlySelectedItem = InventoryDisplay.CurrentlySelectedItem;
+
+		if (currentlySelectedItem == m_trigram)
+		{
+			Layer.SetLayerRecursive(gameObject, 0);
+		}
+		else
+		{
+            Layer.SetLayerRecursive(gameObject, 2);
+		}
+	}
+}
