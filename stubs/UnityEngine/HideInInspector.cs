@@ -1,0 +1,7 @@
+// Stand-in for the Unity engine's HideInInspector attribute (not the engine): an editor hint, kept only so the scripts compile.
+using System;
+
+namespace UnityEngine {
+	public sealed class HideInInspector : Attribute {
+	}
+}

@@ -1,0 +1,71 @@
+// Stand-in for the Unity engine's Material (not the engine): colour, texture and texture placement as plain data.
+using System.Collections.Generic;
+
+namespace UnityEngine {
+	public class Material : Object {
+		const string kMainTexture = "_MainTex";
+
+		Color m_color = Color.white;
+		Texture m_mainTexture;
+		Vector2 m_mainTextureOffset = Vector2.zero;
+		Vector2 m_mainTextureScale = Vector2.one;
+		int m_renderQueue = 2000;
+		Dictionary<string, Vector2> m_otherOffsets;
+
+		public Material() {
+		}
+
+		public Material(Material source) {
+			name = source.name;
+			hideFlags = source.hideFlags;
+			m_color = source.m_color;
+			m_mainTexture = source.m_mainTexture;
+			m_mainTextureOffset = source.m_mainTextureOffset;
+			m_mainTextureScale = source.m_mainTextureScale;
+			m_renderQueue = source.m_renderQueue;
+			if (source.m_otherOffsets != null) m_otherOffsets = new Dictionary<string, Vector2>(source.m_otherOffsets);
+		}
+
+		public Color color {
+			get { return m_color; }
+			set { m_color = value; }
+		}
+
+		public Texture mainTexture {
+			get { return m_mainTexture; }
+			set { m_mainTexture = value; }
+		}
+
+		public Vector2 mainTextureOffset {
+			get { return m_mainTextureOffset; }
+			set { m_mainTextureOffset = value; }
+		}
+
+		public Vector2 mainTextureScale {
+			get { return m_mainTextureScale; }
+			set { m_mainTextureScale = value; }
+		}
+
+		public int renderQueue {
+			get { return m_renderQueue; }
+			set { m_renderQueue = value; }
+		}
+
+		/// <summary>"_MainTex" is mainTextureOffset; other names are kept per material.</summary>
+		public void SetTextureOffset(string propertyName, Vector2 offset) {
+			if (propertyName == kMainTexture) {
+				m_mainTextureOffset = offset;
+				return;
+			}
+			if (m_otherOffsets == null) m_otherOffsets = new Dictionary<string, Vector2>();
+			m_otherOffsets[propertyName] = offset;
+		}
+
+		public Vector2 GetTextureOffset(string propertyName) {
+			if (propertyName == kMainTexture) return m_mainTextureOffset;
+			Vector2 offset;
+			if (m_otherOffsets != null && m_otherOffsets.TryGetValue(propertyName, out offset)) return offset;
+			return Vector2.zero;
+		}
+	}
+}

@@ -1,0 +1,13 @@
+// Stand-in for the Unity engine's RaycastHit (not the engine): what Physics reports about a collider a ray met.
+namespace UnityEngine {
+	public struct RaycastHit {
+		internal Collider m_collider;
+		internal Vector3 m_point;
+		internal float m_distance;
+
+		public Collider collider { get { return m_collider; } }
+		public Vector3 point { get { return m_point; } }
+		public float distance { get { return m_distance; } }
+		public Transform transform { get { return m_collider != null ? m_collider.transform : null; } }
+	}
+}

@@ -1,0 +1,20 @@
+// Stand-in for the Unity engine's Texture (not the engine): an image known only by name and pixel size.
+namespace UnityEngine {
+	public class Texture : Object {
+		internal int m_width;
+		internal int m_height;
+
+		protected Texture() {
+		}
+
+		public int width {
+			get { return m_width; }
+			set { m_width = value; }
+		}
+
+		public int height {
+			get { return m_height; }
+			set { m_height = value; }
+		}
+	}
+}
