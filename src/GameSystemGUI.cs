@@ -33,7 +33,7 @@ public class GameSystemGUI : SystemGUI
 	{
 		// The input blocker follows the logical mode, so it is active during transitions too, even
 		// before the menu is drawn.
-		inputBlocker.gameObject.active = m_currentModeLogical != SystemGUI.Mode.None;
+		inputBlocker.gameObject.active = m_currentModeLogical != SystemGUIMode.OFF;
 		if(!IsOpen)
 			return;
 		
@@ -51,43 +51,43 @@ public class GameSystemGUI : SystemGUI
 		{
 			OpenMakeNewDialog();
 		}
-		else if (ProfileToLoad == null && CurrentMode == Mode.Main)
+		else if (ProfileToLoad == null && CurrentMode == SystemGUIMode.MAIN)
 		{
-			m_currentModeLogical = m_currentModeDisplayed = Mode.Profiles;
+			m_currentModeLogical = m_currentModeDisplayed = SystemGUIMode.PROFILES;
 		}
 
 		// make the controls at absolute size
 		switch(m_currentModeDisplayed)
 		{
-		case Mode.Main:	
+		case SystemGUIMode.MAIN:	
 			OnGUI_Main();	
 			break;
 		
-		case Mode.Profiles:
+		case SystemGUIMode.PROFILES:
 			OnGUI_Profiles();
 			break;
 			
-		case Mode.ConfirmDelete:
+		case SystemGUIMode.CONFIRMDELETE:
 			OnGUI_ConfirmDelete();
 			break;
 			
-		case Mode.MakeNewProfile:
+		case SystemGUIMode.MAKENEW:
 			OnGUI_MakeNew();
 			break;
 			
-		case Mode.Settings:
+		case SystemGUIMode.SETTINGS:
 			OnGUI_Settings();
 			break;
 			
-		case Mode.InGameMenu:
+		case SystemGUIMode.INGAME:
 			OnGUI_InGame();
 			break;
 		
-		case Mode.BfgMenu:
+		case SystemGUIMode.BFGMENU:
 			OnGUI_BfgMenu();
 			break;
 			
-		case Mode.ProfileRequiresFullGame:
+		case SystemGUIMode.PROFILENEEDSFULLGAME:
 			OnGUI_ProfileRequiresFullGameError();
 			break;
 			
@@ -116,14 +116,14 @@ public class GameSystemGUI : SystemGUI
 		{
 			if(GUILayout.Button(LocalText.Get(SystemGUI.kFullVersionKey)))
 			{
-				CurrentMode = SystemGUI.Mode.None;
+				CurrentMode = SystemGUIMode.OFF;
 				FullVersionUpgrade.NextSceneName = FullVersionUpgrade.TitleSceneName;
 				SceneLoader.LoadSceneThroughWhite(FullVersionUpgrade.PayWallSceneName);
 			}
 		}
 		if (GUILayout.Button(LocalText.Get(SystemGUI.kOptionsKey)))
 		{
-			CurrentMode = Mode.Settings;
+			CurrentMode = SystemGUIMode.SETTINGS;
 		}
 		OnGUI_Main_Menu_CreditsButton();
 		if(!BFGLibSettings.EnableBFGLib) 
@@ -148,7 +148,7 @@ public class GameSystemGUI : SystemGUI
 	{
 		if (GUILayout.Button(LocalText.Get(kCreditsButtonKey)))
 		{
-			CurrentMode = SystemGUI.Mode.None;
+			CurrentMode = SystemGUIMode.OFF;
 			SceneLoader.LoadSceneThroughBlack(m_creditsScene);
 		}
 	}
@@ -178,7 +178,7 @@ public class GameSystemGUI : SystemGUI
 		}
 		if (GUILayout.Button(kBackKey))
 		{
-			CurrentMode = Mode.Main;	
+			CurrentMode = SystemGUIMode.MAIN;	
 		}
 
 		// done!
@@ -208,7 +208,7 @@ public class GameSystemGUI : SystemGUI
 			{
 				if(RatingTeaser.ShowTeaser())
 				{
-					CurrentMode = Mode.None;
+					CurrentMode = SystemGUIMode.OFF;
 				}
 			}
 		}

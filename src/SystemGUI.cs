@@ -42,6 +42,7 @@ public abstract class SystemGUI : MonoBehaviour
 	public const string kResumeKey						= "Resume Game";					// Pause Menu: Resume
 	public const string kExitToTitleKey					= "Exit to Title";					// Pause Menu: Exit to title
 	public const string kCopyrightKey					= "© 2012 Silverback, © 2012 Veltalia Games Publishing"; 	// Settings Menu: copyright text
+	public const string kPellaRaCopyrightKey			= "© 2012 Pella Ra";											// Settings Menu: second copyright text
 	public const string kBigFishCopyrightKey			= "Big Fish Games and the Big Fish Games logo are trademarks of Big Fish Games, Inc.";
 	public const string kProfileNeedsFullGameErrorKey	= "You must unlock the full version to continue playing this profile.";
 

@@ -61,7 +61,9 @@ namespace UnityEngine {
 			c.name = name;
 			m_components.Add(c);
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true)) {
-				if (r.m_Type0 != null && !r.m_Type0.IsAbstract && r.m_Type0 != typeof(Collider) && GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
+				foreach (Type required in new Type[] { r.m_Type0, r.m_Type1 }) {
+					if (required != null && !required.IsAbstract && required != typeof(Collider) && GetComponent(required) == null) AddComponent(required);
+				}
 			}
 			if (active) c.Activate();
 			return c;
