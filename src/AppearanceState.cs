@@ -1,7 +1,12 @@
 using UnityEngine;
-using System.Collections;
-using System.Collections.Generic;
+using System;
 
+/// <summary>
+/// One look of an Appearance: shown while every requirement is true.
+/// </summary>
+[Serializable]
 public class AppearanceState {
-	public bool visible;
+	public StateBool[] requirements = new StateBool[0];
+	public SpriteUV spriteUV;
+	public bool visible = true;
 }

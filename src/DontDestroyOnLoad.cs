@@ -1,7 +1,10 @@
 using UnityEngine;
-using System.Collections;
-using System.Collections.Generic;
 
+/// <summary>
+/// Keeps its object across scene loads.
+/// </summary>
 public class DontDestroyOnLoad : MonoBehaviour {
-
+	protected void Awake() {
+		DontDestroyOnLoad(gameObject);
+	}
 }

@@ -1,8 +1,12 @@
 using UnityEngine;
-using System.Collections;
-using System.Collections.Generic;
 
+/// <summary>
+/// Base of the HUD items: an item's renderer shows only while the HUD is visible.
+/// </summary>
 public class GameGUIItem : MonoBehaviour {
 	protected virtual void Update() {
+		if (renderer) {
+			renderer.enabled = GameGUIManager.Visible;
+		}
 	}
 }

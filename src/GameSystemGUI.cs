@@ -47,7 +47,7 @@ public class GameSystemGUI : SystemGUI
 		
 		// With no profiles the player is pushed to profile creation. With no profile chosen, the
 		// main menu is replaced by the profile list.
-		if (ProfileManager.Profiles.Length == 0)
+		if (ProfileManager.Profiles.Length == 0 && CurrentMode != SystemGUIMode.MAKENEW)
 		{
 			OpenMakeNewDialog();
 		}

@@ -5,7 +5,9 @@ public class MD5Hasher {
     }
 
     public static string GetMd5Hash(string[] input, int start, int length) {
-        return "0";
+        // The lines joined by newlines, as UTF-8; the hash in lowercase hex.
+        byte[] bytes = System.Text.Encoding.UTF8.GetBytes(string.Join("\n", input, start, length));
+        return System.Convert.ToHexString(System.Security.Cryptography.MD5.HashData(bytes)).ToLowerInvariant();
     }
 
     public static bool VerifyMd5Hash(string[] input, string hash) {
@@ -13,6 +15,6 @@ public class MD5Hasher {
     }
 
     public static bool VerifyMd5Hash(string[] input, int start, int length, string hash) {
-        return true;
+        return string.Equals(GetMd5Hash(input, start, length), hash, System.StringComparison.OrdinalIgnoreCase);
     }
 }

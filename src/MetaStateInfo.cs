@@ -1,7 +1,9 @@
-using UnityEngine;
-using System.Collections;
-using System.Collections.Generic;
+using System;
 
+/// <summary>
+/// One mode of a MetaState; its id stays the same when modes are added or reordered.
+/// </summary>
+[Serializable]
 public class MetaStateInfo {
 	public int id;
 }

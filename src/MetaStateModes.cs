@@ -1,7 +1,7 @@
-using UnityEngine;
-using System.Collections;
-using System.Collections.Generic;
-
+/// <summary>
+/// MetaState indices of scene-specific modes. The urn puzzle is played in its scene's activity
+/// mode (MetaState.ACTIVITY).
+/// </summary>
 public enum MetaStateModes {
-	URN
+	URN = MetaState.ACTIVITY
 }

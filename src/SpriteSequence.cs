@@ -1,7 +1,8 @@
 using UnityEngine;
-using System.Collections;
-using System.Collections.Generic;
 
+/// <summary>
+/// The frames of a sprite animation, in order.
+/// </summary>
 public class SpriteSequence : ScriptableObject {
 	public SpriteUV[] sprites;
 }

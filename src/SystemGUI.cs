@@ -630,7 +630,7 @@ public abstract class SystemGUI : MonoBehaviour
 		// slide as they fade.
 		GUI.matrix = Matrix4x4.TRS(Vector3.up * 10.0f * (1.0f - m_guiFadeParam), Quaternion.identity, Vector3.one) * AdjustedMatrix;;
 		
-		if (ProfileManager.Profiles.Length == 0)
+		if (ProfileManager.Profiles.Length == 0 && CurrentMode != 4)
 			OpenMakeNewDialog();
 		else if (ProfileToLoad == null && CurrentMode == 1) m_currentModeLogical = m_currentModeDisplayed = 2;
 

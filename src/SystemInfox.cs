@@ -1,7 +1,9 @@
-using UnityEngine;
-using System.Collections;
-using System.Collections.Generic;
-
+/// <summary>
+/// What the game needs to know of the graphics device.
+/// </summary>
 public static class SystemInfox {
-	public static bool IsD3D { get; set; }
+	/// <summary>Whether the device renders with Direct3D; the game runs on OpenGL ES, so never.</summary>
+	public static bool IsD3D {
+		get { return false; }
+	}
 }

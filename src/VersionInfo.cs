@@ -1,11 +1,12 @@
 using UnityEngine;
-using System.Collections;
-using System.Collections.Generic;
 
+/// <summary>
+/// The build's identity, shown on the options screen as "{TargetName} r{Revision}".
+/// </summary>
 public static class VersionInfo {
-	public static string ProductName { get; set; }
+	public const string ProductName = "Hidden-Object Adventure";
 
-	public static string Revision { get; set; }
+	public const string TargetName = "Android";
 
-	public static string TargetName { get; set; }
+	public const string Revision = "1";
 }

@@ -7,6 +7,12 @@ namespace UnityEngine {
 		internal bool m_awoken;
 
 		public GameObject gameObject { get { return m_gameObject; } }
+
+		/// <summary>A component's name is its object's.</summary>
+		public override string name {
+			get { return m_gameObject != null ? m_gameObject.name : base.name; }
+			set { if (m_gameObject != null) m_gameObject.name = value; else base.name = value; }
+		}
 		public Transform transform { get { return m_gameObject.transform; } }
 		public Renderer renderer { get { return m_gameObject.renderer; } }
 		public Animation animation { get { return m_gameObject.animation; } }

@@ -58,7 +58,6 @@ namespace UnityEngine {
 		public Component AddComponent(Type type) {
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.m_gameObject = this;
-			c.name = name;
 			m_components.Add(c);
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true)) {
 				foreach (Type required in new Type[] { r.m_Type0, r.m_Type1 }) {
@@ -199,7 +198,6 @@ namespace UnityEngine {
 					copy.ResetForClone();
 				}
 				copy.m_gameObject = clone;
-				copy.name = c.name;
 				clone.m_components.Add(copy);
 				map[c] = copy;
 			}

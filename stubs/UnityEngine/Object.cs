@@ -10,7 +10,7 @@ namespace UnityEngine {
 		internal bool m_destroyed;
 		internal bool m_keepOnLoad;
 
-		public string name {
+		public virtual string name {
 			get { return m_name; }
 			set { m_name = value ?? string.Empty; }
 		}

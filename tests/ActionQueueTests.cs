@@ -1,0 +1,123 @@
+using UnityEngine;
+using Xunit;
+
+public class ActionQueueTests : GameTest {
+	SpriteUV m_uv;
+	Sprite m_door;
+	Transform m_cog;
+
+	/// <summary>A queue that turns a cog for the seconds, then sets the door's UV.</summary>
+	ActionQueue MakeQueue(float seconds) {
+		GameObject sys = new GameObject("state");
+		sys.active = false;
+		sys.AddComponent<StateManager>().m_allVars = new StateVariable[0];
+		sys.active = true;
+		CogMaster master = Make("cogs", typeof(CogMaster)).GetComponent<CogMaster>();
+		master.m_cog1placedVar = master.m_cog2placedVar = master.m_cog3placedVar = master.m_neverAgainVar = ScriptableObject.CreateInstance<StateBool>();
+		m_cog = Make("cog").transform;
+		master.m_rotators = new[] { m_cog };
+		master.m_inverseRotators = new Transform[0];
+		m_door = Make("door", typeof(Sprite)).GetComponent<Sprite>();
+		m_uv = ScriptableObject.CreateInstance<SpriteUV>();
+		GameObject go = Make("queue", typeof(CogTurnAction), typeof(SetSpriteUVAction), typeof(ActionQueue));
+		CogTurnAction cogs = go.GetComponent<CogTurnAction>();
+		cogs.m_cogMaster = master;
+		cogs.m_cogSpeed = 90f;
+		cogs.m_duration = seconds;
+		go.GetComponent<SetSpriteUVAction>().m_target = m_door;
+		go.GetComponent<SetSpriteUVAction>().m_uv = m_uv;
+		return go.GetComponent<ActionQueue>();
+	}
+
+	GameObject MakeSkipButton() {
+		MakeCamera();
+		MakeInput();
+		GameObject skip = Make("skip", typeof(Sprite), typeof(BoxCollider), typeof(SkipButton));
+		((BoxCollider)skip.collider).size = new Vector3(100f, 100f, 1f);
+		return skip;
+	}
+
+	[Fact]
+	public void StepsRunInOrder() {
+		GameObject skip = MakeSkipButton();
+		ActionQueue queue = MakeQueue(1f);
+		Engine.Frame();
+		queue.StartActionQueue();
+		Engine.RunSeconds(0.5f);
+		Assert.True(m_cog.eulerAngles.z > 30f);
+		Assert.Null(m_door.GetSpriteUV());
+		Assert.Equal(0, skip.layer);
+		Engine.RunSeconds(1f);
+		Assert.Same(m_uv, m_door.GetSpriteUV());
+		Assert.Equal(2, skip.layer);
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void SkipButtonSkipsCriticalQueue() {
+		GameObject skip = MakeSkipButton();
+		Make("lockout", typeof(SkippableLockout));
+		ActionQueue queue = MakeQueue(10f);
+		Engine.Frame();
+		queue.MakeCritical();
+		queue.StartActionQueue();
+		Engine.RunSeconds(1f);
+		Assert.True(SkippableLockout.Active());
+		Assert.Equal(1, SkipManager.SkippableCount);
+
+		Click(skip);
+		Engine.Frame();
+		float angle = m_cog.eulerAngles.z;
+		Engine.RunSeconds(1f);
+		Assert.Equal(angle, m_cog.eulerAngles.z);
+		Assert.Same(m_uv, m_door.GetSpriteUV());
+		Assert.False(SkippableLockout.Active());
+		Assert.Equal(2, skip.layer);
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void HintSkipsPuzzleOnlyAfterSkipTime() {
+		MakeSkipButton();
+		Make("lockout", typeof(SkippableLockout));
+		Make("fanfare", typeof(CompletionFanfare)).GetComponent<CompletionFanfare>().m_sound = new AudioClip("fanfare", 2f);
+		SafeButton safe = Make("safe", typeof(SafeButton)).GetComponent<SafeButton>();
+		safe.m_skipTime = 5f;
+		safe.m_completedVar = ScriptableObject.CreateInstance<StateBool>();
+		safe.m_actionQueue = Make("empty", typeof(ActionQueue)).GetComponent<ActionQueue>();
+		safe.m_actionQueueOnCompleted = MakeQueue(0f);
+		safe.gameObject.BroadcastMessage("OnZoomupFinishedOpening");
+		HintStatus.Fullness = 1f;
+
+		Engine.RunSeconds(4f);
+		Assert.Equal(HintMode.CANTSKIP, HintStatus.DetectCurrentMode());
+		HintStatus.PressedHintButton();
+		Assert.True(safe.Active);
+		Assert.Equal(1f, HintStatus.Fullness);
+
+		Engine.RunSeconds(1.1f);
+		Assert.Equal(HintMode.SKIP, HintStatus.DetectCurrentMode());
+		HintStatus.PressedHintButton();
+		Assert.False(safe.Active);
+		Assert.Null(Puzzle.m_activePuzzle);
+		Assert.Equal(0f, HintStatus.Fullness);
+		Assert.Contains("fanfare", AudioSource.HostPlayed);
+		Engine.RunSeconds(1.5f);
+		Assert.Null(m_door.GetSpriteUV());
+		Engine.RunSeconds(1f);
+		Assert.Same(m_uv, m_door.GetSpriteUV());
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void DisabledPuzzleIsNoLongerHintUser() {
+		Maze maze = Make("maze", typeof(Maze)).GetComponent<Maze>();
+		maze.Active = true;
+		maze.Active = true;
+		Assert.Same(maze, PuzzleHelp.RegisteredPuzzle);
+		maze.gameObject.active = false;
+		Assert.Null(Puzzle.m_activePuzzle);
+		Assert.Null(PuzzleHelp.RegisteredPuzzle);
+		Assert.Equal(HintMode.HINT, HintStatus.DetectCurrentMode());
+	}
+}

@@ -1,0 +1,195 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The rules of HybridInput and Draggable that the scripts rest on.</summary>
+public class InputTests : GameTest {
+	public class Log : MonoBehaviour {
+		public string m_text = "";
+		void OnInputDown(Vector2 position) { m_text += "down "; }
+		void OnInputDrag() { m_text += "drag "; }
+		void OnInputUp() { m_text += "up "; }
+		void OnButtonPressed() { m_text += "click "; }
+	}
+
+	public class HelpPuzzle : Puzzle {
+		public int m_helps;
+		public override bool HelpAvailable { get { return true; } }
+		public override void OnHelpRequest() { m_helps++; }
+	}
+
+	public InputTests() {
+		MakeCamera();
+		MakeInput();
+	}
+
+	static GameObject Box(string name, float x, float y, float z, float size, params Type[] types) {
+		GameObject go = Make(name, types);
+		go.AddComponent<BoxCollider>();
+		go.transform.position = new Vector3(x, y, z);
+		go.transform.localScale = new Vector3(size, size, 1f);
+		return go;
+	}
+
+	/// <summary>Adds a component whose inspector fields its Awake reads.</summary>
+	static T Add<T>(GameObject go, Action<T> fill) where T : Component {
+		go.active = false;
+		T c = go.AddComponent<T>();
+		fill(c);
+		go.active = true;
+		return c;
+	}
+
+	static void Set(object o, string field, object value) {
+		o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, value);
+	}
+
+	[Fact]
+	public void PressGoesToNearestInputObjectAndReleaseToTheOneUnderThePointer() {
+		Log back = Box("Back", 0, 0, 0, 600, typeof(Log)).GetComponent<Log>();
+		Log front = Box("Front", 100, 0, -10, 50, typeof(Log)).GetComponent<Log>();
+		Box("Ignored", 0, 0, -20, 1000).layer = Layer.IgnoreRaycast;
+		Box("Cursor", 0, 0, -30, 1000, typeof(CursorFollower)).layer = Layer.Default;
+
+		Press(new Vector2(100, 0));
+		Assert.True(HybridInput.Dragging);
+		DragTo(new Vector2(-100, 50));
+		Release();
+		Assert.False(HybridInput.Dragging);
+		Assert.Equal("down drag ", front.m_text);
+		Assert.Equal("up ", back.m_text);
+		Assert.Same(back.gameObject, HybridInput.LastHovered);
+		Assert.True((HybridInput.LastInputPosition - new Vector2(-100, 50)).magnitude < 0.01f);
+
+		Vector2 at = ToScreen(front.transform.position);
+		Input.HostTouches(new Touch(0, at, TouchPhase.Began));
+		Engine.Frame();
+		Input.HostTouches(new Touch(0, at, TouchPhase.Ended));
+		Engine.Frame();
+		Assert.Equal("down drag down up click ", front.m_text);
+	}
+
+	[Fact]
+	public void ClickOnAButton3DReachesItAsButtonPressed() {
+		GameObject button = Box("Help", 400, 300, -10, 60, typeof(Sprite));
+		Add<PuzzleHelp>(button, h => h.m_sprite = button.GetComponent<Sprite>());
+		HelpPuzzle puzzle = Make("Puzzle", typeof(HelpPuzzle)).GetComponent<HelpPuzzle>();
+		puzzle.Active = true;
+		Click(button);
+		Assert.Equal(1, puzzle.m_helps);
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void QuickMissClicksBringTheAbsorberInFrontOfTheHiddenObjects() {
+		HiddenObjectClickAbsorber absorber = Box("Absorber", 0, 0, 100, 2000).AddComponent<HiddenObjectClickAbsorber>();
+		absorber.emitter = Make("Sparks", typeof(ParticleEmitter)).GetComponent<ParticleEmitter>();
+		absorber.clickypantsCursor = Make("Cursor", typeof(Sprite)).GetComponent<Sprite>();
+		Log vase = Box("Vase", 200, 100, 0, 50, typeof(Log)).GetComponent<Log>();
+
+		for (int i = 0; i < 3; ++i) {
+			Press(new Vector2(-300, -200));
+			Release();
+		}
+		Click(vase.gameObject);
+		Assert.Equal("", vase.m_text);
+		Engine.RunSeconds(4.1f);
+		Click(vase.gameObject);
+		Assert.Equal("down up click ", vase.m_text);
+	}
+
+	[Fact]
+	public void InterloperRegisteredOnPressTakesTheDragAndSwallowsAScrollingRelease() {
+		Transform strip = Make("Strip").transform;
+		GameObject list = Box("List", 0, 0, -10, 400);
+		HOListTouchScroller scroller = list.AddComponent<HOListTouchScroller>();
+		Set(scroller, "m_scrolled", strip);
+		Set(scroller, "m_moveThreshold", 10f);
+		Set(scroller, "m_minimum", -1000f);
+		Set(scroller, "m_maximum", 1000f);
+		Log item = Box("Item", 0, 0, 0, 400, typeof(Log)).GetComponent<Log>();
+
+		Press(Vector2.zero);
+		DragTo(new Vector2(-100, 0));
+		Release();
+		Assert.Equal(-100f, strip.position.x, 1);
+		Assert.Equal("", item.m_text);
+		Click(list);
+		Assert.Equal("up ", item.m_text);
+	}
+
+	[Fact]
+	public void SoakSwallowsOneReleaseAndPhase4DeliversOne() {
+		Log log = Box("Thing", 0, 0, 0, 100, typeof(Log)).GetComponent<Log>();
+		HybridInput.SoakNextInputUp = true;
+		Click(log.gameObject);
+		Click(log.gameObject);
+		Assert.Equal("down down up click ", log.m_text);
+		HybridInput.ProcessInput(4, ToScreen(Vector3.zero));
+		Assert.Equal("down down up click up ", log.m_text);
+	}
+
+	[Fact]
+	public void DraggedCarStaysInItsFreeCellsAndSnapsOnRelease() {
+		TrafficGrid grid = Make("Grid").AddComponent<TrafficGrid>();
+		grid.transform.position = new Vector3(-400, -300, 0);
+		grid.m_cellsX = 8;
+		grid.m_cellsY = 6;
+		grid.m_cellSize = 100;
+		grid.m_oppositeCorner = Make("Corner").transform;
+		grid.m_oppositeCorner.parent = grid.transform;
+		grid.m_oppositeCorner.localPosition = new Vector3(800, 600, 0);
+		grid.m_blockerBlocker = Make("Blocker", typeof(BoxCollider)).collider;
+		TrafficCar car = Car(grid, 0);
+		grid.m_cars = new TrafficCar[] { car, Car(grid, 5) };
+
+		Press(new Vector2(-350, -50));
+		DragTo(new Vector2(400, 100));
+		Assert.True(((Vector2)car.transform.position - new Vector2(-50, -50)).magnitude < 0.01f);
+		Release();
+		Assert.Equal(3, car.m_gridX);
+		Assert.False(grid.m_blockerBlocker.gameObject.active);
+		AssertNoErrors();
+	}
+
+	static TrafficCar Car(TrafficGrid grid, int x) {
+		TrafficCar car = Box("Car" + x, 0, 0, 0, 100, typeof(TrafficCar), typeof(Draggable)).GetComponent<TrafficCar>();
+		car.transform.localScale = new Vector3(200, 100, 1);
+		car.transform.parent = grid.transform;
+		car.transform.localPosition = new Vector3(x * 100 + 50, 250, 0);
+		car.m_isHorizontal = true;
+		car.m_gridX = x;
+		car.m_gridY = 2;
+		car.m_length = 2;
+		return car;
+	}
+
+	[Fact]
+	public void OpenZoomupTakesTapsInsideAndItsBlockerClosesItOnATapOutside() {
+		GameObject go = Make("Zoomup", typeof(Camera));
+		go.transform.position = new Vector3(5000, 0, -1000);
+		go.camera.orthographicSize = 240;
+		Transform root = Make("Root").transform;
+		Log lever = Box("Lever", 5000, 0, 0, 100, typeof(Log)).GetComponent<Log>();
+		lever.transform.parent = root;
+		GameObject blocker = Box("Blocker", 0, 0, -1000, 2000, typeof(ZoomupBlocker));
+		Add<Zoomup>(go, z => {
+			z.m_root = root;
+			z.m_frame = Make("Frame").transform;
+			z.m_origin = Make("Origin").transform;
+			z.m_blocker = blocker;
+		}).Open();
+		Engine.RunSeconds(0.6f);
+
+		Press(Vector2.zero);
+		Release();
+		Assert.Equal("down up click ", lever.m_text);
+		Assert.Equal(5000f, HybridInput.LastInputPosition.x, 1);
+		Press(new Vector2(-450, -330));
+		Release();
+		Engine.RunSeconds(0.6f);
+		Assert.False(go.camera.enabled);
+		Assert.Equal(Layer.Scroll, lever.gameObject.layer);
+	}
+}

@@ -1,0 +1,214 @@
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Primate.Management;
+using com.torreno.primate;
+using Xunit;
+
+/// <summary>
+/// The title and its scenes: the system objects come with the first title scene and live on
+/// across loads; each scene holds its node.
+/// </summary>
+public class TitleTests : GameTest
+{
+	StateString m_location = Var<StateString>("location");
+	StateBool m_needsFull = Var<StateBool>("needsFull"), m_door = Var<StateBool>("door");
+	StateInt m_keys = Var<StateInt>("keys");
+	TextAsset m_challenges;
+	GUISkin m_skin = ScriptableObject.CreateInstance<GUISkin>();
+
+	public TitleTests()
+	{
+		foreach (string scene in new string[] { "newGameIntro", "Game" })
+			Engine.RegisterScene(scene, delegate { Make("Node", typeof(Node)); });
+	}
+
+	static T Var<T>(string name) where T : StateVariable
+	{
+		T v = ScriptableObject.CreateInstance<T>();
+		v.name = name;
+		return v;
+	}
+
+	static void Set(object o, string field, object value)
+	{
+		o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, value);
+	}
+
+	/// <summary>The title with no profile opens the name entry; a typed name makes one.</summary>
+	void NewProfile(string name)
+	{
+		Engine.RegisterScene("Title", delegate
+		{
+			if (!StateManager.Loaded)
+			{
+				GameObject sys = new GameObject(" SystemGUI", typeof(SkippableLockout), typeof(HintStatus));
+				sys.active = false;
+				StateManager state = sys.AddComponent<StateManager>();
+				state.m_profileHOSeedVar = Var<StateInt>("seed");
+				state.m_profileLocationVar = m_location;
+				state.m_allVars = new StateVariable[] { state.m_profileHOSeedVar, m_location, m_needsFull, m_door, m_keys };
+				AudioManager audio = sys.AddComponent<AudioManager>();
+				audio.m_BGMAudioSource = audio.m_AmbAudioSource = sys.AddComponent<AudioSource>();
+				GameSystemGUI g = sys.AddComponent<GameSystemGUI>();
+				g.m_guiSkin = m_skin;
+				g.inputBlocker = new GameObject("Blocker", typeof(BoxCollider)).collider;
+				g.inputBlocker.transform.parent = sys.transform;
+				g.m_titleSceneName = "Title";
+				g.m_creditsScene = "Credits";
+				g.m_profileLocationVar = m_location;
+				g.m_fullVersionOption = ScriptableObject.CreateInstance<OptionBool>();
+				g.m_fullVersionProfileVar = m_needsFull;
+				sys.active = true;
+				Object.DontDestroyOnLoad(sys);
+			}
+			Make("Node", typeof(Node)).GetComponent<Node>().m_challengeText = m_challenges;
+		});
+		Engine.LoadLevelNow("Title");
+		Engine.RunSeconds(1);
+		Shows("Label: What is your Name?");
+		ForcedKeyboardManager.HostType(name);
+		ForcedKeyboardManager.HostEnter();
+		Engine.RunSeconds(1);
+	}
+
+	static void Press(string control)
+	{
+		GUI.HostPress(control);
+		Engine.RunSeconds(2);
+	}
+
+	static void Shows(params string[] entries)
+	{
+		foreach (string e in entries) Assert.Contains(e, GUI.HostShown);
+	}
+
+	[Fact]
+	public void MainMenuOpensThenPurchaseOpensPayWall()
+	{
+		NewProfile("Ann");
+		Shows("Label: Welcome,", "Label: Ann", "Button: Play", "Button: Purchase", "Button: Options", "Button: Credits");
+		Press("Purchase");
+		Assert.Equal(FullVersionUpgrade.PayWallSceneName, Application.loadedLevelName);
+		Assert.Equal("Title", FullVersionUpgrade.NextSceneName);
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void PlayGoesToStartSceneThenSavedLocation_InGameMenuExitsToTitle()
+	{
+		NewProfile("Ann");
+		Press("Play");
+		Assert.Equal("newGameIntro", Application.loadedLevelName);
+		Node.LoadNode("Game");
+		Engine.RunSeconds(1);
+		Assert.Equal("Game", m_location.Value);
+
+		Input.HostKeyDown(KeyCode.Escape);
+		Engine.RunSeconds(1);
+		Shows("Button: Resume Game", "Button: Options", "Button: Exit to Title");
+		m_needsFull.Value = true;
+		Press("Exit to Title");
+		Shows("Label: Ann", "Button: Play");
+
+		// The saved profile (at "Game") needs the full version, which is off.
+		Press("Play");
+		Shows("Label: You must unlock the full version to continue playing this profile.");
+		Assert.Equal("Title", Application.loadedLevelName);
+		Assert.Equal("Game", m_location.Value);
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void CreditsRollThenLeaveForExitScene()
+	{
+		Credits.m_credits = new string[] { "hl\tProducers", "Sam Carter", "b\t", "hs\tThe End", "b\t" };
+		Engine.RegisterScene("Credits", delegate
+		{
+			Credits c = Make("Credits", typeof(Credits)).GetComponent<Credits>();
+			c.m_exitToLevel = "Title";
+			c.m_skin = m_skin;
+			c.m_fadeTime = c.m_baseDelay = 0.1f;
+			c.m_showSpoilerCreditsVar = m_door;
+		});
+		NewProfile("Ann");
+		GUI.HostPress("Credits");
+		Assert.True(Engine.RunUntil(() => GUI.HostShown.Contains("Label: Sam Carter"), 2));
+		Shows("Label: Producers");
+		bool spoiler = false;
+		Assert.True(Engine.RunUntil(delegate
+		{
+			spoiler |= GUI.HostShown.Contains("Label: The End");
+			return Application.loadedLevelName == "Title";
+		}, 10));
+		Assert.False(spoiler);
+		Engine.RunSeconds(1);
+		Shows("Button: Play");
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void RatingTeaserThenMainMenu()
+	{
+		NewProfile("Ann");
+		Make("Teaser", typeof(MeshRenderer), typeof(RatingTeaser));
+		BFGLibAdapter.HostCallback("ShowRatingTeaser");
+		Engine.RunSeconds(1);
+		Assert.DoesNotContain("Button: Play", GUI.HostShown);
+		Press("Rate");
+		Assert.Contains("RateGameImmediately", BFGLib.HostRequests);
+		Shows("Button: Play");
+	}
+
+	[Fact]
+	public void ChallengeGraphFromTextCompletesFromVariables()
+	{
+		m_challenges = new TextAsset("begin\tfirst\nc\tdoor\nl\tGame\nend\nbegin\tsecond\nr\tfirst\nc\tkeys\t2\nl\tGame\nend");
+		NewProfile("Ann");
+		Press("Play");
+		Assert.Equal("first", ChallengeGraph.GetChallenge("Game").Name);
+		m_door.Value = true;
+		Assert.Equal("second", ChallengeGraph.GetChallenge("Game").Name);
+
+		// Back at the title the graph is built again, and Play's profile load completes it.
+		SceneLoader.LoadSceneThroughBlack("Title");
+		Engine.RunSeconds(2);
+		Press("Play");
+		Assert.Equal("second", ChallengeGraph.GetChallengeForLocation("Game").Name);
+		m_keys.Value = 2;
+		Assert.Null(ChallengeGraph.GetChallengeForLocation("Game"));
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void StartUpCopiesDataThenLogoParadeThenQuit()
+	{
+		Directory.CreateDirectory(Path.Combine(Application.dataPath, "assets"));
+		File.WriteAllText(Path.Combine(Application.dataPath, "assets/versionInfo.bin"), "r1");
+		File.WriteAllText(Path.Combine(Application.dataPath, "assets/Logo0.png"), "png");
+		Engine.RegisterScene("Copy", delegate { Set(Make("Copy", typeof(CopyAndroidData)).GetComponent<CopyAndroidData>(), "m_nextLevel", "Logos"); });
+		Engine.RegisterScene("Logos", delegate
+		{
+			MakeCamera();
+			MakeInput();
+			GameObject go = Make("Logos", typeof(BoxCollider), typeof(MeshRenderer), typeof(Animation), typeof(DynamicLogoParade));
+			go.animation.clip = new AnimationClip("logo", 3);
+			DynamicLogoParade p = go.GetComponent<DynamicLogoParade>();
+			Set(p, "m_animation", go.animation);
+			Set(p, "m_renderer", go.renderer);
+			Set(p, "logos", new System.Collections.Generic.List<Texture2D> { new Texture2D(4, 4) });
+			Set(p, "m_nextScene", "Quit");
+		});
+		Engine.RegisterScene("Quit", delegate { MakeCamera(); MakeInput(); Make("Quit", typeof(BoxCollider), typeof(ClickToQuit)); });
+		Engine.LoadLevelNow("Copy");
+		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Logos", 1));
+		Assert.Equal("r1", File.ReadAllText(Path.Combine(Application.persistentDataPath, "versionInfo.bin")));
+		Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "Logo0.png")));
+
+		Engine.RunSeconds(0.5f);
+		Click(GameObject.Find("Logos"));
+		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Quit", 0.5f));
+		Click(GameObject.Find("Quit"));
+		Assert.True(Application.HostQuitRequested);
+	}
+}
