@@ -146,6 +146,7 @@ public class Cheats : MonoBehaviour
     /// </summary>
     protected void ShowCheatPanel()
     {
+        if(m_showCheatPanel) return;
         m_showCheatPanel = true;
         SkippableLockout.Add();
     }

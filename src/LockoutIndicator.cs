@@ -1,8 +1,28 @@
 using UnityEngine;
 
-public class LockoutIndicator : MonoBehaviour
+public class LockoutIndicator : MonoBehaviour, ILockoutWatcher
 {
 	protected bool m_showing = false;
+
+	protected void Awake()
+	{
+		SkippableLockout.RegisterWatcher(this);
+	}
+
+	protected void OnDestroy()
+	{
+		SkippableLockout.DeregisterWatcher(this);
+	}
+
+	public void OnLockoutEnable()
+	{
+		Show();
+	}
+
+	public void OnLockoutDisable()
+	{
+		Hide();
+	}
 	
 	/// <summary>
 	/// Guarded so the cursor is toggled once per show or hide, not per call.

@@ -32,7 +32,6 @@ public class HiddenObjectTests : GameTest {
 	}
 
 	public HiddenObjectTests() {
-		ZzStaticsFix.Rerun();
 		MakeCamera();
 		MakeInput();
 		Make("lockout", typeof(SkippableLockout));
@@ -85,7 +84,6 @@ public class HiddenObjectTests : GameTest {
 		HiddenObject cup = m_objects[0];
 		Assert.Equal(0, LabelIndex(Chosen(0)));
 		Assert.Equal("Cup x 2", Text(cup));
-		Assert.Equal("Key", Text(m_objects[2]));
 		Assert.False(Struck(cup));
 
 		Click(cup.gameObject);

@@ -1,0 +1,177 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class AudioTests : GameTest {
+	AudioSource m_bgm, m_amb, m_voice;
+	StateBool m_flag = ScriptableObject.CreateInstance<StateBool>();
+	StateString m_place = ScriptableObject.CreateInstance<StateString>();
+
+	public AudioTests() {
+		GameObject sys = new GameObject("state") { active = false };
+		StateManager state = sys.AddComponent<StateManager>();
+		state.m_profileLocationVar = m_place;
+		state.m_allVars = new StateVariable[] { m_flag, m_place };
+		sys.active = true;
+		Make("lockout", typeof(SkippableLockout));
+		GameObject go = Make("Audio", typeof(AudioManager));
+		AudioManager am = go.GetComponent<AudioManager>();
+		am.m_BGMAudioSource = m_bgm = go.AddComponent<AudioSource>();
+		am.m_AmbAudioSource = m_amb = go.AddComponent<AudioSource>();
+		am.m_VoiceAudioSource = m_voice = go.AddComponent<AudioSource>();
+	}
+
+	static GameObject Var<T>(string clip, int priority, StateBool playIf = null, StateBool playUnless = null) where T : Component {
+		GameObject go = Make(clip, typeof(T));
+		dynamic v = go.GetComponent(typeof(T));
+		if (v is VarBGM) v.m_bgm = new AudioClip(clip, 60f); else v.m_ambient = new AudioClip(clip, 60f);
+		v.m_priority = priority; v.m_playIf = playIf; v.m_playUnless = playUnless;
+		return go;
+	}
+
+	static string Now(AudioSource s) => s.isPlaying ? s.clip.name + "@" + s.volume : "-";
+	string[] Both() => new[] { Now(m_bgm), Now(m_amb) };
+
+	[Fact]
+	public void MusicAndAmbienceFollowTheStateByPriority() {
+		Var<VarBGM>("town", 10);
+		GameObject danger = Var<VarBGM>("danger", 20, m_flag);
+		Var<VarAmbient>("wind", 10, null, m_flag);
+		GameObject zoom = Var<VarAmbient>("clock", 30);
+		zoom.layer = Layer.Scroll;
+		Engine.Frame();
+		Assert.Equal(new[] { "town@1", "wind@1" }, Both());
+		m_flag.Value = true;
+		Engine.RunSeconds(0.2f);
+		Assert.True(m_bgm.volume < 0.9f && m_amb.volume < 0.9f);
+		Engine.RunSeconds(0.3f);
+		Assert.Equal(new[] { "danger@1", "-" }, Both());
+		zoom.layer = Layer.ZoomupBack;
+		zoom.SendMessage("OnZoomupBeganOpening");
+		Object.Destroy(danger);
+		Engine.RunSeconds(0.5f);
+		Assert.Equal(new[] { "town@1", "clock@1" }, Both());
+		zoom.SendMessage("OnZoomupFinishedClosing");
+		m_flag.Value = false;
+		Engine.RunSeconds(0.5f);
+		Assert.Equal(new[] { "town", "wind", "danger", "clock", "town", "wind" }, AudioSource.HostPlayed);
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void EffectsVoicesAndTransitionSoundsPlay() {
+		GameObject go = new GameObject("transitions") { active = false };
+		go.AddComponent<TransitionSounds>().m_soundGroups = new[] { new TransitionSoundGroup { m_type = TransitionType.TRAINDOOR, m_sfx = new[] { new AudioClip("door", 1f) } } };
+		go.active = true;
+		TransitionSounds.Play(TransitionType.WALK);
+		TransitionSounds.Play(TransitionType.TRAINDOOR);
+		TransitionSounds.Play();
+		Assert.Equal(new[] { "door", "door" }, AudioSource.HostPlayed);
+		AudioManager.SFXVolume = 0.5f;
+		AudioSource hit = AudioManager.PlaySFX(new AudioClip("hit", 1f));
+		Assert.Equal("hit@0.5", Now(hit));
+		var steps = System.Array.ConvertAll(new[] { "a", "b", "c" }, c => new AudioClip(c, 0.1f));
+		string last = null;
+		for (int i = 0; i < 8; ++i) Assert.NotEqual(last, last = AudioManager.PlaySFX(steps).clip.name);
+		AudioManager.PlayVoice(new AudioClip("hello", 5f));
+		AudioManager.PlayVoice(new AudioClip("bye", 5f));
+		Engine.RunSeconds(0.5f);
+		Assert.Equal("bye@1", Now(m_voice));
+		AudioManager.StopVoice();
+		Assert.Equal("-", Now(m_voice));
+		Engine.RunSeconds(0.6f);
+		Assert.True(hit == null);
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void PeriodicSoundWaitsForAnAllowedModeAndPlace() {
+		GameObject go = Make("periodic", typeof(MetaState), typeof(PeriodicAudio));
+		MetaState meta = go.GetComponent<MetaState>();
+		PeriodicAudio p = go.GetComponent<PeriodicAudio>();
+		meta.m_states = new[] { new MetaStateInfo { id = 5 }, new MetaStateInfo { id = 7 } };
+		meta.m_state = 1;
+		p.m_info = new LinkedBool[0];
+		p.SyncToMetaState(meta);
+		p.m_info[1].val = false;
+		p.m_clips = new[] { new AudioClip("owl", 3f) };
+		p.m_excludeNodesByPrefix = new[] { "Zoom" };
+		p.m_minSeconds = p.m_maxSeconds = 10f;
+		p.m_missedDelay = 5f;
+		m_place.Value = "ZoomDesk";
+		Engine.RunSeconds(12f);
+		meta.State = 0;
+		Engine.RunSeconds(4f);
+		Assert.Empty(AudioSource.HostPlayed);
+		m_place.Value = "Town";
+		Engine.RunSeconds(4.1f);
+		Assert.Single(AudioSource.HostPlayed);
+		Engine.RunSeconds(13f);
+		Assert.Equal(2, AudioSource.HostPlayed.Count);
+		meta.m_states = new[] { meta.m_states[1], new MetaStateInfo { id = 9 } };
+		p.SyncToMetaState(meta);
+		Assert.Equal(new[] { "7False", "9True" }, System.Array.ConvertAll(p.m_info, b => b.msiID + "" + b.val));
+		AssertNoErrors();
+	}
+
+	Subtitles MakeSubtitles() {
+		File.WriteAllText(Path.Combine(Application.dataPath, "LocalText.txt"), "Hello\tBonjour");
+		Subtitles subs = Make("Subtitles", typeof(Subtitles)).GetComponent<Subtitles>();
+		subs.m_subtitleTransitionTime = 0.5f;
+		subs.m_characters = new[] { new SubtitleCharacter { characterName = "Ann", subtitleColour = Color.red } };
+		subs.m_subtitleBacking = Make("backing", typeof(MeshRenderer));
+		return subs;
+	}
+
+	static SubtitledAudio Line(string clip, params SubtitleLine[] lines) {
+		SubtitledAudio sta = ScriptableObject.CreateInstance<SubtitledAudio>();
+		sta.audioClip = new AudioClip(clip, 3f);
+		sta.lines = lines;
+		return sta;
+	}
+
+	[Fact]
+	public void SubtitleShowsTimedColouredLocalisedLines() {
+		Subtitles subs = MakeSubtitles();
+		Engine.FrameTime = 0.05f;
+		Subtitles.PlaySubtitle(Line("greeting",
+			new SubtitleLine { speaker = "Ann", endTime = 1.5f, text = "Hello" },
+			new SubtitleLine { speaker = "Bob", startTime = 2f, endTime = 4f, text = "Bye" }));
+		Assert.Equal("greeting@1", Now(m_voice));
+		Engine.Frames(5);
+		Assert.Equal(0.25f, subs.m_subtitleBacking.renderer.material.color.a, 3);
+		Engine.RunSeconds(0.5f);
+		Assert.Equal(new[] { "Label: Bonjour" }, GUI.HostShown);
+		Assert.Equal(Color.red, GUI.color);
+		Engine.RunSeconds(0.95f);
+		Assert.Empty(GUI.HostShown);
+		Engine.RunSeconds(1.05f);
+		Assert.Equal(new[] { "Label: Bye" }, GUI.HostShown);
+		Assert.Equal(Color.white, GUI.color);
+		FullscreenFader.Visible = true;
+		Engine.Frame();
+		Assert.Empty(GUI.HostShown);
+		Engine.RunSeconds(1.3f);
+		Assert.False(Subtitles.IsPlaying());
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void ANewerOrHaltedSubtitleEndsTheOldOne() {
+		MakeSubtitles();
+		SubtitleLine line = new SubtitleLine { endTime = 2f, text = "Hello" };
+		Subtitles.PlaySubtitle(Line("first", line));
+		Engine.RunSeconds(1f);
+		Subtitles.PlaySubtitle(Line("second", new SubtitleLine { endTime = 2f, text = "Bye" }));
+		Engine.RunSeconds(1f);
+		Assert.Equal(new[] { "Label: Bye" }, GUI.HostShown);
+		Engine.RunSeconds(1.1f);
+		Assert.False(Subtitles.IsPlaying());
+		Subtitles.PlaySubtitle(Line("third", line));
+		Engine.RunSeconds(1f);
+		Subtitles.HaltSubtitle();
+		Engine.Frame();
+		Assert.Equal(new object[] { "-", "", false }, new object[] { Now(m_voice), GUI.HostScreenText(), Subtitles.IsPlaying() });
+		AssertNoErrors();
+	}
+}
