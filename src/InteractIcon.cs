@@ -29,6 +29,7 @@ public class InteractIcon : MonoBehaviour
 	/// </summary>
 	protected void Update()
 	{
+		bool fading = m_fadeIn || m_fadeOut;
 		if (m_fadeOut)
 		{
 			if (m_currentAlpha > m_targetAlpha)
@@ -53,7 +54,7 @@ public class InteractIcon : MonoBehaviour
 				m_currentAlpha = m_targetAlpha;
 			}
 		}
-		if (m_fadeIn || m_fadeOut)
+		if (fading)
 		{
 			// The tint is halved after alpha is set, so the drawn alpha is half of m_currentAlpha
 			// and the colour is mid grey.

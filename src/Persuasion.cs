@@ -76,9 +76,7 @@ public class Persuasion : DWPuzzle
 		Vector2 pos = new Vector2(tilePosition.x / m_tileCount.x, tilePosition.y / m_tileCount.y);
 		Rect r = m_flippedImage.uvs;
 		
-		// The y offset is scaled by r.width, not r.height, so this matches the image only when the
-		// flipped image's UV rect is square.
-		return new Rect(r.x + pos.x * r.width, r.y + pos.y * r.width,
+		return new Rect(r.x + pos.x * r.width, r.y + pos.y * r.height,
 			r.width / m_tileCount.x, r.height / m_tileCount.y);
 	}
 	
