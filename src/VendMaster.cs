@@ -19,6 +19,7 @@ public class VendMaster : MonoBehaviour, IStateListener {
 	/// m_transitTime, while the others drop straight away.
 	/// </summary>
 	public void OnStateChange() {
+		StopAllCoroutines();
 		m_money = m_moneyIn.Value - m_moneyOut.Value;
 		// With no card for the balance, all cards stay down.
 		for (int i = 0; i < m_moneyCards.Length; i++) {

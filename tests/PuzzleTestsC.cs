@@ -1,0 +1,415 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Jobs 51-58: safe, starsign, steps, traffic, trigram, urn, vending machine, gem meter.</summary>
+public class PuzzleTestsC : GameTest {
+	readonly Transform m_scene;
+	readonly Sprite m_done;
+	readonly SpriteUV m_doneUV = Var<SpriteUV>();
+	readonly ActionQueue m_queue;
+
+	static T Var<T>() where T : ScriptableObject { return ScriptableObject.CreateInstance<T>(); }
+	static AudioClip Clip(string name) { return new AudioClip(name, 0.5f); }
+	static Sprite Spr() { return Make("sprite", typeof(Sprite)).GetComponent<Sprite>(); }
+	static string[] Played() { return AudioSource.HostPlayed.ToArray(); }
+
+	/// <summary>A puzzle scene under a root in the activity mode: input, lockout, skip button, fanfare, state, and a completion queue that sets m_done.</summary>
+	public PuzzleTestsC() {
+		MakeCamera();
+		MakeInput();
+		Make("lockout", typeof(SkippableLockout));
+		Make("skip", typeof(Sprite), typeof(SkipButton));
+		Make("fanfare", typeof(CompletionFanfare)).GetComponent<CompletionFanfare>().m_sound = Clip("fanfare");
+		GameObject sys = new GameObject("state");
+		sys.active = false;
+		sys.AddComponent<StateManager>().m_allVars = new StateVariable[0];
+		sys.active = true;
+		m_scene = Make("scene", typeof(MetaState)).transform;
+		m_scene.GetComponent<MetaState>().m_state = MetaState.ACTIVITY;
+		m_done = Spr();
+		GameObject go = Make("queue", typeof(SetSpriteUVAction), typeof(ActionQueue));
+		go.GetComponent<SetSpriteUVAction>().m_target = m_done;
+		go.GetComponent<SetSpriteUVAction>().m_uv = m_doneUV;
+		m_queue = go.GetComponent<ActionQueue>();
+	}
+
+	/// <summary>A clickable object under the scene root.</summary>
+	GameObject Box(string name, float x, float y, float size, params Type[] types) {
+		GameObject go = Make(name, types);
+		go.AddComponent<BoxCollider>();
+		go.transform.parent = m_scene;
+		go.transform.position = new Vector3(x, y, 0f);
+		go.transform.localScale = new Vector3(size, size, 1f);
+		return go;
+	}
+
+	/// <summary>Presses at from, drags to to, releases, and lets things settle.</summary>
+	void Drag(Vector3 from, Vector2 to) {
+		Press(from);
+		DragTo(to);
+		Release();
+		Engine.RunSeconds(0.5f);
+	}
+
+	void AssertCompleted(Puzzle puzzle) {
+		Engine.RunSeconds(1f);
+		Assert.False(puzzle.Active);
+		Assert.Contains("fanfare", AudioSource.HostPlayed);
+		Assert.Same(m_doneUV, m_done.GetSpriteUV());
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void SafeOpensWhenEveryWheelShowsItsGoalAndAWrongPressScramblesThem() {
+		SafeButton safe = Box("safe", 0f, -200f, 80f, typeof(Animation), typeof(SafeButton)).GetComponent<SafeButton>();
+		safe.animation.clip = new AnimationClip("press", 0.2f);
+		safe.m_sfx = Clip("clunk");
+		safe.m_completedVar = Var<StateBool>();
+		safe.m_actionQueue = m_queue;
+		SafeSymbols[] wheels = safe.m_selectors = new SafeSymbols[2];
+		GameObject[] buttons = new GameObject[2];
+		for (int i = 0; i < 2; i++) {
+			wheels[i] = Make("wheel", typeof(MeshRenderer), typeof(UVScroller), typeof(SafeSymbols)).GetComponent<SafeSymbols>();
+			wheels[i].m_symbolCount = 4;
+			wheels[i].m_zeroPoint = 0f;
+			wheels[i].m_goalSymbol = 2 * i + 1;
+			SafeSelectButton b = (buttons[i] = Box("next", 200f * i - 100f, 0f, 80f, typeof(SafeSelectButton))).GetComponent<SafeSelectButton>();
+			b.m_selector = wheels[i];
+			b.m_adjustment = -1;
+			b.m_sfx = Clip("tick");
+		}
+		Engine.Frame();
+		safe.SendMessage("OnZoomupFinishedOpening");
+		Click(safe.gameObject);
+		Assert.True(SkippableLockout.Active());
+		Engine.RunSeconds(2f);
+		Assert.False(SkippableLockout.Active());
+		Assert.True(safe.Active);
+		for (int i = 0; i < 2; i++) {
+			for (int n = 0; n < 4 && wheels[i].m_symbol != wheels[i].m_goalSymbol; n++) {
+				Click(buttons[i]);
+				Engine.RunSeconds(0.3f);
+			}
+			Assert.Equal(wheels[i].m_goalSymbol, wheels[i].m_symbol);
+			Assert.Equal(-0.25f * wheels[i].m_goalSymbol, wheels[i].GetComponent<UVScroller>().BgOffset.y, 4);
+		}
+		Click(safe.gameObject);
+		Assert.Equal(new[] { "clunk", "clunk", "fanfare" }, Played().Where(c => c != "tick"));
+		AssertCompleted(safe);
+	}
+
+	[Fact]
+	public void StarsignLightsALampPerLevelAndCompletesAfterTheLast() {
+		StarsignPuzzle puzzle = Make("starsign", typeof(StarsignPuzzle)).GetComponent<StarsignPuzzle>();
+		puzzle.m_numLevels = 2;
+		puzzle.m_lights = new Renderer[] { Spr().renderer, Spr().renderer };
+		foreach (Renderer light in puzzle.m_lights) light.enabled = false;
+		puzzle.m_levelUpSFX = Clip("level");
+		puzzle.m_blocker = Box("blocker", 400f, -300f, 50f).collider;
+		puzzle.m_actionQueueOnCompleted = m_queue;
+		StarsignPosition IN = StarsignPosition.IN, OUT = StarsignPosition.OUT;
+		StarsignSlider[] s = puzzle.m_sliders = new StarsignSlider[2];
+		for (int i = 0; i < 2; i++) {
+			s[i] = Box("slider", 0f, 0f, 50f, typeof(StarsignSlider)).GetComponent<StarsignSlider>();
+			s[i].m_inPosition = new Vector3(200f * i - 100f, 0f, 0f);
+			s[i].m_outPosition = new Vector3(200f * i - 100f, 200f, 0f);
+			s[i].m_goalPositions = new[] { i == 0 ? IN : OUT, OUT };
+		}
+		Engine.RunSeconds(1f);
+		Assert.Equal(new Vector3(100f, 100f, 0f), s[1].transform.position);
+		Assert.False(puzzle.m_blocker.gameObject.active);
+
+		Press(s[0].transform.position);
+		Assert.True(puzzle.m_blocker.gameObject.active);
+		DragTo(new Vector2(-100f, 60f));
+		Release();
+		Engine.RunSeconds(0.5f);
+		Assert.Equal(s[0].m_inPosition, s[0].transform.position);
+		Drag(s[1].transform.position, new Vector2(100f, 90f));
+		Assert.False(puzzle.m_lights[0].enabled);
+		Drag(s[1].transform.position, new Vector2(100f, 300f));
+		Assert.Equal(new[] { true, false }, Array.ConvertAll(puzzle.m_lights, l => l.enabled));
+		Assert.Equal(new Vector3(-100f, 100f, 0f), s[0].transform.position);
+		Assert.True(puzzle.Active);
+		Drag(s[0].transform.position, new Vector2(-100f, 110f));
+		Drag(s[1].transform.position, new Vector2(100f, 200f));
+		Assert.True(puzzle.m_lights[1].enabled);
+		Assert.Equal(new[] { "level", "level", "fanfare" }, Played());
+		AssertCompleted(puzzle);
+	}
+
+	StepsMaster StepsPuzzle(params StateBool[] vars) {
+		StepsMaster m = Make("steps", typeof(StepsMaster)).GetComponent<StepsMaster>();
+		m.m_allVars = vars;
+		m.m_completionBool = Var<StateBool>();
+		m.m_actionQueueOnCompleted = m_queue;
+		return m;
+	}
+
+	[Fact]
+	public void StepsCompleteOnceEveryToggleIsOn() {
+		StateBool a = Var<StateBool>(), b = Var<StateBool>();
+		StepsMaster m = StepsPuzzle(a, b);
+		Steps[] steps = { Box("both", -100f, 0f, 80f, typeof(Steps)).GetComponent<Steps>(), Box("one", 100f, 0f, 80f, typeof(Steps)).GetComponent<Steps>() };
+		steps[0].m_toggles = new[] { a, b };
+		steps[1].m_toggles = new[] { b };
+		foreach (Steps s in steps) {
+			s.m_puzzle = m;
+			s.m_sfx = Clip("step");
+		}
+		Engine.Frame();
+		Click(steps[1].gameObject);
+		Click(steps[0].gameObject);
+		Assert.Equal(new[] { true, false }, new[] { a.Value, b.Value });
+		Assert.True(m.Active);
+		Click(steps[1].gameObject);
+		Click(steps[0].gameObject);
+		Assert.Equal(new[] { true, true }, new[] { a.Value, b.Value });
+		Assert.Equal(new[] { "step", "step", "step", "fanfare" }, Played());
+		AssertCompleted(m);
+	}
+
+	[Fact]
+	public void StepsSkipTurnsEveryToggleOn() {
+		StateBool a = Var<StateBool>(), b = Var<StateBool>();
+		StepsMaster m = StepsPuzzle(a, b);
+		Engine.Frame();
+		HintStatus.PressedHintButton();
+		Assert.True(a.Value && b.Value);
+		AssertCompleted(m);
+	}
+
+	TrafficCar Car(TrafficGrid grid, int x, bool horizontal) {
+		TrafficCar car = Box("car", 0f, 0f, 90f, typeof(TrafficCar), typeof(Draggable)).GetComponent<TrafficCar>();
+		car.transform.parent = grid.transform;
+		car.transform.position = grid.GridToWorld(x, 2);
+		car.m_gridX = x;
+		car.m_gridY = 2;
+		car.m_length = 2;
+		car.m_isHorizontal = horizontal;
+		return car;
+	}
+
+	[Fact]
+	public void TrafficIsSolvedOnceTheCarsClearTheExitThenTheTruckDrivesBackAndForth() {
+		TrafficGrid grid = Make("grid", typeof(TrafficGrid)).GetComponent<TrafficGrid>();
+		grid.transform.position = new Vector3(-400f, -300f, 0f);
+		grid.m_cellsX = 8;
+		grid.m_cellsY = 6;
+		grid.m_cellSize = 100f;
+		grid.m_oppositeCorner = Make("corner").transform;
+		grid.m_oppositeCorner.parent = grid.transform;
+		grid.m_oppositeCorner.localPosition = new Vector3(800f, 600f, 0f);
+		grid.m_blockerBlocker = Box("blocker", 400f, 300f, 10f).collider;
+		grid.m_completedVar = Var<StateBool>();
+		grid.m_actionQueueOnCompleted = m_queue;
+		TrafficCar car = Car(grid, 6, true), van = Car(grid, 5, false);
+		van.m_isBlocker = true;
+		grid.m_cars = new[] { car, van };
+		Engine.Frame();
+		grid.SendMessage("OnZoomupBeganOpening");
+		Drag(car.transform.position, new Vector2(-300f, -50f));
+		Assert.Equal(6, car.m_gridX);
+		Assert.True(grid.Active);
+		Drag(van.transform.position, new Vector2(150f, 400f));
+		Assert.Equal(4, van.m_gridY);
+		Drag(car.transform.position, new Vector2(-50f, -50f));
+		Assert.Equal(3, car.m_gridX);
+		AssertCompleted(grid);
+		Assert.False(grid.gameObject.active);
+
+		Truck truck = Make("truck", typeof(Truck)).GetComponent<Truck>();
+		truck.m_appearVar = Var<StateBool>();
+		truck.m_appearVar.Value = true;
+		truck.m_posA = new Vector3(100f, 0f, 0f);
+		truck.m_posB = new Vector3(200f, 0f, 0f);
+		truck.m_time = 1f;
+		truck.m_initialAppearDelay = 0.5f;
+		truck.m_sfx = Clip("horn");
+		Engine.Frame();
+		Assert.True(SkippableLockout.Active());
+		Assert.Equal("horn", Played().Last());
+		Engine.RunSeconds(0.6f);
+		Assert.False(SkippableLockout.Active());
+		Engine.RunSeconds(1.4f);
+		Assert.InRange(truck.transform.position.x, 130f, 170f);
+	}
+
+	Trigram Slot(GameObject go, int goal) {
+		Trigram t = go.GetComponent<Trigram>();
+		t.m_glyphSprite = Spr();
+		t.m_goal = goal;
+		return t;
+	}
+
+	/// <summary>A two-slot wheel, its accepter at (0, 200), and an inventory holding eight trigrams in the slot at (-300, -350).</summary>
+	TrigramMaster Wheel() {
+		GameGUIManager.Visible = true;
+		Make("tab", typeof(InventoryTab));
+		InventoryDisplay d = Make("inventory", typeof(InventoryDisplay)).GetComponent<InventoryDisplay>();
+		TrigramMaster m = Make("wheel", typeof(TrigramMaster)).GetComponent<TrigramMaster>();
+		InventoryItem item = m.m_trigramItem = Var<InventoryItem>();
+		StateInt held = Var<StateInt>();
+		held.Value = 8;
+		item.m_icon = Var<SpriteUV>();
+		item.m_enablers = item.m_disablers = new StateBool[0];
+		item.m_intEnablers = new[] { held };
+		item.m_intDisablers = new[] { m.m_trigramCountVar = Var<StateInt>() };
+		d.m_inventoryItems = new[] { item };
+		d.m_itemGraphicSlots = new[] { Box("slot", -300f, -350f, 80f, typeof(Sprite), typeof(InventoryButton)).GetComponent<Sprite>() };
+		d.m_itemCountSlots = new[] { Spr() };
+		d.m_quantitySpriteUVs = new SpriteUV[0];
+		d.m_inventoryItemCursorFollower = Make("cursor", typeof(CursorFollower)).GetComponent<CursorFollower>();
+		d.m_getItemSound = d.m_cancelItemSound = Clip("cancel");
+		d.m_merges = new ItemMerge[0];
+		TrigramAccepter accepter = Box("accepter", 0f, 200f, 100f, typeof(TrigramAccepter)).GetComponent<TrigramAccepter>();
+		accepter.m_master = m;
+		accepter.m_trigram = item;
+		m.m_trigramStateVar = Var<StateString>();
+		m.m_completedVar = Var<StateBool>();
+		m.m_glyphUVs = new[] { Var<SpriteUV>(), Var<SpriteUV>() };
+		m.m_trigrams = new[] { Slot(Box("trigram", -100f, 0f, 80f, typeof(Sprite), typeof(Trigram)), 0), Slot(Box("trigram", 100f, 0f, 80f, typeof(Sprite), typeof(Trigram)), 1) };
+		m.m_floatingTrigram = Slot(Make("floater", typeof(Sprite), typeof(Trigram)), 0);
+		m.m_floatingTrigram.m_isFloater = true;
+		m.m_pickupTrigramSound = Clip("pick");
+		m.m_dropTrigramSound = Clip("drop");
+		m.m_backButton = Make("back");
+		m.m_actionQueueOnCompleted = m_queue;
+		Engine.Frame();
+		return m;
+	}
+
+	[Fact]
+	public void TrigramsFromTheInventoryFillTheWheelAndASwapSolvesIt() {
+		TrigramMaster m = Wheel();
+		Assert.True(m.Active);
+		Drag(new Vector2(-300f, -350f), new Vector2(0f, 200f));
+		Drag(new Vector2(-300f, -350f), new Vector2(0f, 200f));
+		Assert.Equal("1 0", m.m_trigramStateVar.Value);
+		Assert.Equal(2, m.m_trigramCountVar.Value);
+		Drag(new Vector2(-100f, 0f), new Vector2(-80f, 30f));
+		Assert.Equal("1 0", m.m_trigramStateVar.Value);
+		Press(new Vector2(-100f, 0f));
+		Assert.Equal(2, m.m_backButton.layer);
+		Drag(new Vector2(-100f, 0f), new Vector2(90f, 0f));
+		Assert.Equal("0 1", m.m_trigramStateVar.Value);
+		Assert.Equal(new[] { "drop", "drop", "pick", "drop", "pick", "fanfare", "drop" }, Played());
+		Assert.Equal(new[] { 2, 0 }, new[] { m.m_trigrams[1].gameObject.layer, m.m_backButton.layer });
+		AssertCompleted(m);
+	}
+
+	[Fact]
+	public void TrigramSkipDropsTheHeldGlyphAndPutsEveryGoalInPlace() {
+		TrigramMaster m = Wheel();
+		Drag(new Vector2(-300f, -350f), new Vector2(0f, 200f));
+		Press(new Vector2(-100f, 0f));
+		HintStatus.PressedHintButton();
+		Assert.Equal("0 1", m.m_trigramStateVar.Value);
+		Assert.Equal(2, m.m_trigramCountVar.Value);
+		Release();
+		AssertCompleted(m);
+	}
+
+	[Fact]
+	public void UrnLightsTheChainFromAnEndAndIgnoresOtherPresses() {
+		UrnPuzzle urn = Make("urn", typeof(UrnPuzzle)).GetComponent<UrnPuzzle>();
+		urn.transform.parent = m_scene;
+		urn.m_failSFX = Clip("fail");
+		urn.m_actionQueueOnCompleted = m_queue;
+		UrnButton[] b = urn.m_buttons = new UrnButton[4];
+		for (int i = 0; i < 4; i++) {
+			b[i] = Box("button", 150f * i - 225f, 0f, 80f, typeof(UrnButton)).GetComponent<UrnButton>();
+			b[i].m_glow = Spr();
+			b[i].m_progressSFX = Clip("ding");
+		}
+		for (int i = 0; i < 2; i++) {
+			b[i].m_next = b[i + 1];
+			b[i + 1].m_prev = b[i];
+		}
+		Engine.Frame();
+		Assert.True(urn.Active);
+		MetaState meta = m_scene.GetComponent<MetaState>();
+		meta.State = MetaState.DWINVENTORY;
+		Click(b[0].gameObject);
+		meta.State = (int)MetaStateModes.URN;
+		foreach (int i in new[] { 1, 3, 0, 2 }) Click(b[i].gameObject);
+		Assert.Equal(new[] { true, false, false, false }, Array.ConvertAll(b, x => x.m_glow.renderer.enabled));
+		Click(b[1].gameObject);
+		Click(b[2].gameObject);
+		Assert.Equal(new[] { "ding", "ding", "ding", "fanfare" }, Played());
+		AssertCompleted(urn);
+		Assert.DoesNotContain(b, x => x.Lit || x.m_glow.renderer.enabled);
+	}
+
+	[Fact]
+	public void VendingMachineSellsOnceForEnoughCreditAndRaisesTheCardOfTheBalance() {
+		StateInt paid = Var<StateInt>(), spent = Var<StateInt>();
+		paid.Value = 2;
+		VendMaster vend = Make("vend", typeof(VendMaster)).GetComponent<VendMaster>();
+		vend.m_moneyIn = paid;
+		vend.m_moneyOut = spent;
+		vend.m_transitTime = 0.5f;
+		vend.m_upPosition = new Vector3(0f, 100f, 0f);
+		Transform[] cards = vend.m_moneyCards = new[] { Make("0").transform, Make("1").transform, Make("2").transform };
+		StateBool[] bought = { Var<StateBool>(), Var<StateBool>() };
+		GameObject[] buttons = new GameObject[2];
+		for (int i = 0; i < 2; i++) {
+			VendButton v = (buttons[i] = Box("button", 100f * i, -200f, 80f, typeof(VendButton))).GetComponent<VendButton>();
+			v.m_moneyIn = paid;
+			v.m_moneyOut = spent;
+			v.m_setOnBuy = bought[i];
+			v.m_cost = 2 - i;
+			v.m_sfx = Clip("press");
+			v.m_vendSfx = Clip("vend");
+		}
+		Engine.Frame();
+		Assert.Equal(new[] { 0f, 0f, 100f }, Array.ConvertAll(cards, c => c.localPosition.y));
+		Click(buttons[0]);
+		Click(buttons[1]);
+		paid.Value = 4;
+		Click(buttons[0]);
+		Click(buttons[1]);
+		Assert.Equal(new[] { true, true }, Array.ConvertAll(bought, x => x.Value));
+		Assert.Equal(3, spent.Value);
+		Assert.Equal(new[] { "press", "vend", "press", "press", "press", "vend" }, Played());
+		Engine.RunSeconds(1.1f);
+		Assert.Equal(new[] { 0f, 100f, 0f }, Array.ConvertAll(cards, c => c.localPosition.y));
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void GemMeterAddsAGemPerPointAndDropsAtOnce() {
+		StateBool found = Var<StateBool>();
+		StateInt pieces = Var<StateInt>();
+		Wheelometer w = Make("meter", typeof(Animation), typeof(Wheelometer)).GetComponent<Wheelometer>();
+		w.m_bools = new[] { found };
+		w.m_ints = new[] { pieces };
+		w.m_gemCountVar = Var<StateInt>();
+		w.m_gemAddSFX = Clip("gem");
+		w.m_appearEffectPrefab = Make("sparkle", typeof(SpriteAnimation)).GetComponent<SpriteAnimation>();
+		w.m_appearEffectPrefab.m_frames = new SpriteUV[3];
+		w.m_gems = new Sprite[5];
+		for (int i = 0; i < 5; i++) {
+			w.m_gems[i] = Spr();
+			w.m_gems[i].transform.position = new Vector3(50f * i, 0f, 0f);
+		}
+		w.m_emitterSmall = Make("small", typeof(ParticleEmitter)).GetComponent<ParticleEmitter>();
+		w.m_emitterLarge = Make("large", typeof(ParticleEmitter)).GetComponent<ParticleEmitter>();
+		w.m_emitterSmall.emit = w.m_emitterLarge.emit = false;
+		Engine.Frame();
+		found.Value = true;
+		pieces.Value = 3;
+		Assert.Equal(4, w.m_gemCountVar.Value);
+		Assert.DoesNotContain(w.m_gems, g => g.renderer.enabled);
+		Engine.RunSeconds(0.5f);
+		Assert.Equal(new[] { true, true, true, true, false }, Array.ConvertAll(w.m_gems, g => g.renderer.enabled));
+		Assert.Equal(new Vector3(150f, 0f, -10f), w.m_emitterLarge.transform.position);
+		Assert.NotEmpty(w.m_emitterSmall.particles);
+		Assert.Equal(new[] { "gem", "gem", "gem", "gem" }, Played());
+		pieces.Value = 1;
+		Assert.Equal(new[] { true, true, false, false, false }, Array.ConvertAll(w.m_gems, g => g.renderer.enabled));
+		AssertNoErrors();
+	}
+}
