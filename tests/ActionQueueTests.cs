@@ -13,12 +13,12 @@ public class ActionQueueTests : GameTest {
 		sys.AddComponent<StateManager>().m_allVars = new StateVariable[0];
 		sys.active = true;
 		CogMaster master = Make("cogs", typeof(CogMaster)).GetComponent<CogMaster>();
-		master.m_cog1placedVar = master.m_cog2placedVar = master.m_cog3placedVar = master.m_neverAgainVar = ScriptableObject.CreateInstance<StateBool>();
+		master.m_cog1placedVar = master.m_cog2placedVar = master.m_cog3placedVar = master.m_neverAgainVar = Var<StateBool>();
 		m_cog = Make("cog").transform;
 		master.m_rotators = new[] { m_cog };
 		master.m_inverseRotators = new Transform[0];
-		m_door = Make("door", typeof(Sprite)).GetComponent<Sprite>();
-		m_uv = ScriptableObject.CreateInstance<SpriteUV>();
+		m_door = Spr("door");
+		m_uv = Var<SpriteUV>();
 		GameObject go = Make("queue", typeof(CogTurnAction), typeof(SetSpriteUVAction), typeof(ActionQueue));
 		CogTurnAction cogs = go.GetComponent<CogTurnAction>();
 		cogs.m_cogMaster = master;
@@ -80,10 +80,10 @@ public class ActionQueueTests : GameTest {
 	public void HintSkipsPuzzleOnlyAfterSkipTime() {
 		MakeSkipButton();
 		Make("lockout", typeof(SkippableLockout));
-		Make("fanfare", typeof(CompletionFanfare)).GetComponent<CompletionFanfare>().m_sound = new AudioClip("fanfare", 2f);
+		Make("fanfare", typeof(CompletionFanfare)).GetComponent<CompletionFanfare>().m_sound = Clip("fanfare", 2f);
 		SafeButton safe = Make("safe", typeof(SafeButton)).GetComponent<SafeButton>();
 		safe.m_skipTime = 5f;
-		safe.m_completedVar = ScriptableObject.CreateInstance<StateBool>();
+		safe.m_completedVar = Var<StateBool>();
 		safe.m_actionQueue = Make("empty", typeof(ActionQueue)).GetComponent<ActionQueue>();
 		safe.m_actionQueueOnCompleted = MakeQueue(0f);
 		safe.gameObject.BroadcastMessage("OnZoomupFinishedOpening");
@@ -101,7 +101,7 @@ public class ActionQueueTests : GameTest {
 		Assert.False(safe.Active);
 		Assert.Null(Puzzle.m_activePuzzle);
 		Assert.Equal(0f, HintStatus.Fullness);
-		Assert.Contains("fanfare", AudioSource.HostPlayed);
+		Assert.Contains("fanfare", Played);
 		Engine.RunSeconds(1.5f);
 		Assert.Null(m_door.GetSpriteUV());
 		Engine.RunSeconds(1f);

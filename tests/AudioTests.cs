@@ -114,12 +114,12 @@ public class AudioTests : GameTest {
 		AssertNoErrors();
 	}
 
-	Subtitles MakeSubtitles() {
+	/// <summary>Subtitles that fade, with Ann in red, and a French text.</summary>
+	Subtitles MakeFrenchSubtitles() {
 		File.WriteAllText(Path.Combine(Application.dataPath, "LocalText.txt"), "Hello\tBonjour");
-		Subtitles subs = Make("Subtitles", typeof(Subtitles)).GetComponent<Subtitles>();
+		Subtitles subs = MakeSubtitles();
 		subs.m_subtitleTransitionTime = 0.5f;
 		subs.m_characters = new[] { new SubtitleCharacter { characterName = "Ann", subtitleColour = Color.red } };
-		subs.m_subtitleBacking = Make("backing", typeof(MeshRenderer));
 		return subs;
 	}
 
@@ -132,7 +132,7 @@ public class AudioTests : GameTest {
 
 	[Fact]
 	public void SubtitleShowsTimedColouredLocalisedLines() {
-		Subtitles subs = MakeSubtitles();
+		Subtitles subs = MakeFrenchSubtitles();
 		Engine.FrameTime = 0.05f;
 		Subtitles.PlaySubtitle(Line("greeting",
 			new SubtitleLine { speaker = "Ann", endTime = 1.5f, text = "Hello" },
@@ -158,7 +158,7 @@ public class AudioTests : GameTest {
 
 	[Fact]
 	public void ANewerOrHaltedSubtitleEndsTheOldOne() {
-		MakeSubtitles();
+		MakeFrenchSubtitles();
 		SubtitleLine line = new SubtitleLine { endTime = 2f, text = "Hello" };
 		Subtitles.PlaySubtitle(Line("first", line));
 		Engine.RunSeconds(1f);

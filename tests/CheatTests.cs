@@ -1,5 +1,4 @@
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 using K = UnityEngine.KeyCode;
@@ -11,30 +10,12 @@ public class CheatTests : GameTest
 	StateInt m_count = Var<StateInt>("count");
 	StateString m_loc = Var<StateString>("location");
 
-	static T Var<T>(string name) where T : StateVariable
-	{
-		T v = ScriptableObject.CreateInstance<T>();
-		v.name = name;
-		return v;
-	}
-
-	static void Set(object o, string field, object value)
-	{
-		o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, value);
-	}
-
 	/// <summary>The kept system object holding the state, the lockout and the cheats.</summary>
 	public CheatTests()
 	{
-		GameObject sys = new GameObject("sys", typeof(SkippableLockout));
-		sys.active = false;
-		StateManager s = sys.AddComponent<StateManager>();
-		s.m_profileHOSeedVar = Var<StateInt>("seed");
-		s.m_profileLocationVar = m_loc;
-		s.m_allVars = new StateVariable[] { s.m_profileHOSeedVar, m_flag, m_count, m_loc };
+		GameObject sys = MakeSystem("sys", m_loc, new StateVariable[] { m_flag, m_count, m_loc }, typeof(SkippableLockout));
 		sys.AddComponent<Cheats>();
-		sys.active = true;
-		Object.DontDestroyOnLoad(sys);
+		Keep(sys);
 		Engine.Frame();
 	}
 
@@ -67,8 +48,8 @@ public class CheatTests : GameTest
 	public void TypingCheatUnlocks_HotkeysFindAllRefillAndTogglePanel()
 	{
 		HiddenObjectLabelList list = Make("list", typeof(HiddenObjectLabelList)).GetComponent<HiddenObjectLabelList>();
-		Sprite strike = Make("strike", typeof(Sprite)).GetComponent<Sprite>();
-		strike.SetSpriteUV(ScriptableObject.CreateInstance<SpriteUV>());
+		Sprite strike = Spr("strike");
+		strike.SetSpriteUV(Var<SpriteUV>());
 		Set(list, "m_labels", new[] { Make("label", typeof(MeshRenderer), typeof(HiddenObjectLabel)).GetComponent<HiddenObjectLabel>() });
 		Set(list, "m_strikeouts", new[] { strike });
 		HOListTouchScroller scroller = Make("scroller", typeof(HOListTouchScroller)).GetComponent<HOListTouchScroller>();
@@ -76,7 +57,7 @@ public class CheatTests : GameTest
 		HiddenObjectScene scene = Make("scene", typeof(HiddenObjectScene)).GetComponent<HiddenObjectScene>();
 		scene.m_labelList = list;
 		scene.m_listScroller = scroller;
-		scene.m_pickupSound = new AudioClip("pickup", 0.1f);
+		scene.m_pickupSound = Clip("pickup", 0.1f);
 		HiddenObject[] cups = new HiddenObject[2];
 		for (int i = 0; i < 2; i++)
 		{
@@ -90,7 +71,7 @@ public class CheatTests : GameTest
 		Assert.True(Cheats.m_cheatsEnabled);
 		Keys(K.Alpha1);
 		Engine.RunSeconds(1.5f);
-		Assert.Equal(new[] { "pickup", "pickup" }, AudioSource.HostPlayed.ToArray());
+		Assert.Equal(new[] { "pickup", "pickup" }, Played);
 		Assert.False(cups[0].gameObject.active || cups[1].gameObject.active);
 		HintStatus.Fullness = 0f;
 		Keys(K.Alpha2);

@@ -5,14 +5,14 @@ using Xunit;
 /// <summary>Job 59: the scene effects.</summary>
 public class EffectsTests : GameTest {
 	static SpriteUV Uv(float u) {
-		SpriteUV uv = ScriptableObject.CreateInstance<SpriteUV>();
+		SpriteUV uv = Var<SpriteUV>();
 		uv.uvs = new Rect(u, 0f, 0.5f, 1f);
 		uv.size = new Vector2(100f, 50f);
 		return uv;
 	}
 
 	static SpriteSequence Frames(int count) {
-		SpriteSequence seq = ScriptableObject.CreateInstance<SpriteSequence>();
+		SpriteSequence seq = Var<SpriteSequence>();
 		seq.sprites = new SpriteUV[count];
 		for (int i = 0; i < count; ++i) seq.sprites[i] = Uv(i);
 		return seq;
@@ -63,11 +63,11 @@ public class EffectsTests : GameTest {
 	[Fact]
 	public void LightningFlashesWithThunderAndFadesOut() {
 		GameObject go = Make("Lightning", typeof(Sprite), typeof(Lightning));
-		go.GetComponent<Lightning>().m_thunderSFX = new AudioClip[] { new AudioClip("thunder", 2f) };
+		go.GetComponent<Lightning>().m_thunderSFX = new AudioClip[] { Clip("thunder", 2f) };
 		Assert.False(go.renderer.enabled);
 		Assert.True(Engine.RunUntil(() => go.renderer.enabled, 8.1f));
 		Assert.InRange(Time.time, 2f, 8.1f);
-		Assert.Equal(new[] { "thunder" }, AudioSource.HostPlayed);
+		Assert.Equal(new[] { "thunder" }, Played);
 		Assert.Equal(0.5f, go.renderer.material.color.a);
 		Engine.RunSeconds(0.6f);
 		Assert.False(go.renderer.enabled);
@@ -118,8 +118,8 @@ public class EffectsTests : GameTest {
 
 	[Fact]
 	public void BorderedSpritesSlideThroughTheFrameAndBack() {
-		Sprite a = Make("A", typeof(Sprite)).GetComponent<Sprite>();
-		Sprite b = Make("B", typeof(Sprite)).GetComponent<Sprite>();
+		Sprite a = Spr("A");
+		Sprite b = Spr("B");
 		a.SetSpriteUV(Uv(0f));
 		b.SetSpriteUV(Uv(0.5f));
 		SpriteBorderTest test = Make("Test", typeof(SpriteBorderTest)).GetComponent<SpriteBorderTest>();

@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -9,34 +8,17 @@ public class HiddenObjectTests : GameTest {
 	readonly GameObject m_list, m_paradeChild;
 	readonly HiddenObject[] m_objects;
 
-	static void Set(object o, string field, object value) {
-		o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, value);
-	}
-
-	static T Inactive<T>(System.Action<T> fill) where T : Component {
-		GameObject go = new GameObject(typeof(T).Name);
-		go.active = false;
-		T c = go.AddComponent<T>();
-		fill(c);
-		go.active = true;
-		return c;
-	}
-
-	static HiddenObject Object(Transform scene, string name, float x) {
-		GameObject go = Make(name, typeof(HiddenObject), typeof(BoxCollider));
-		go.transform.parent = scene;
-		go.transform.position = new Vector3(x, 100f, 0f);
-		go.transform.localScale = new Vector3(50f, 50f, 1f);
-		go.GetComponent<HiddenObject>().m_name = name;
-		return go.GetComponent<HiddenObject>();
+	HiddenObject Object(Transform scene, string name, float x) {
+		HiddenObject ho = Box(name, new Vector3(x, 100f, 0f), 50f, typeof(HiddenObject)).GetComponent<HiddenObject>();
+		ho.transform.parent = scene;
+		ho.m_name = name;
+		return ho;
 	}
 
 	public HiddenObjectTests() {
-		MakeCamera();
-		MakeInput();
-		Make("lockout", typeof(SkippableLockout));
-		StateInt seed = ScriptableObject.CreateInstance<StateInt>();
-		Inactive<StateManager>(s => { s.m_profileHOSeedVar = seed; s.m_allVars = new StateVariable[] { seed }; });
+		MakeScene();
+		StateInt seed = Var<StateInt>();
+		MakeState(seed).m_profileHOSeedVar = seed;
 		seed.Value = 7;
 
 		m_list = Make("list", typeof(BoxCollider), typeof(HOListTouchScroller));
@@ -49,8 +31,8 @@ public class HiddenObjectTests : GameTest {
 			m_labels[i] = Make("label", typeof(MeshRenderer), typeof(HiddenObjectLabel)).GetComponent<HiddenObjectLabel>();
 			m_labels[i].transform.parent = m_list.transform;
 			m_labels[i].transform.localPosition = new Vector3(300f * i, 0f, 0f);
-			m_strikes[i] = Make("strike", typeof(Sprite)).GetComponent<Sprite>();
-			m_strikes[i].SetSpriteUV(ScriptableObject.CreateInstance<SpriteUV>());
+			m_strikes[i] = Spr("strike");
+			m_strikes[i].SetSpriteUV(Var<SpriteUV>());
 		}
 		HiddenObjectLabelList list = Make("labels", typeof(HiddenObjectLabelList)).GetComponent<HiddenObjectLabelList>();
 		Set(list, "m_labels", m_labels);
@@ -59,13 +41,13 @@ public class HiddenObjectTests : GameTest {
 		HiddenObjectScene scene = Make("scene", typeof(HiddenObjectScene)).GetComponent<HiddenObjectScene>();
 		scene.m_labelList = list;
 		scene.m_listScroller = scroller;
-		scene.m_pickupSound = new AudioClip("pickup", 0.5f);
+		scene.m_pickupSound = Clip("pickup");
 		scene.m_hintRingPrefab = Make("ring", typeof(ParticleEmitter), typeof(HOHintRing)).GetComponent<HOHintRing>();
-		scene.m_hintRingPrefab.m_sound = new AudioClip("ring", 0.5f);
+		scene.m_hintRingPrefab.m_sound = Clip("ring");
 		m_objects = new[] { Object(scene.transform, "Cup", -200f), Object(scene.transform, "Cup", 0f), Object(scene.transform, "Key", 200f), Object(scene.transform, "Jade box", -400f) };
 
 		m_paradeChild = Make("parade child");
-		Inactive<ItemParade>(p => {
+		Add<ItemParade>(Make("ItemParade"), p => {
 			p.gameObject.AddComponent<Animation>().clip = new AnimationClip("intro", 1f);
 			p.m_children = new[] { m_paradeChild };
 			p.m_items = new ItemParadePair[0];
@@ -89,7 +71,7 @@ public class HiddenObjectTests : GameTest {
 		Click(cup.gameObject);
 		Click(cup.gameObject);
 		Assert.Equal("Cup x 1", Text(cup));
-		Assert.Equal(new[] { "pickup" }, AudioSource.HostPlayed.ToArray());
+		Assert.Equal(new[] { "pickup" }, Played);
 		Engine.RunSeconds(1.2f);
 		Assert.False(cup.gameObject.active);
 		Assert.Equal(-384f, cup.transform.position.y);
@@ -117,13 +99,13 @@ public class HiddenObjectTests : GameTest {
 		JadeBoxFound found = opener.GetComponent<JadeBoxFound>();
 		found.m_hiddenObject = box;
 		found.m_boxSprite = opener.GetComponent<Sprite>();
-		found.m_glowSprite = Make("glow", typeof(Sprite)).GetComponent<Sprite>();
-		found.m_jadeSprite = Make("jade", typeof(Sprite)).GetComponent<Sprite>();
-		found.m_boxUV = ScriptableObject.CreateInstance<SpriteUV>();
-		found.m_jadeUV = ScriptableObject.CreateInstance<SpriteUV>();
-		found.m_findBoxSFX = new AudioClip("find box", 0.5f);
-		found.m_openBoxSFX = new AudioClip("open box", 0.5f);
-		found.m_getJadeSFX = new AudioClip("get jade", 0.5f);
+		found.m_glowSprite = Spr("glow");
+		found.m_jadeSprite = Spr("jade");
+		found.m_boxUV = Var<SpriteUV>();
+		found.m_jadeUV = Var<SpriteUV>();
+		found.m_findBoxSFX = Clip("find box");
+		found.m_openBoxSFX = Clip("open box");
+		found.m_getJadeSFX = Clip("get jade");
 		Engine.Frame();
 
 		Click(box.gameObject);
@@ -135,7 +117,7 @@ public class HiddenObjectTests : GameTest {
 		Assert.Same(found.m_jadeUV, found.m_jadeSprite.GetSpriteUV());
 		Click(opener);
 		Engine.RunSeconds(1.5f);
-		Assert.Equal(new[] { "find box", "open box", "get jade" }, AudioSource.HostPlayed.ToArray());
+		Assert.Equal(new[] { "find box", "open box", "get jade" }, Played);
 		Assert.False(found.m_jadeSprite.gameObject.active);
 		Assert.Equal(-384f, found.m_jadeSprite.transform.position.y);
 		AssertNoErrors();
@@ -151,7 +133,7 @@ public class HiddenObjectTests : GameTest {
 		GameObject ring = Engine.Objects.Find(o => o.name == "ring(Clone)");
 		Assert.Equal(Chosen(1).transform.position, ring.transform.position);
 		Engine.Frame();
-		Assert.Equal(new[] { "pickup", "ring" }, AudioSource.HostPlayed.ToArray());
+		Assert.Equal(new[] { "pickup", "ring" }, Played);
 		AssertNoErrors();
 	}
 
@@ -162,7 +144,7 @@ public class HiddenObjectTests : GameTest {
 		absorber.transform.localScale = new Vector3(1024f, 768f, 1f);
 		HiddenObjectClickAbsorber penalty = absorber.GetComponent<HiddenObjectClickAbsorber>();
 		penalty.emitter = Make("miss", typeof(ParticleEmitter)).GetComponent<ParticleEmitter>();
-		penalty.clickypantsCursor = Make("cursor", typeof(Sprite)).GetComponent<Sprite>();
+		penalty.clickypantsCursor = Spr("cursor");
 		for (int i = 0; i < 3; i++) {
 			Press(new Vector2(300f, 300f));
 			Release();

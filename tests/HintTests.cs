@@ -3,19 +3,14 @@ using Xunit;
 
 /// <summary>Jobs 14, 15, 16 and 23 (all but skipping).</summary>
 public class HintTests : GameTest {
-	readonly StateString m_loc = New<StateString>();
-	readonly StateBool m_door = New<StateBool>();
+	readonly StateString m_loc = Var<StateString>();
+	readonly StateBool m_door = Var<StateBool>();
 	readonly PopupMessageDisplay m_popup;
 
-	static T New<T>() where T : ScriptableObject { return ScriptableObject.CreateInstance<T>(); }
-	static Sprite Spr() { return Make("sprite", typeof(Sprite)).GetComponent<Sprite>(); }
 
+	/// <summary>A new object of the component, filled before it wakes, and the more components.</summary>
 	static T Inactive<T>(System.Action<T> fill, params System.Type[] more) where T : Component {
-		var go = new GameObject(typeof(T).Name, more) { active = false };
-		T c = go.AddComponent<T>();
-		fill(c);
-		go.active = true;
-		return c;
+		return Add(new GameObject(typeof(T).Name, more), fill);
 	}
 
 	static GameObject Button(GameObject go, float x) {
@@ -25,11 +20,9 @@ public class HintTests : GameTest {
 	}
 
 	public HintTests() {
-		MakeCamera();
-		MakeInput();
-		Make("lockout", typeof(SkippableLockout));
+		MakeScene();
 		m_door.name = "door";
-		Inactive<StateManager>(s => { s.m_profileLocationVar = m_loc; s.m_allVars = new StateVariable[] { m_loc, m_door }; });
+		MakeState(m_loc, m_door).m_profileLocationVar = m_loc;
 		m_loc.Value = "Hall";
 		ChallengeGraph.Initialize(new TextAsset("begin\topen\nc\tdoor\nh\tOpen door\nl\tHall\nend\nbegin\tmap\nr\topen\nh\tRead map\nl\tLibrary\nend"));
 		Make("hints", typeof(HintStatus)).GetComponent<HintStatus>().m_secondsToFill = 2;
@@ -37,7 +30,7 @@ public class HintTests : GameTest {
 			p.text = p.gameObject.AddComponent<OnGUITextImage>();
 			p.m_backdropSprite = Spr();
 			p.m_continueSprite = Spr();
-			p.m_continueSpriteUV = New<SpriteUV>();
+			p.m_continueSpriteUV = Var<SpriteUV>();
 			p.m_emitters = new[] { p.gameObject.AddComponent<ParticleEmitter>() };
 		}, typeof(BoxCollider));
 		((BoxCollider)m_popup.collider).size = new Vector3(1024, 768, 1);
@@ -47,9 +40,9 @@ public class HintTests : GameTest {
 	public void FullMeterGivesHintPopup_NeedleAndLabelFollowMode() {
 		var go = Button(Make("hint", typeof(BoxCollider), typeof(HintButton)), 400);
 		var b = go.GetComponent<HintButton>();
-		b.m_hintLabel = New<SpriteUV>();
-		b.m_cantSkipLabel = New<SpriteUV>();
-		b.m_skipLabel = New<SpriteUV>();
+		b.m_hintLabel = Var<SpriteUV>();
+		b.m_cantSkipLabel = Var<SpriteUV>();
+		b.m_skipLabel = Var<SpriteUV>();
 		Sprite label = b.m_labelSprite = Spr();
 		Transform needle = b.m_needlePivot = Make("needle").transform;
 		b.m_fullRotation = 90;
@@ -135,36 +128,36 @@ public class HintTests : GameTest {
 	public void HelpButtonPlaysHelpVoiceOnce() {
 		var audio = Make("audio", typeof(AudioManager), typeof(AudioSource));
 		audio.GetComponent<AudioManager>().m_VoiceAudioSource = audio.GetComponent<AudioSource>();
-		Inactive<Subtitles>(s => { s.m_characters = new SubtitleCharacter[0]; s.m_subtitleBacking = Make("b", typeof(MeshRenderer)); });
+		MakeSubtitles();
 		var help = Inactive<PuzzleHelp>(h => {
 			Button(h.gameObject, -400);
 			h.m_sprite = h.GetComponent<Sprite>();
-			h.m_spriteUV = New<SpriteUV>();
+			h.m_spriteUV = Var<SpriteUV>();
 		}, typeof(Sprite), typeof(BoxCollider));
 		Assert.Equal(100, help.transform.position.x);
 		var puzzle = Make("puzzle", typeof(DWPuzzle)).GetComponent<DWPuzzle>();
-		SubtitledAudio voice = puzzle.m_helpVoice = New<SubtitledAudio>();
-		voice.audioClip = new AudioClip("help voice", 2);
+		SubtitledAudio voice = puzzle.m_helpVoice = Var<SubtitledAudio>();
+		voice.audioClip = Clip("help voice", 2);
 		voice.lines = new[] { new SubtitleLine { text = "Turn the dials", endTime = 2 } };
 		puzzle.Active = true;
 		Assert.Equal(-400, help.transform.position.x);
 		Click(help.gameObject);
 		Click(help.gameObject);
-		Assert.Equal(new[] { "help voice" }, AudioSource.HostPlayed);
+		Assert.Equal(new[] { "help voice" }, Played);
 		Assert.Contains("Label: Turn the dials", GUI.HostShown);
 		AssertNoErrors();
 	}
 
 	[Fact]
 	public void PopupShowsTextAndImageUntilALateTap() {
-		var note = New<PopupMessage>();
+		var note = Var<PopupMessage>();
 		note.key = "A note";
 		note.image = new Texture2D(4, 4) { name = "note" };
-		var style = New<PopupMessageStyle>();
-		style.m_backdropSpriteUV = New<SpriteUV>();
+		var style = Var<PopupMessageStyle>();
+		style.m_backdropSpriteUV = Var<SpriteUV>();
 		style.m_textImageRect = new Rect(10, 20, 300, 200);
 		PopupMessageDisplay.ShowMessage(note, style);
-		PopupMessageDisplay.ShowMessage(New<PopupMessage>(), null);
+		PopupMessageDisplay.ShowMessage(Var<PopupMessage>(), null);
 		Click(m_popup.gameObject);
 		Assert.Equal(new[] { "Image: note", "Label: A note" }, GUI.HostShown);
 		Assert.Contains("Warning: Was already showing a popup message.", Debug.HostLog);
@@ -193,7 +186,7 @@ public class HintTests : GameTest {
 	[Fact]
 	public void MenuButtonOpensMenu_BadgeFollowsNode() {
 		Inactive<GameSystemGUI>(g => {
-			g.m_guiSkin = New<GUISkin>();
+			g.m_guiSkin = Var<GUISkin>();
 			g.inputBlocker = Make("blocker", typeof(BoxCollider)).collider;
 			g.m_titleSceneName = "Title";
 		});

@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -24,25 +23,9 @@ public class InputTests : GameTest {
 		MakeInput();
 	}
 
-	static GameObject Box(string name, float x, float y, float z, float size, params Type[] types) {
-		GameObject go = Make(name, types);
-		go.AddComponent<BoxCollider>();
-		go.transform.position = new Vector3(x, y, z);
-		go.transform.localScale = new Vector3(size, size, 1f);
-		return go;
-	}
-
-	/// <summary>Adds a component whose inspector fields its Awake reads.</summary>
-	static T Add<T>(GameObject go, Action<T> fill) where T : Component {
-		go.active = false;
-		T c = go.AddComponent<T>();
-		fill(c);
-		go.active = true;
-		return c;
-	}
-
-	static void Set(object o, string field, object value) {
-		o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, value);
+	/// <summary>A clickable object at (x, y, z).</summary>
+	GameObject Box(string name, float x, float y, float z, float size, params Type[] types) {
+		return Box(name, new Vector3(x, y, z), size, types);
 	}
 
 	[Fact]
@@ -85,7 +68,7 @@ public class InputTests : GameTest {
 	public void QuickMissClicksBringTheAbsorberInFrontOfTheHiddenObjects() {
 		HiddenObjectClickAbsorber absorber = Box("Absorber", 0, 0, 100, 2000).AddComponent<HiddenObjectClickAbsorber>();
 		absorber.emitter = Make("Sparks", typeof(ParticleEmitter)).GetComponent<ParticleEmitter>();
-		absorber.clickypantsCursor = Make("Cursor", typeof(Sprite)).GetComponent<Sprite>();
+		absorber.clickypantsCursor = Spr("Cursor");
 		Log vase = Box("Vase", 200, 100, 0, 50, typeof(Log)).GetComponent<Log>();
 
 		for (int i = 0; i < 3; ++i) {
@@ -132,15 +115,7 @@ public class InputTests : GameTest {
 
 	[Fact]
 	public void DraggedCarStaysInItsFreeCellsAndSnapsOnRelease() {
-		TrafficGrid grid = Make("Grid").AddComponent<TrafficGrid>();
-		grid.transform.position = new Vector3(-400, -300, 0);
-		grid.m_cellsX = 8;
-		grid.m_cellsY = 6;
-		grid.m_cellSize = 100;
-		grid.m_oppositeCorner = Make("Corner").transform;
-		grid.m_oppositeCorner.parent = grid.transform;
-		grid.m_oppositeCorner.localPosition = new Vector3(800, 600, 0);
-		grid.m_blockerBlocker = Make("Blocker", typeof(BoxCollider)).collider;
+		TrafficGrid grid = MakeGrid(Make("Blocker", typeof(BoxCollider)).collider);
 		TrafficCar car = Car(grid, 0);
 		grid.m_cars = new TrafficCar[] { car, Car(grid, 5) };
 
@@ -153,7 +128,7 @@ public class InputTests : GameTest {
 		AssertNoErrors();
 	}
 
-	static TrafficCar Car(TrafficGrid grid, int x) {
+	TrafficCar Car(TrafficGrid grid, int x) {
 		TrafficCar car = Box("Car" + x, 0, 0, 0, 100, typeof(TrafficCar), typeof(Draggable)).GetComponent<TrafficCar>();
 		car.transform.localScale = new Vector3(200, 100, 1);
 		car.transform.parent = grid.transform;

@@ -12,9 +12,7 @@ public class InventoryTests : GameTest {
 	readonly Sprite[] m_slots = new Sprite[2], m_counts = new Sprite[2];
 	readonly InventoryDisplay m_display;
 
-	static T Var<T>() where T : ScriptableObject { return ScriptableObject.CreateInstance<T>(); }
 	static SpriteUV Uv(float size) { SpriteUV uv = Var<SpriteUV>(); uv.size = new Vector2(size, size); return uv; }
-	static AudioClip Clip(string name) { return new AudioClip(name, 1f); }
 
 	static InventoryItem Item(string name, StateBool[] on, StateInt[] count, params StateBool[] off) {
 		InventoryItem item = Var<InventoryItem>();
@@ -27,35 +25,20 @@ public class InventoryTests : GameTest {
 		return item;
 	}
 
-	static GameObject Box(string name, float x, float y, float size, params System.Type[] types) {
-		GameObject go = Make(name, types);
-		go.AddComponent<BoxCollider>();
-		go.transform.position = new Vector3(x, y, -10f);
-		go.transform.localScale = new Vector3(size, size, 1f);
-		return go;
-	}
-
 	public InventoryTests() {
-		MakeCamera();
-		MakeInput();
+		MakeScene();
 		GameGUIManager.Visible = true;
-		Make("lockout", typeof(SkippableLockout));
-		GameObject sys = new GameObject("state");
-		sys.active = false;
-		StateManager state = sys.AddComponent<StateManager>();
-		state.m_allVars = new StateVariable[] { m_haveA, m_usedA, m_merged, m_countB, state.m_profileHOSeedVar = Var<StateInt>() };
-		sys.active = true;
+		StateInt seed = Var<StateInt>();
+		MakeState(m_haveA, m_usedA, m_merged, m_countB, seed).m_profileHOSeedVar = seed;
 		ProfileManager.SetCurrentProfile(ProfileManager.CreateProfile("Ann"));
 
 		m_a = Item("Apple", new[] { m_haveA }, s_noInts, m_usedA, m_merged);
 		m_b = Item("Bell", new StateBool[0], new[] { m_countB }, m_merged);
 		m_m = Item("Machine", new[] { m_merged }, s_noInts);
-		GameObject bar = Box("tab", 0f, -350f, 400f);
-		bar.transform.Translate(0f, 0f, 10f);
-		bar.AddComponent<InventoryTab>().m_mouseOverRect = new Rect(-512f, -384f, 1024f, 768f);
+		Box("tab", 0f, -350f, 400f).AddComponent<InventoryTab>().m_mouseOverRect = new Rect(-512f, -384f, 1024f, 768f);
 		m_display = Make("inventory").AddComponent<InventoryDisplay>();
 		for (int i = 0; i < 2; i++) {
-			m_slots[i] = Box("slot", 100f * i - 50f, -350f, 80f, typeof(InventoryButton), typeof(Sprite)).GetComponent<Sprite>();
+			m_slots[i] = Box("slot", new Vector3(100f * i - 50f, -350f, -10f), 80f, typeof(InventoryButton), typeof(Sprite)).GetComponent<Sprite>();
 			m_slots[i].GetComponent<InventoryButton>().m_slotNumber = i;
 			m_counts[i] = Make("count").AddComponent<Sprite>();
 		}
@@ -64,9 +47,9 @@ public class InventoryTests : GameTest {
 		m_display.m_itemCountSlots = m_counts;
 		m_display.m_quantitySpriteUVs = m_quantities;
 		m_display.m_inventoryItemCursorFollower = Make("cursor").AddComponent<CursorFollower>();
-		m_display.m_getItemSound = Clip("get");
-		m_display.m_cancelItemSound = Clip("cancel");
-		m_display.m_assemblySFX = Clip("assemble");
+		m_display.m_getItemSound = Clip("get", 1f);
+		m_display.m_cancelItemSound = Clip("cancel", 1f);
+		m_display.m_assemblySFX = Clip("assemble", 1f);
 		m_display.m_merges = new ItemMerge[0];
 		m_display.m_mergeBackground = Make("merge", typeof(Animation)).AddComponent<Sprite>();
 		foreach (string clip in new[] { "intro", "outro" })
@@ -121,14 +104,14 @@ public class InventoryTests : GameTest {
 
 	[Fact]
 	public void DroppedItemIsUsedOrFliesBack() {
-		CogSpot spot = Box("spot", 0f, 100f, 100f, typeof(Sprite)).AddComponent<CogSpot>();
+		CogSpot spot = Box("spot", new Vector3(0f, 100f, -10f), 100f, typeof(Sprite)).AddComponent<CogSpot>();
 		spot.m_id = 1;
 		spot.m_oldCog1 = m_a;
 		spot.m_itemUsedVars = new[] { m_usedA, Var<StateBool>(), Var<StateBool>() };
 		spot.m_cogPlacedHereVar = Var<StateBool>();
 		spot.m_specialCogSlotVar = Var<StateInt>();
 		spot.m_oldCogUV = Uv(100f);
-		spot.m_placementSound = Clip("place");
+		spot.m_placementSound = Clip("place", 1f);
 		m_haveA.Value = true;
 		m_countB.Value = 1;
 		Engine.Frame();
@@ -141,7 +124,7 @@ public class InventoryTests : GameTest {
 		Assert.True(m_usedA.Value);
 		Assert.Same(m_b.m_icon, m_slots[0].GetSpriteUV());
 		Assert.Same(spot.m_oldCogUV, spot.GetComponent<Sprite>().GetSpriteUV());
-		Assert.Equal(new[] { "cancel", "place" }, AudioSource.HostPlayed.ToArray());
+		Assert.Equal(new[] { "cancel", "place" }, Played);
 		AssertNoErrors();
 	}
 
@@ -154,7 +137,7 @@ public class InventoryTests : GameTest {
 		Assert.True(m_merged.Value);
 		Assert.Same(m_m.m_icon, m_slots[0].GetSpriteUV());
 		Assert.Null(m_slots[1].GetSpriteUV());
-		Assert.Equal(new[] { "assemble" }, AudioSource.HostPlayed.ToArray());
+		Assert.Equal(new[] { "assemble" }, Played);
 		AssertNoErrors();
 	}
 
@@ -166,9 +149,9 @@ public class InventoryTests : GameTest {
 		tab.m_items = new[] { slot };
 		tab.m_vars = new[] { bonus };
 		tab.m_bonusEffectPrefab = Make("effect");
-		tab.m_findItemSound = Clip("bonus");
+		tab.m_findItemSound = Clip("bonus", 1f);
 		tab.m_attractRate = 500f;
-		GameObject toy = Box("toy", 0f, 0f, 50f, typeof(Sprite), typeof(BonusItem));
+		GameObject toy = Box("toy", new Vector3(0f, 0f, -10f), 50f, typeof(Sprite), typeof(BonusItem));
 		toy.GetComponent<BonusItem>().m_var = bonus;
 		toy.GetComponent<Sprite>().SetSpriteUV(m_big);
 		Sprite prefab = Make("parade item", typeof(BoxCollider), typeof(ItemParadeItem), typeof(Animation)).AddComponent<Sprite>();
@@ -181,7 +164,7 @@ public class InventoryTests : GameTest {
 		parade.m_items = new[] { new ItemParadePair { item = m_a, largeSprite = m_big, m_stateVariable = m_haveA } };
 		parade.m_itemPrefab = prefab;
 		parade.m_maxItemSpriteSize = new Vector2(200f, 200f);
-		parade.m_appearSFX = new[] { Clip("pop") };
+		parade.m_appearSFX = new[] { Clip("pop", 1f) };
 		parade.m_setToTrueWhenDone = new[] { done };
 		parade.m_exitNode = "Next";
 		go.active = true;

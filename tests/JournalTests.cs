@@ -4,16 +4,12 @@ using Xunit;
 
 /// <summary>Job 30: the journal.</summary>
 public class JournalTests : GameTest {
-	readonly StateBool[] m_unlocked = { V<StateBool>(), V<StateBool>(), V<StateBool>() };
-	readonly StateBool m_tutorial = V<StateBool>(), m_docksSeen = V<StateBool>();
-	readonly StateInt m_read = V<StateInt>();
+	readonly StateBool[] m_unlocked = { Var<StateBool>(), Var<StateBool>(), Var<StateBool>() };
+	readonly StateBool m_tutorial = Var<StateBool>(), m_docksSeen = Var<StateBool>();
+	readonly StateInt m_read = Var<StateInt>();
 	Book m_book;
 	GameObject m_button, m_next, m_prev, m_visited;
 	Renderer m_glow;
-
-	static T V<T>() where T : ScriptableObject { return ScriptableObject.CreateInstance<T>(); }
-	static AudioClip Clip(string name) { return new AudioClip(name, 0.5f); }
-	static Sprite S(string name) { return Make(name, typeof(Sprite)).GetComponent<Sprite>(); }
 
 	static GameObject Box(string name, float x, Transform parent, params Type[] types) {
 		GameObject go = Make(name, types);
@@ -24,14 +20,6 @@ public class JournalTests : GameTest {
 		return go;
 	}
 
-	static T Add<T>(GameObject go, Action<T> fill) where T : Component {
-		go.active = false;
-		T c = go.AddComponent<T>();
-		fill(c);
-		go.active = true;
-		return c;
-	}
-
 	static Transform Child(string name, Transform parent, float x) {
 		Transform t = Make(name).transform;
 		t.parent = parent;
@@ -40,7 +28,7 @@ public class JournalTests : GameTest {
 	}
 
 	void Area(string name, float x, Transform page, StateBool seen) {
-		MapSprite fog = Add<MapSprite>(S(name + " fog").gameObject, s => s.m_visibleVar = seen);
+		MapSprite fog = Add<MapSprite>(Spr(name + " fog").gameObject, s => s.m_visibleVar = seen);
 		fog.transform.parent = page;
 		Add<MapArea>(Box(name, x, page), a => { a.m_areaName = name; a.m_linkedSprite = fog; });
 	}
@@ -48,23 +36,20 @@ public class JournalTests : GameTest {
 	/// <summary>A small screen; a hidden book of pages Map, Notes, Last.</summary>
 	void MakeJournal(string location) {
 		Screen.HostSetSize(480, 320);
-		MakeCamera();
-		MakeInput();
+		MakeScene(true);
 		GameGUIManager.Visible = true;
-		Make("lockout", typeof(SkippableLockout));
-		Make("skip", typeof(Sprite), typeof(SkipButton));
-		StateString where = V<StateString>();
-		Add<StateManager>(Make("state"), s => { s.m_profileLocationVar = where; s.m_profileHOSeedVar = V<StateInt>(); s.m_allVars = new StateVariable[0]; });
+		StateString where = Var<StateString>();
+		Add<StateManager>(Make("state"), s => { s.m_profileLocationVar = where; s.m_profileHOSeedVar = Var<StateInt>(); s.m_allVars = new StateVariable[0]; });
 		where.Value = location;
 		Add<PopupMessageDisplay>(Make("popup", typeof(OnGUITextImage)), d => {
 			d.text = d.GetComponent<OnGUITextImage>();
-			d.m_backdropSprite = S("backdrop");
-			d.m_continueSprite = S("continue");
+			d.m_backdropSprite = Spr("backdrop");
+			d.m_continueSprite = Spr("continue");
 			d.m_emitters = new ParticleEmitter[0];
 		});
 		GameObject map = Child("Map", null, 5000f).gameObject;
 		Area("Docks", -50f, map.transform, m_docksSeen);
-		Area("Caves", -100f, map.transform, V<StateBool>());
+		Area("Caves", -100f, map.transform, Var<StateBool>());
 		Transform locator = Child("Locator", map.transform, 0f);
 		Child("Docks", locator, -50f).gameObject.AddComponent<MapLocation>().m_nodeName = "Docks";
 		Add<MapLocator>(locator.gameObject, l => l.m_indicator = Child("Marker", map.transform, 0f));
@@ -76,7 +61,7 @@ public class JournalTests : GameTest {
 		m_next = Box("Next", 150f, root, typeof(JournalPageButton));
 		m_prev = Box("Prev", -150f, root, typeof(JournalPageButton));
 		m_prev.GetComponent<JournalPageButton>().m_pageTurn = -1;
-		Sprite visited = S("Visited");
+		Sprite visited = Spr("Visited");
 		GameObject go = Child("Book", root, 0f).gameObject;
 		m_book = Add<Book>(go, b => {
 			b.m_bookOpenSound = Clip("open");
@@ -89,15 +74,15 @@ public class JournalTests : GameTest {
 			b.m_highestPageReadVar = m_read;
 			b.m_visitedIcons = new[] { visited };
 			m_visited = visited.gameObject;
-			b.m_unvisitedIcons = new[] { S("Unvisited") };
+			b.m_unvisitedIcons = new[] { Spr("Unvisited") };
 			b.m_visitedVars = new[] { m_docksSeen };
 			b.m_tutorialCompleteVar = m_tutorial;
-			b.m_tutorialMessage = V<PopupMessage>();
+			b.m_tutorialMessage = Var<PopupMessage>();
 			b.m_tutorialMessage.key = "Pinch to zoom";
 		});
 		m_button = Box("Button", 200f, null, typeof(Animation));
 		m_button.animation.clip = new AnimationClip("bounce", 1f);
-		Add<BookButton>(m_button, b => { b.m_newEntryGlow = S("glow"); m_glow = b.m_newEntryGlow.renderer; b.m_journalItemAdded = Clip("added"); b.m_attractRate = 500f; });
+		Add<BookButton>(m_button, b => { b.m_newEntryGlow = Spr("glow"); m_glow = b.m_newEntryGlow.renderer; b.m_journalItemAdded = Clip("added"); b.m_attractRate = 500f; });
 		m_docksSeen.Value = m_unlocked[0].Value = true;
 		m_unlocked[1].Value = true;
 		Engine.Frame();
@@ -140,7 +125,7 @@ public class JournalTests : GameTest {
 
 		Click(m_button);
 		Assert.False(Book.Open || m_book.gameObject.active || m_glow.enabled);
-		Assert.Equal(new[] { "open", "turn", "close" }, AudioSource.HostPlayed);
+		Assert.Equal(new[] { "open", "turn", "close" }, Played);
 		AssertNoErrors();
 	}
 
@@ -158,7 +143,7 @@ public class JournalTests : GameTest {
 		Assert.DoesNotContain(Engine.Objects, o => o.name == "Journal Pickup Actor");
 		Assert.True(m_button.animation.isPlaying);
 		Assert.Equal(new[] { "Map", "Notes", "Last" }, m_book.SaveToStrings());
-		Assert.Equal(new[] { "added" }, AudioSource.HostPlayed);
+		Assert.Equal(new[] { "added" }, Played);
 		Book.Open = true;
 		Assert.Equal("Last(Clone)", Shown().name);
 		AssertNoErrors();
@@ -186,7 +171,7 @@ public class JournalTests : GameTest {
 		m_next.GetComponent<JournalPageButton>().m_pageTurn = 0;
 		Click(m_next);
 		Assert.Equal("Map(Clone)", Shown().name);
-		Assert.Equal(new[] { "open", "turn", "turn" }, AudioSource.HostPlayed);
+		Assert.Equal(new[] { "open", "turn", "turn" }, Played);
 		Transform root = m_book.transform.parent;
 		Pinch(100f, TouchPhase.Began);
 		Pinch(300f, TouchPhase.Ended);

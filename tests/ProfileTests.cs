@@ -20,36 +20,12 @@ public class ProfileTests : GameTest
 		public void OnStateChange() { m_calls++; }
 	}
 
-	static T Var<T>(string name) where T : StateVariable
-	{
-		T v = ScriptableObject.CreateInstance<T>();
-		v.name = name;
-		return v;
-	}
-
 	/// <summary>Loads the title scene: the system objects (state, audio, GUI) and its node.</summary>
 	void Title()
 	{
 		Engine.RegisterScene("Title", delegate
 		{
-			GameObject sys = new GameObject(" SystemGUI");
-			sys.active = false;
-			StateManager state = sys.AddComponent<StateManager>();
-			state.m_profileHOSeedVar = Var<StateInt>("seed");
-			state.m_profileLocationVar = m_location;
-			state.m_allVars = new StateVariable[] { state.m_profileHOSeedVar, m_flag, m_count, m_location, m_doors };
-			AudioManager audio = sys.AddComponent<AudioManager>();
-			audio.m_BGMAudioSource = sys.AddComponent<AudioSource>();
-			audio.m_AmbAudioSource = sys.AddComponent<AudioSource>();
-			GameSystemGUI gui = sys.AddComponent<GameSystemGUI>();
-			gui.m_guiSkin = ScriptableObject.CreateInstance<GUISkin>();
-			gui.inputBlocker = new GameObject("Blocker", typeof(BoxCollider)).collider;
-			gui.m_titleSceneName = "Title";
-			gui.m_profileLocationVar = m_location;
-			gui.m_fullVersionOption = ScriptableObject.CreateInstance<OptionBool>();
-			gui.m_fullVersionProfileVar = Var<StateBool>("needsFull");
-			sys.active = true;
-			Object.DontDestroyOnLoad(sys);
+			MakeTitleSystem(m_location, Var<StateBool>("needsFull"), Var<GUISkin>(), new StateVariable[] { m_flag, m_count, m_location, m_doors });
 			Make("Node", typeof(Node));
 		});
 		Engine.LoadLevelNow("Title");
@@ -67,11 +43,6 @@ public class ProfileTests : GameTest
 	{
 		GUI.HostPress(control);
 		Engine.RunSeconds(0.5f);
-	}
-
-	static void Shows(params string[] entries)
-	{
-		foreach (string e in entries) Assert.Contains(e, GUI.HostShown);
 	}
 
 	[Fact]

@@ -3,15 +3,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>Jobs 34-42: alchemy, Caines safe and blocker, chest, clock, cogs, controls, cooking, coupling, cryo tubes.</summary>
-public class PuzzleTestsA : GameTest {
-	readonly GameObject m_scene;
-	readonly SpriteUV m_doneUV = Var<SpriteUV>();
-	Sprite m_done;
-
-	static T Var<T>() where T : ScriptableObject { return ScriptableObject.CreateInstance<T>(); }
-	static AudioClip Clip(string name) { return new AudioClip(name, 0.2f); }
-	static Sprite Spr(string name) { return Make(name, typeof(Sprite)).GetComponent<Sprite>(); }
-	static System.Collections.Generic.List<string> Played { get { return AudioSource.HostPlayed; } }
+public class PuzzleTestsA : PuzzleTest {
+	/// <summary>These puzzles' sounds are short.</summary>
+	static AudioClip Clip(string name) { return Clip(name, 0.2f); }
 
 	static SubtitledAudio Voice(string name) {
 		SubtitledAudio voice = Var<SubtitledAudio>();
@@ -20,59 +14,26 @@ public class PuzzleTestsA : GameTest {
 		return voice;
 	}
 
-	/// <summary>The scene: input, state, audio, subtitles, lockout, fanfare, skip button, and a root in the activity mode.</summary>
-	public PuzzleTestsA() {
-		MakeCamera();
-		MakeInput();
-		GameObject sys = new GameObject("sys");
-		sys.active = false;
-		sys.AddComponent<StateManager>().m_allVars = new StateVariable[0];
-		AudioManager audio = sys.AddComponent<AudioManager>();
-		audio.m_BGMAudioSource = audio.m_AmbAudioSource = audio.m_VoiceAudioSource = sys.AddComponent<AudioSource>();
-		Subtitles subs = sys.AddComponent<Subtitles>();
-		subs.m_characters = new SubtitleCharacter[0];
-		subs.m_subtitleBacking = Make("backing", typeof(MeshRenderer));
-		sys.AddComponent<CompletionFanfare>().m_sound = Clip("fanfare");
-		sys.active = true;
-		GameObject lockout = Make("lockout", typeof(SkippableLockout));
-		lockout.layer = Layer.IgnoreRaycast;
-		lockout.transform.position = new Vector3(0f, 0f, -500f);
-		lockout.AddComponent<BoxCollider>().size = new Vector3(2000f, 2000f, 1f);
-		Make("skip", typeof(Sprite), typeof(SkipButton));
-		m_scene = Make("scene", typeof(MetaState));
-		m_scene.GetComponent<MetaState>().m_state = MetaState.ACTIVITY;
-	}
-
-	/// <summary>A clickable object of the scene (60 units square).</summary>
-	GameObject Box(string name, float x, float y, params System.Type[] types) {
-		GameObject go = Make(name, types);
-		go.transform.parent = m_scene.transform;
-		go.transform.position = new Vector3(x, y, 0f);
-		go.AddComponent<BoxCollider>().size = new Vector3(60f, 60f, 1f);
-		return go;
-	}
-
-	/// <summary>A completion queue that shows m_doneUV on m_done.</summary>
-	ActionQueue Done() {
-		GameObject go = Make("done", typeof(SetSpriteUVAction), typeof(ActionQueue));
-		go.GetComponent<SetSpriteUVAction>().m_target = m_done = Spr("door");
-		go.GetComponent<SetSpriteUVAction>().m_uv = m_doneUV;
-		return go.GetComponent<ActionQueue>();
+	/// <summary>The puzzle scene under a root, with audio and subtitles, and a lockout that takes the clicks while on.</summary>
+	public PuzzleTestsA() : base(true, Clip("fanfare")) {
+		AudioManager audio = Make("audio", typeof(AudioSource), typeof(AudioManager)).GetComponent<AudioManager>();
+		audio.m_BGMAudioSource = audio.m_AmbAudioSource = audio.m_VoiceAudioSource = audio.GetComponent<AudioSource>();
+		MakeSubtitles();
+		m_lockout.layer = Layer.IgnoreRaycast;
+		m_lockout.transform.position = new Vector3(0f, 0f, -500f);
+		m_lockout.AddComponent<BoxCollider>().size = new Vector3(2000f, 2000f, 1f);
 	}
 
 	void AssertDone(Puzzle puzzle, bool fanfare) {
-		Assert.Same(m_doneUV, m_done.GetSpriteUV());
-		Assert.False(puzzle && puzzle.Active);
-		Assert.Equal(fanfare, Played.Contains("fanfare"));
 		Assert.False(SkippableLockout.Active());
-		AssertNoErrors();
+		AssertCompleted(puzzle, fanfare);
 	}
 
 	[Fact]
 	public void AlchemyMakesTheGoalFromSuppliedItems() {
-		AlchemySlot supply = Box("supply", -300f, 0f, typeof(AlchemySlot)).GetComponent<AlchemySlot>();
-		AlchemySlot input = Box("input", 0f, 0f, typeof(AlchemySlot)).GetComponent<AlchemySlot>();
-		AlchemySlot output = Box("output", 300f, 0f, typeof(AlchemySlot)).GetComponent<AlchemySlot>();
+		AlchemySlot supply = Box("supply", -300f, 0f, 60f, typeof(AlchemySlot)).GetComponent<AlchemySlot>();
+		AlchemySlot input = Box("input", 0f, 0f, 60f, typeof(AlchemySlot)).GetComponent<AlchemySlot>();
+		AlchemySlot output = Box("output", 300f, 0f, 60f, typeof(AlchemySlot)).GetComponent<AlchemySlot>();
 		AlchemyItem salt = Make("salt", typeof(AlchemyItem)).GetComponent<AlchemyItem>();
 		AlchemyItem gold = Make("gold", typeof(AlchemyItem)).GetComponent<AlchemyItem>();
 		salt.m_id = 1;
@@ -81,7 +42,7 @@ public class PuzzleTestsA : GameTest {
 		gold.m_isGoal = true;
 		supply.m_isSupply = true;
 		supply.m_occupant = salt;
-		AlchemyMachine machine = Box("machine", 0f, -200f, typeof(AlchemyMachine)).GetComponent<AlchemyMachine>();
+		AlchemyMachine machine = Box("machine", 0f, -200f, 60f, typeof(AlchemyMachine)).GetComponent<AlchemyMachine>();
 		machine.m_inputSlots = new[] { input };
 		machine.m_outputSlot = output;
 		machine.m_reactions = new[] { new AlchemyReaction { inputs = new[] { salt }, output = gold } };
@@ -90,7 +51,7 @@ public class PuzzleTestsA : GameTest {
 		machine.m_alchemySFX = Clip("zap");
 		machine.m_zaps = new SpriteAnimation[0];
 		machine.m_glow = Spr("glow");
-		machine.m_actionQueueOnCompleted = Done();
+		machine.m_actionQueueOnCompleted = m_queue;
 		Engine.Frame();
 
 		Click(machine.gameObject);
@@ -112,14 +73,14 @@ public class PuzzleTestsA : GameTest {
 	public void CainesSafeOpensWhenTheSpokeReachesTheLastRing() {
 		StateBool on = Var<StateBool>(), off = Var<StateBool>();
 		on.Value = true;
-		CainesBlocker blocker = Box("blocker", 0f, -250f, typeof(CainesBlocker)).GetComponent<CainesBlocker>();
+		CainesBlocker blocker = Box("blocker", 0f, -250f, 60f, typeof(CainesBlocker)).GetComponent<CainesBlocker>();
 		blocker.m_enabler = on;
 		blocker.m_disabler = off;
 		blocker.m_subs = new[] { Voice("caine") };
 		CainesSafePuzzle safe = Make("safe", typeof(CainesSafePuzzle)).GetComponent<CainesSafePuzzle>();
 		CainesSafeRing[] rings = new CainesSafeRing[2];
 		for (int i = 0; i < 2; i++) {
-			rings[i] = Box("ring", 200f * i - 100f, 0f, typeof(CainesSafeRing)).GetComponent<CainesSafeRing>();
+			rings[i] = Box("ring", 200f * i - 100f, 0f, 60f, typeof(CainesSafeRing)).GetComponent<CainesSafeRing>();
 			rings[i].m_openings = i == 0 ? new[] { false, true, false } : new[] { false };
 			rings[i].m_meddlesWith = new CainesSafeRing[0];
 			rings[i].m_turnSFX = Clip("turn");
@@ -129,7 +90,7 @@ public class PuzzleTestsA : GameTest {
 		spoke.m_glow = Make("glow", typeof(MeshRenderer)).renderer;
 		safe.m_spokes = new[] { spoke };
 		safe.m_rings = rings;
-		safe.m_actionQueueOnCompleted = Done();
+		safe.m_actionQueueOnCompleted = m_queue;
 		Engine.Frame();
 		Click(blocker.gameObject);
 		off.Value = true;
@@ -154,7 +115,7 @@ public class PuzzleTestsA : GameTest {
 		ChestMaster chest = Make("chest", typeof(ChestMaster)).GetComponent<ChestMaster>();
 		ChestPiece[] pieces = new ChestPiece[2];
 		for (int i = 0; i < 2; i++) {
-			pieces[i] = Box("piece", 200f * i - 100f, 0f, typeof(ChestPiece)).GetComponent<ChestPiece>();
+			pieces[i] = Box("piece", 200f * i - 100f, 0f, 60f, typeof(ChestPiece)).GetComponent<ChestPiece>();
 			pieces[i].m_rotation = 3;
 			pieces[i].m_meddlesWith = new ChestPiece[0];
 			pieces[i].m_glow = Make("glow");
@@ -164,7 +125,7 @@ public class PuzzleTestsA : GameTest {
 		pieces[1].m_brokenUnlessVar = mended;
 		chest.m_pieces = pieces;
 		chest.m_fixedVar = fixedVar;
-		chest.m_actionQueueOnCompleted = Done();
+		chest.m_actionQueueOnCompleted = m_queue;
 		Engine.Frame();
 		Assert.False(chest.Active);
 		fixedVar.Value = true;
@@ -184,17 +145,17 @@ public class PuzzleTestsA : GameTest {
 	[Theory, InlineData(false), InlineData(true)]
 	public void ClockStopsAtTheGoalHours(bool skip) {
 		StateInt hour1 = Var<StateInt>(), hour2 = Var<StateInt>();
-		ClockPuzzle clock = Box("clock", 0f, 300f, typeof(ClockPuzzle)).GetComponent<ClockPuzzle>();
+		ClockPuzzle clock = Box("clock", 0f, 300f, 60f, typeof(ClockPuzzle)).GetComponent<ClockPuzzle>();
 		clock.m_goalVar1 = hour1;
 		clock.m_goalVar2 = hour2;
 		clock.m_goalVal1 = 1;
 		clock.m_goalVal2 = 11;
-		clock.m_actionQueueOnCompleted = Done();
+		clock.m_actionQueueOnCompleted = m_queue;
 		ClockHand hand = Make("hand", typeof(ClockHand)).GetComponent<ClockHand>();
 		hand.m_var = hour2;
 		ClockWeight[] weights = new ClockWeight[2];
 		for (int i = 0; i < 2; i++) {
-			weights[i] = Box("weight", 200f * i - 100f, 0f, typeof(ClockWeight)).GetComponent<ClockWeight>();
+			weights[i] = Box("weight", 200f * i - 100f, 0f, 60f, typeof(ClockWeight)).GetComponent<ClockWeight>();
 			weights[i].m_var = i == 0 ? hour1 : hour2;
 			weights[i].m_adjustment = 1 - 2 * i;
 			weights[i].m_puzzle = clock;
@@ -270,14 +231,14 @@ public class PuzzleTestsA : GameTest {
 
 	[Fact]
 	public void ControlsRepeatTheGrowingSequence() {
-		ControlsPuzzle pad = Box("pad", 0f, 300f, typeof(ControlsPuzzle)).GetComponent<ControlsPuzzle>();
+		ControlsPuzzle pad = Box("pad", 0f, 300f, 60f, typeof(ControlsPuzzle)).GetComponent<ControlsPuzzle>();
 		pad.m_buttons = new ControlsButton[4];
 		pad.m_progressBars = new Sprite[5];
 		for (int i = 0; i < 5; i++) {
 			pad.m_progressBars[i] = Spr("bar");
 		}
 		for (int i = 0; i < 4; i++) {
-			GameObject go = Box("button", 100f * i - 150f, 0f);
+			GameObject go = Box("button", 100f * i - 150f, 0f, 60f);
 			go.active = false;
 			ControlsButton button = pad.m_buttons[i] = go.AddComponent<ControlsButton>();
 			button.m_index = i + 1;
@@ -287,7 +248,7 @@ public class PuzzleTestsA : GameTest {
 		}
 		pad.m_levelUpAction = Make("up", typeof(ActionQueue)).GetComponent<ActionQueue>();
 		pad.m_failureAction = Make("fail", typeof(ActionQueue)).GetComponent<ActionQueue>();
-		pad.m_actionQueueOnCompleted = Done();
+		pad.m_actionQueueOnCompleted = m_queue;
 		Engine.RunSeconds(1.4f);
 		Assert.Equal(new[] { "pad2" }, Played);
 
@@ -315,7 +276,7 @@ public class PuzzleTestsA : GameTest {
 		CookingPuzzle pot = Make("pot", typeof(CookingPuzzle)).GetComponent<CookingPuzzle>();
 		CookingIngredient[] items = new CookingIngredient[3];
 		for (int i = 0; i < 3; i++) {
-			items[i] = Box("item", 200f * i - 200f, 0f, typeof(CookingIngredient)).GetComponent<CookingIngredient>();
+			items[i] = Box("item", 200f * i - 200f, 0f, 60f, typeof(CookingIngredient)).GetComponent<CookingIngredient>();
 			items[i].m_states = new IngredientState[0];
 		}
 		items[0].m_canLift = true;
@@ -324,7 +285,7 @@ public class PuzzleTestsA : GameTest {
 		pot.m_reactions = new[] {
 			new CookingReaction { m_activatedIngredient = items[1], m_heldIngredient = items[0], m_requirements = new StateBool[0], m_effect = cut, m_sfx = Clip("chop"), m_hint = Voice("hint1") },
 			new CookingReaction { m_activatedIngredient = items[2], m_heldIngredient = items[0], m_requirements = new[] { cut }, m_effect = cooked, m_hint = Voice("hint2") } };
-		pot.m_actionQueueOnCompleted = Done();
+		pot.m_actionQueueOnCompleted = m_queue;
 		Engine.Frame();
 
 		if (skip) {
@@ -355,13 +316,13 @@ public class PuzzleTestsA : GameTest {
 		gun.m_fireSFX = Clip("fire");
 		CouplingTarget[] targets = new CouplingTarget[2];
 		for (int i = 0; i < 2; i++) {
-			targets[i] = Box("target", 200f * i - 100f, 100f, typeof(CouplingTarget)).GetComponent<CouplingTarget>();
+			targets[i] = Box("target", 200f * i - 100f, 100f, 60f, typeof(CouplingTarget)).GetComponent<CouplingTarget>();
 			targets[i].m_crosshairs = Spr("crosshairs");
 			targets[i].m_crosshairs.SetSpriteUV(m_doneUV);
 		}
 		coupling.m_targets = targets;
 		coupling.m_gun = gun;
-		coupling.m_onCompleted = Done();
+		coupling.m_onCompleted = m_queue;
 		Engine.Frame();
 
 		Click(targets[0].gameObject);
@@ -381,7 +342,7 @@ public class PuzzleTestsA : GameTest {
 	[Fact]
 	public void CryoEjectsSixMatchedTubes() {
 		StateBool wires = Var<StateBool>();
-		Cryopuzzle cryo = Box("cryo", 0f, 300f, typeof(Cryopuzzle)).GetComponent<Cryopuzzle>();
+		Cryopuzzle cryo = Box("cryo", 0f, 300f, 60f, typeof(Cryopuzzle)).GetComponent<Cryopuzzle>();
 		Cryotube[][] racks = new Cryotube[3][];
 		for (int r = 0; r < 3; r++) {
 			racks[r] = new Cryotube[6];
@@ -403,10 +364,10 @@ public class PuzzleTestsA : GameTest {
 		cryo.m_wrongSFX = Clip("wrong");
 		cryo.m_ejectSFX = Clip("eject");
 		cryo.m_noWiresActionQueue = Make("no wires", typeof(ActionQueue)).GetComponent<ActionQueue>();
-		cryo.m_actionQueueOnCompleted = Done();
-		CryoEjectButton eject = Box("eject", 300f, -200f, typeof(CryoEjectButton)).GetComponent<CryoEjectButton>();
+		cryo.m_actionQueueOnCompleted = m_queue;
+		CryoEjectButton eject = Box("eject", 300f, -200f, 60f, typeof(CryoEjectButton)).GetComponent<CryoEjectButton>();
 		eject.m_puzzle = cryo;
-		CryoRackButton rack = Box("rack", -300f, -200f, typeof(CryoRackButton)).GetComponent<CryoRackButton>();
+		CryoRackButton rack = Box("rack", -300f, -200f, 60f, typeof(CryoRackButton)).GetComponent<CryoRackButton>();
 		rack.m_puzzle = cryo;
 		rack.m_level = TubeLevel.MIDDLE;
 		rack.m_direction = 1;

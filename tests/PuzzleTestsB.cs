@@ -3,84 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>Jobs 43-50: fuses, jigsaw, lockpicking, loop trace, maze, memory, peg and base, persuasion.</summary>
-public class PuzzleTestsB : GameTest {
-	readonly Sprite m_done;
-	readonly SpriteUV m_doneUV = Var<SpriteUV>();
-	readonly ActionQueue m_queue;
-
-	static T Var<T>() where T : ScriptableObject { return ScriptableObject.CreateInstance<T>(); }
-	static AudioClip Clip(string name) { return new AudioClip(name, 0.5f); }
-	static Sprite Spr() { return Make("sprite", typeof(Sprite)).GetComponent<Sprite>(); }
-	static string[] Played() { return AudioSource.HostPlayed.ToArray(); }
-
-	static GameObject Box(string name, float x, float y, float size, params Type[] types) {
-		GameObject go = Make(name, types);
-		go.AddComponent<BoxCollider>();
-		go.transform.position = new Vector3(x, y, 0f);
-		go.transform.localScale = new Vector3(size, size, 1f);
-		return go;
-	}
-
-	/// <summary>A puzzle scene: input, lockout, skip button, fanfare, state, and a completion queue that sets m_done.</summary>
-	public PuzzleTestsB() {
-		MakeCamera();
-		MakeInput();
-		Make("lockout", typeof(SkippableLockout));
-		Make("skip", typeof(Sprite), typeof(SkipButton));
-		Make("fanfare", typeof(CompletionFanfare)).GetComponent<CompletionFanfare>().m_sound = Clip("fanfare");
-		GameObject sys = new GameObject("state");
-		sys.active = false;
-		sys.AddComponent<StateManager>().m_allVars = new StateVariable[0];
-		sys.active = true;
-		m_done = Spr();
-		m_queue = Queue();
-	}
-
-	ActionQueue Queue(params Type[] steps) {
-		GameObject go = Make("queue", steps);
-		SetSpriteUVAction set = go.AddComponent<SetSpriteUVAction>();
-		set.m_target = m_done;
-		set.m_uv = m_doneUV;
-		return go.AddComponent<ActionQueue>();
-	}
-
-	void AssertCompleted() {
-		Assert.Contains("fanfare", AudioSource.HostPlayed);
-		Assert.Same(m_doneUV, m_done.GetSpriteUV());
-		AssertNoErrors();
-	}
-
-	/// <summary>An item held count times, used up by the variable.</summary>
-	static InventoryItem Item(int count, StateVariable off) {
-		InventoryItem item = Var<InventoryItem>();
-		item.m_icon = Var<SpriteUV>();
-		StateInt have = Var<StateInt>();
-		have.Value = count;
-		item.m_enablers = new StateBool[0];
-		item.m_intEnablers = new[] { have };
-		item.m_disablers = off is StateBool ? new[] { (StateBool)off } : new StateBool[0];
-		item.m_intDisablers = off is StateInt ? new[] { (StateInt)off } : new StateInt[0];
-		return item;
-	}
-
-	static void Inventory(params InventoryItem[] items) {
-		GameGUIManager.Visible = true;
-		Make("tab", typeof(InventoryTab));
-		InventoryDisplay d = Make("inventory", typeof(InventoryDisplay)).GetComponent<InventoryDisplay>();
-		d.m_inventoryItems = items;
-		d.m_itemGraphicSlots = new Sprite[items.Length];
-		d.m_itemCountSlots = new Sprite[items.Length];
-		for (int i = 0; i < items.Length; i++) {
-			d.m_itemGraphicSlots[i] = Box("slot", 100f * i - 300f, -350f, 80f, typeof(Sprite), typeof(InventoryButton)).GetComponent<Sprite>();
-			d.m_itemGraphicSlots[i].GetComponent<InventoryButton>().m_slotNumber = i;
-			d.m_itemCountSlots[i] = Spr();
-		}
-		d.m_quantitySpriteUVs = new SpriteUV[0];
-		d.m_inventoryItemCursorFollower = Make("cursor", typeof(CursorFollower)).GetComponent<CursorFollower>();
-		d.m_getItemSound = d.m_cancelItemSound = Clip("cancel");
-		d.m_merges = new ItemMerge[0];
-	}
-
+public class PuzzleTestsB : PuzzleTest {
 	/// <summary>Drags the item in the inventory slot to the world point and drops it there.</summary>
 	void Use(int slot, Vector2 at) {
 		Press(new Vector2(100f * slot - 300f, -350f));
@@ -116,7 +39,7 @@ public class PuzzleTestsB : GameTest {
 		Engine.RunSeconds(0.5f);
 		foreach (FuseRemoveFuse fuse in f) Click(fuse.gameObject);
 		Engine.RunSeconds(1f);
-		Assert.Equal(new[] { "pull", "lever", "pull", "pull", "pull", "fanfare" }, Played());
+		Assert.Equal(new[] { "pull", "lever", "pull", "pull", "pull", "fanfare" }, Played);
 		AssertCompleted();
 	}
 
@@ -150,7 +73,7 @@ public class PuzzleTestsB : GameTest {
 		Use(0, new Vector2(0f, 150f));
 		Assert.Equal(2, used.Value);
 		Assert.Equal(new[] { true, false }, jig.m_pieceLocked.Value);
-		Assert.Equal(new[] { "cancel", "click" }, Played());
+		Assert.Equal(new[] { "cancel", "click" }, Played);
 
 		Press(new Vector2(0f, 150f));
 		DragTo(new Vector2(90f, 10f));
@@ -190,7 +113,7 @@ public class PuzzleTestsB : GameTest {
 		Press(new Vector2(100f, 0f));
 		Engine.RunSeconds(1f);
 		Release();
-		Assert.Empty(Played());
+		Assert.Empty(Played);
 
 		pick.m_pickPlacedVar.Value = true;
 		Assert.True(pick.Active);
@@ -199,15 +122,15 @@ public class PuzzleTestsB : GameTest {
 		DragTo(new Vector2(-100f, 0f));
 		DragTo(new Vector2(100f, 5f));
 		Engine.RunSeconds(0.3f);
-		Assert.Empty(Played());
+		Assert.Empty(Played);
 		Engine.RunSeconds(0.3f);
-		Assert.Equal(new[] { "level" }, Played());
+		Assert.Equal(new[] { "level" }, Played);
 		Assert.True(pick.m_pickInUseSprite.renderer.enabled);
 		DragTo(new Vector2(0f, 100f));
 		Engine.RunSeconds(0.6f);
 		Release();
 		Engine.RunSeconds(1f);
-		Assert.Equal(new[] { "level", "level", "fanfare" }, Played());
+		Assert.Equal(new[] { "level", "level", "fanfare" }, Played);
 		AssertCompleted();
 	}
 
@@ -243,14 +166,14 @@ public class PuzzleTestsB : GameTest {
 		Press(new Vector2(100f, 100f));
 		DragTo(new Vector2(50f, 50f));
 		Release();
-		Assert.Empty(Played());
+		Assert.Empty(Played);
 
 		Trace(50f);
 		Assert.Same(loop.m_innerLoopUV, loop.m_innerLoopSprite.GetSpriteUV());
 		Assert.Null(loop.m_outerLoopSprite.GetSpriteUV());
 		Trace(150f);
 		Engine.RunSeconds(1f);
-		Assert.Equal(new[] { "start", "done", "start", "fanfare", "done" }, Played());
+		Assert.Equal(new[] { "start", "done", "start", "fanfare", "done" }, Played);
 		AssertCompleted();
 	}
 
@@ -295,7 +218,7 @@ public class PuzzleTestsB : GameTest {
 		Step(g);
 		Assert.Equal(g.transform.position, hero.transform.position);
 		Engine.RunSeconds(1f);
-		Assert.Equal(new[] { "step", "step", "fanfare" }, Played());
+		Assert.Equal(new[] { "step", "step", "fanfare" }, Played);
 		AssertCompleted();
 	}
 
@@ -323,7 +246,7 @@ public class PuzzleTestsB : GameTest {
 		}
 		Engine.Frame();
 		Click(cards[0].gameObject);
-		Assert.Empty(Played());
+		Assert.Empty(Played);
 
 		mem.m_sunVar.Value = true;
 		int[] taps = { 0, 1, 0, 2, 1, 3 };
@@ -334,7 +257,7 @@ public class PuzzleTestsB : GameTest {
 			Assert.Equal(i > 0, cards[taps[i]].GetSpriteUV() != back);
 		}
 		Engine.RunSeconds(1f);
-		Assert.Equal(new[] { "flip", "flip", "hide", "hide", "flip", "flip", "match", "flip", "flip", "match", "fanfare" }, Played());
+		Assert.Equal(new[] { "flip", "flip", "hide", "hide", "flip", "flip", "match", "flip", "flip", "match", "fanfare" }, Played);
 		AssertCompleted();
 	}
 
@@ -385,13 +308,13 @@ public class PuzzleTestsB : GameTest {
 		Assert.True(m.Active);
 		foreach (int i in new[] { 0, 3, 6, 7, 8, 10 }) Use(0, m.m_redSlots[i].transform.position);
 		Assert.Equal("100100111010", m.m_redPegStateVar.Value);
-		Assert.DoesNotContain("fanfare", AudioSource.HostPlayed);
+		Assert.DoesNotContain("fanfare", Played);
 
 		Press(m.m_redSlots[10].transform.position);
 		DragTo((Vector2)m.m_redSlots[11].transform.position + new Vector2(40f, -40f));
 		Release();
 		Assert.Equal(PegAndBaseMaster.kRedGoalState, m.m_redPegStateVar.Value);
-		Assert.Equal(7, Array.FindAll(Played(), s => s == "tone").Length);
+		Assert.Equal(7, Array.FindAll(Played, s => s == "tone").Length);
 		Engine.RunSeconds(0.6f);
 		Assert.Null(m_done.GetSpriteUV());
 		Engine.RunSeconds(1.2f);
@@ -410,7 +333,7 @@ public class PuzzleTestsB : GameTest {
 		HintStatus.PressedHintButton();
 		Assert.Equal(6, m.m_redPegCountVar.Value);
 		Assert.Equal(PegAndBaseMaster.kRedGoalState, m.m_redPegStateVar.Value);
-		Assert.Equal(new[] { "cancel", "base", "fanfare" }, Played());
+		Assert.Equal(new[] { "cancel", "base", "fanfare" }, Played);
 		Engine.RunSeconds(2f);
 		AssertCompleted();
 	}
@@ -423,9 +346,7 @@ public class PuzzleTestsB : GameTest {
 
 	[Fact]
 	public void PersuasionTilesFlipInAChainAndTellTheStory() {
-		Subtitles subs = Make("subtitles", typeof(Subtitles)).GetComponent<Subtitles>();
-		subs.m_characters = new SubtitleCharacter[0];
-		subs.m_subtitleBacking = Make("backing", typeof(MeshRenderer));
+		MakeSubtitles();
 		Persuasion p = Make("persuasion", typeof(Persuasion)).GetComponent<Persuasion>();
 		p.m_clips = new[] { Line("One"), Line("Two") };
 		p.m_faceUVs = new[] { Var<SpriteUV>(), Var<SpriteUV>(), Var<SpriteUV>() };
@@ -462,10 +383,10 @@ public class PuzzleTestsB : GameTest {
 		foreach (PersuasionTile tile in t) Click(tile.gameObject);
 		Engine.RunSeconds(1f);
 		Assert.Contains("Label: Two", GUI.HostShown);
-		Assert.DoesNotContain("fanfare", AudioSource.HostPlayed);
+		Assert.DoesNotContain("fanfare", Played);
 		Engine.RunSeconds(2f);
 		Assert.Same(p.m_faceUVs[2], p.m_faceSprite.GetSpriteUV());
-		Assert.Equal(new[] { "flip", "flip", "flip", "flip", "flip", "fanfare" }, Played());
+		Assert.Equal(new[] { "flip", "flip", "flip", "flip", "flip", "fanfare" }, Played);
 		AssertCompleted();
 		Assert.Equal(0.2f, t[2].GetComponent<Sprite>().GetSpriteUV().uvs.y, 5);
 	}

@@ -4,46 +4,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>Jobs 51-58: safe, starsign, steps, traffic, trigram, urn, vending machine, gem meter.</summary>
-public class PuzzleTestsC : GameTest {
-	readonly Transform m_scene;
-	readonly Sprite m_done;
-	readonly SpriteUV m_doneUV = Var<SpriteUV>();
-	readonly ActionQueue m_queue;
-
-	static T Var<T>() where T : ScriptableObject { return ScriptableObject.CreateInstance<T>(); }
-	static AudioClip Clip(string name) { return new AudioClip(name, 0.5f); }
-	static Sprite Spr() { return Make("sprite", typeof(Sprite)).GetComponent<Sprite>(); }
-	static string[] Played() { return AudioSource.HostPlayed.ToArray(); }
-
-	/// <summary>A puzzle scene under a root in the activity mode: input, lockout, skip button, fanfare, state, and a completion queue that sets m_done.</summary>
-	public PuzzleTestsC() {
-		MakeCamera();
-		MakeInput();
-		Make("lockout", typeof(SkippableLockout));
-		Make("skip", typeof(Sprite), typeof(SkipButton));
-		Make("fanfare", typeof(CompletionFanfare)).GetComponent<CompletionFanfare>().m_sound = Clip("fanfare");
-		GameObject sys = new GameObject("state");
-		sys.active = false;
-		sys.AddComponent<StateManager>().m_allVars = new StateVariable[0];
-		sys.active = true;
-		m_scene = Make("scene", typeof(MetaState)).transform;
-		m_scene.GetComponent<MetaState>().m_state = MetaState.ACTIVITY;
-		m_done = Spr();
-		GameObject go = Make("queue", typeof(SetSpriteUVAction), typeof(ActionQueue));
-		go.GetComponent<SetSpriteUVAction>().m_target = m_done;
-		go.GetComponent<SetSpriteUVAction>().m_uv = m_doneUV;
-		m_queue = go.GetComponent<ActionQueue>();
-	}
-
-	/// <summary>A clickable object under the scene root.</summary>
-	GameObject Box(string name, float x, float y, float size, params Type[] types) {
-		GameObject go = Make(name, types);
-		go.AddComponent<BoxCollider>();
-		go.transform.parent = m_scene;
-		go.transform.position = new Vector3(x, y, 0f);
-		go.transform.localScale = new Vector3(size, size, 1f);
-		return go;
-	}
+public class PuzzleTestsC : PuzzleTest {
+	/// <summary>The puzzle scene, its boxes under a root in the activity mode.</summary>
+	public PuzzleTestsC() : base(true) { }
 
 	/// <summary>Presses at from, drags to to, releases, and lets things settle.</summary>
 	void Drag(Vector3 from, Vector2 to) {
@@ -53,12 +16,10 @@ public class PuzzleTestsC : GameTest {
 		Engine.RunSeconds(0.5f);
 	}
 
+	/// <summary>A second on, the puzzle is completed.</summary>
 	void AssertCompleted(Puzzle puzzle) {
 		Engine.RunSeconds(1f);
-		Assert.False(puzzle.Active);
-		Assert.Contains("fanfare", AudioSource.HostPlayed);
-		Assert.Same(m_doneUV, m_done.GetSpriteUV());
-		AssertNoErrors();
+		base.AssertCompleted(puzzle);
 	}
 
 	[Fact]
@@ -96,7 +57,7 @@ public class PuzzleTestsC : GameTest {
 			Assert.Equal(-0.25f * wheels[i].m_goalSymbol, wheels[i].GetComponent<UVScroller>().BgOffset.y, 4);
 		}
 		Click(safe.gameObject);
-		Assert.Equal(new[] { "clunk", "clunk", "fanfare" }, Played().Where(c => c != "tick"));
+		Assert.Equal(new[] { "clunk", "clunk", "fanfare" }, Played.Where(c => c != "tick"));
 		AssertCompleted(safe);
 	}
 
@@ -136,7 +97,7 @@ public class PuzzleTestsC : GameTest {
 		Drag(s[0].transform.position, new Vector2(-100f, 110f));
 		Drag(s[1].transform.position, new Vector2(100f, 200f));
 		Assert.True(puzzle.m_lights[1].enabled);
-		Assert.Equal(new[] { "level", "level", "fanfare" }, Played());
+		Assert.Equal(new[] { "level", "level", "fanfare" }, Played);
 		AssertCompleted(puzzle);
 	}
 
@@ -167,7 +128,7 @@ public class PuzzleTestsC : GameTest {
 		Click(steps[1].gameObject);
 		Click(steps[0].gameObject);
 		Assert.Equal(new[] { true, true }, new[] { a.Value, b.Value });
-		Assert.Equal(new[] { "step", "step", "step", "fanfare" }, Played());
+		Assert.Equal(new[] { "step", "step", "step", "fanfare" }, Played);
 		AssertCompleted(m);
 	}
 
@@ -194,15 +155,7 @@ public class PuzzleTestsC : GameTest {
 
 	[Fact]
 	public void TrafficIsSolvedOnceTheCarsClearTheExitThenTheTruckDrivesBackAndForth() {
-		TrafficGrid grid = Make("grid", typeof(TrafficGrid)).GetComponent<TrafficGrid>();
-		grid.transform.position = new Vector3(-400f, -300f, 0f);
-		grid.m_cellsX = 8;
-		grid.m_cellsY = 6;
-		grid.m_cellSize = 100f;
-		grid.m_oppositeCorner = Make("corner").transform;
-		grid.m_oppositeCorner.parent = grid.transform;
-		grid.m_oppositeCorner.localPosition = new Vector3(800f, 600f, 0f);
-		grid.m_blockerBlocker = Box("blocker", 400f, 300f, 10f).collider;
+		TrafficGrid grid = MakeGrid(Box("blocker", 400f, 300f, 10f).collider);
 		grid.m_completedVar = Var<StateBool>();
 		grid.m_actionQueueOnCompleted = m_queue;
 		TrafficCar car = Car(grid, 6, true), van = Car(grid, 5, false);
@@ -230,7 +183,7 @@ public class PuzzleTestsC : GameTest {
 		truck.m_sfx = Clip("horn");
 		Engine.Frame();
 		Assert.True(SkippableLockout.Active());
-		Assert.Equal("horn", Played().Last());
+		Assert.Equal("horn", Played.Last());
 		Engine.RunSeconds(0.6f);
 		Assert.False(SkippableLockout.Active());
 		Engine.RunSeconds(1.4f);
@@ -246,24 +199,9 @@ public class PuzzleTestsC : GameTest {
 
 	/// <summary>A two-slot wheel, its accepter at (0, 200), and an inventory holding eight trigrams in the slot at (-300, -350).</summary>
 	TrigramMaster Wheel() {
-		GameGUIManager.Visible = true;
-		Make("tab", typeof(InventoryTab));
-		InventoryDisplay d = Make("inventory", typeof(InventoryDisplay)).GetComponent<InventoryDisplay>();
 		TrigramMaster m = Make("wheel", typeof(TrigramMaster)).GetComponent<TrigramMaster>();
-		InventoryItem item = m.m_trigramItem = Var<InventoryItem>();
-		StateInt held = Var<StateInt>();
-		held.Value = 8;
-		item.m_icon = Var<SpriteUV>();
-		item.m_enablers = item.m_disablers = new StateBool[0];
-		item.m_intEnablers = new[] { held };
-		item.m_intDisablers = new[] { m.m_trigramCountVar = Var<StateInt>() };
-		d.m_inventoryItems = new[] { item };
-		d.m_itemGraphicSlots = new[] { Box("slot", -300f, -350f, 80f, typeof(Sprite), typeof(InventoryButton)).GetComponent<Sprite>() };
-		d.m_itemCountSlots = new[] { Spr() };
-		d.m_quantitySpriteUVs = new SpriteUV[0];
-		d.m_inventoryItemCursorFollower = Make("cursor", typeof(CursorFollower)).GetComponent<CursorFollower>();
-		d.m_getItemSound = d.m_cancelItemSound = Clip("cancel");
-		d.m_merges = new ItemMerge[0];
+		InventoryItem item = m.m_trigramItem = Item(8, m.m_trigramCountVar = Var<StateInt>());
+		Inventory(item);
 		TrigramAccepter accepter = Box("accepter", 0f, 200f, 100f, typeof(TrigramAccepter)).GetComponent<TrigramAccepter>();
 		accepter.m_master = m;
 		accepter.m_trigram = item;
@@ -295,7 +233,7 @@ public class PuzzleTestsC : GameTest {
 		Assert.Equal(2, m.m_backButton.layer);
 		Drag(new Vector2(-100f, 0f), new Vector2(90f, 0f));
 		Assert.Equal("0 1", m.m_trigramStateVar.Value);
-		Assert.Equal(new[] { "drop", "drop", "pick", "drop", "pick", "fanfare", "drop" }, Played());
+		Assert.Equal(new[] { "drop", "drop", "pick", "drop", "pick", "fanfare", "drop" }, Played);
 		Assert.Equal(new[] { 2, 0 }, new[] { m.m_trigrams[1].gameObject.layer, m.m_backButton.layer });
 		AssertCompleted(m);
 	}
@@ -338,7 +276,7 @@ public class PuzzleTestsC : GameTest {
 		Assert.Equal(new[] { true, false, false, false }, Array.ConvertAll(b, x => x.m_glow.renderer.enabled));
 		Click(b[1].gameObject);
 		Click(b[2].gameObject);
-		Assert.Equal(new[] { "ding", "ding", "ding", "fanfare" }, Played());
+		Assert.Equal(new[] { "ding", "ding", "ding", "fanfare" }, Played);
 		AssertCompleted(urn);
 		Assert.DoesNotContain(b, x => x.Lit || x.m_glow.renderer.enabled);
 	}
@@ -373,7 +311,7 @@ public class PuzzleTestsC : GameTest {
 		Click(buttons[1]);
 		Assert.Equal(new[] { true, true }, Array.ConvertAll(bought, x => x.Value));
 		Assert.Equal(3, spent.Value);
-		Assert.Equal(new[] { "press", "vend", "press", "press", "press", "vend" }, Played());
+		Assert.Equal(new[] { "press", "vend", "press", "press", "press", "vend" }, Played);
 		Engine.RunSeconds(1.1f);
 		Assert.Equal(new[] { 0f, 100f, 0f }, Array.ConvertAll(cards, c => c.localPosition.y));
 		AssertNoErrors();
@@ -407,7 +345,7 @@ public class PuzzleTestsC : GameTest {
 		Assert.Equal(new[] { true, true, true, true, false }, Array.ConvertAll(w.m_gems, g => g.renderer.enabled));
 		Assert.Equal(new Vector3(150f, 0f, -10f), w.m_emitterLarge.transform.position);
 		Assert.NotEmpty(w.m_emitterSmall.particles);
-		Assert.Equal(new[] { "gem", "gem", "gem", "gem" }, Played());
+		Assert.Equal(new[] { "gem", "gem", "gem", "gem" }, Played);
 		pieces.Value = 1;
 		Assert.Equal(new[] { true, true, false, false, false }, Array.ConvertAll(w.m_gems, g => g.renderer.enabled));
 		AssertNoErrors();

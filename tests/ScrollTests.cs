@@ -4,15 +4,12 @@ using Xunit;
 
 /// <summary>Job 31: the scroll, its puzzle and the scroll button's dance.</summary>
 public class ScrollTests : GameTest {
-	readonly StateBool[] m_jade = { V<StateBool>(), V<StateBool>(), V<StateBool>() };
-	readonly StateInt m_placed = V<StateInt>();
+	readonly StateBool[] m_jade = { Var<StateBool>(), Var<StateBool>(), Var<StateBool>() };
+	readonly StateInt m_placed = Var<StateInt>();
 	readonly ScrollPiece[] m_pieces = new ScrollPiece[10];
 	Scroll m_scroll;
 	ScrollButton m_button;
 	GameObject m_left, m_close;
-
-	static T V<T>() where T : ScriptableObject { return ScriptableObject.CreateInstance<T>(); }
-	static AudioClip Clip(string name) { return new AudioClip(name, 0.5f); }
 
 	static GameObject Box(float x, float y, Transform parent, params Type[] types) {
 		GameObject go = Make("box", typeof(Sprite), typeof(BoxCollider));
@@ -24,14 +21,14 @@ public class ScrollTests : GameTest {
 	}
 
 	static Sprite S(Transform parent) {
-		Sprite s = Make("sprite", typeof(Sprite)).GetComponent<Sprite>();
+		Sprite s = Spr();
 		s.transform.parent = parent;
 		return s;
 	}
 
 	static SubtitledAudio[] Subs(string text) {
 		return Array.ConvertAll(new[] { 0, 1, 2 }, i => {
-			var a = V<SubtitledAudio>();
+			var a = Var<SubtitledAudio>();
 			a.lines = new[] { new SubtitleLine { endTime = 60f, text = text + i } };
 			return a;
 		});
@@ -39,31 +36,23 @@ public class ScrollTests : GameTest {
 
 	/// <summary>The scroll button and the hidden scroll of three pages.</summary>
 	public ScrollTests() {
-		MakeCamera();
-		MakeInput();
+		MakeScene(true, Clip("fanfare"));
 		GameGUIManager.Visible = true;
-		Make("lockout", typeof(SkippableLockout));
-		Make("skip", typeof(Sprite), typeof(SkipButton));
-		Make("fanfare", typeof(CompletionFanfare)).GetComponent<CompletionFanfare>().m_sound = Clip("fanfare");
-		var subs = Make("subtitles", typeof(MeshRenderer), typeof(Subtitles)).GetComponent<Subtitles>();
-		subs.m_characters = new SubtitleCharacter[0];
-		subs.m_subtitleBacking = subs.gameObject;
-		GameObject go = new GameObject("state") { active = false };
-		go.AddComponent<StateManager>().m_allVars = new StateVariable[0];
-		go.active = true;
-		go = Box(400f, 300f, null, typeof(ParticleEmitter));
+		MakeSubtitles();
+		MakeState();
+		GameObject go = Box(400f, 300f, null, typeof(ParticleEmitter));
 		go.active = false;
 		m_button = go.AddComponent<ScrollButton>();
-		(m_button.m_visibleVar = V<StateBool>()).Value = true;
+		(m_button.m_visibleVar = Var<StateBool>()).Value = true;
 		m_button.m_emitter = go.GetComponent<ParticleEmitter>();
 		m_button.m_scrollItemAdded = Clip("item");
 		go.active = true;
 		Scroll s = m_scroll = Make("Scroll", typeof(Scroll)).GetComponent<Scroll>();
 		Transform t = s.transform;
-		s.m_ejectToVar = V<StateString>();
+		s.m_ejectToVar = Var<StateString>();
 		s.m_jadePlacedCountVar = m_placed;
 		s.m_jadeCollectedVars = m_jade;
-		s.m_scrollPageUVs = new[] { V<SpriteUV>(), V<SpriteUV>(), V<SpriteUV>() };
+		s.m_scrollPageUVs = new[] { Var<SpriteUV>(), Var<SpriteUV>(), Var<SpriteUV>() };
 		s.m_jadePieces = new[] { S(t), S(t), S(t) };
 		s.m_mainPage = S(t);
 		s.m_altPage = S(t);
@@ -82,7 +71,7 @@ public class ScrollTests : GameTest {
 		m_left.GetComponent<ScrollPageButton>().m_pageTurn = -1;
 		s.m_leftButtonSprite = m_left.GetComponent<Sprite>();
 		s.m_rightButtonSprite = Box(300f, 0f, t, typeof(ScrollPageButton)).GetComponent<Sprite>();
-		s.m_leftButtonSprite.m_spriteUV = s.m_rightButtonSprite.m_spriteUV = V<SpriteUV>();
+		s.m_leftButtonSprite.m_spriteUV = s.m_rightButtonSprite.m_spriteUV = Var<SpriteUV>();
 		m_close = Box(0f, -300f, t, typeof(ScrollCloseButton));
 		Engine.Frame();
 	}
@@ -113,7 +102,7 @@ public class ScrollTests : GameTest {
 		Click(m_button.gameObject);
 		Engine.RunSeconds(1.1f);
 		Assert.Contains("Label: Page 0", GUI.HostShown);
-		Assert.Equal(new[] { "item", "jade", "turn" }, AudioSource.HostPlayed);
+		Assert.Equal(new[] { "item", "jade", "turn" }, Played);
 		Scroll.EjectToOnClose = "Harbour";
 		Click(m_close);
 		Assert.True(m_scroll.gameObject.active);
@@ -177,7 +166,7 @@ public class ScrollTests : GameTest {
 		Assert.False(puzzle.Active);
 		Assert.True(((Vector2)m_button.transform.position).magnitude < 50f);
 		Assert.Equal(Layer.IgnoreRaycast, m_button.gameObject.layer);
-		Assert.Equal(new[] { "fail", "swap", "solved", "fanfare", "fuse", "fuse" }, AudioSource.HostPlayed);
+		Assert.Equal(new[] { "fail", "swap", "solved", "fanfare", "fuse", "fuse" }, Played);
 
 		Make("stop", typeof(StopScrollDanceAction), typeof(ActionQueue)).GetComponent<ActionQueue>().StartActionQueue();
 		Engine.RunSeconds(1.1f);

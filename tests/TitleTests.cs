@@ -1,5 +1,4 @@
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Primate.Management;
 using com.torreno.primate;
@@ -15,24 +14,12 @@ public class TitleTests : GameTest
 	StateBool m_needsFull = Var<StateBool>("needsFull"), m_door = Var<StateBool>("door");
 	StateInt m_keys = Var<StateInt>("keys");
 	TextAsset m_challenges;
-	GUISkin m_skin = ScriptableObject.CreateInstance<GUISkin>();
+	GUISkin m_skin = Var<GUISkin>();
 
 	public TitleTests()
 	{
 		foreach (string scene in new string[] { "newGameIntro", "Game" })
 			Engine.RegisterScene(scene, delegate { Make("Node", typeof(Node)); });
-	}
-
-	static T Var<T>(string name) where T : StateVariable
-	{
-		T v = ScriptableObject.CreateInstance<T>();
-		v.name = name;
-		return v;
-	}
-
-	static void Set(object o, string field, object value)
-	{
-		o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, value);
 	}
 
 	/// <summary>The title with no profile opens the name entry; a typed name makes one.</summary>
@@ -41,27 +28,7 @@ public class TitleTests : GameTest
 		Engine.RegisterScene("Title", delegate
 		{
 			if (!StateManager.Loaded)
-			{
-				GameObject sys = new GameObject(" SystemGUI", typeof(SkippableLockout), typeof(HintStatus));
-				sys.active = false;
-				StateManager state = sys.AddComponent<StateManager>();
-				state.m_profileHOSeedVar = Var<StateInt>("seed");
-				state.m_profileLocationVar = m_location;
-				state.m_allVars = new StateVariable[] { state.m_profileHOSeedVar, m_location, m_needsFull, m_door, m_keys };
-				AudioManager audio = sys.AddComponent<AudioManager>();
-				audio.m_BGMAudioSource = audio.m_AmbAudioSource = sys.AddComponent<AudioSource>();
-				GameSystemGUI g = sys.AddComponent<GameSystemGUI>();
-				g.m_guiSkin = m_skin;
-				g.inputBlocker = new GameObject("Blocker", typeof(BoxCollider)).collider;
-				g.inputBlocker.transform.parent = sys.transform;
-				g.m_titleSceneName = "Title";
-				g.m_creditsScene = "Credits";
-				g.m_profileLocationVar = m_location;
-				g.m_fullVersionOption = ScriptableObject.CreateInstance<OptionBool>();
-				g.m_fullVersionProfileVar = m_needsFull;
-				sys.active = true;
-				Object.DontDestroyOnLoad(sys);
-			}
+				MakeTitleSystem(m_location, m_needsFull, m_skin, new StateVariable[] { m_location, m_needsFull, m_door, m_keys }, typeof(SkippableLockout), typeof(HintStatus));
 			Make("Node", typeof(Node)).GetComponent<Node>().m_challengeText = m_challenges;
 		});
 		Engine.LoadLevelNow("Title");
@@ -76,11 +43,6 @@ public class TitleTests : GameTest
 	{
 		GUI.HostPress(control);
 		Engine.RunSeconds(2);
-	}
-
-	static void Shows(params string[] entries)
-	{
-		foreach (string e in entries) Assert.Contains(e, GUI.HostShown);
 	}
 
 	[Fact]
