@@ -120,4 +120,54 @@ public class ActionQueueTests : GameTest {
 		Assert.Null(PuzzleHelp.RegisteredPuzzle);
 		Assert.Equal(HintMode.HINT, HintStatus.DetectCurrentMode());
 	}
+
+	[Fact]
+	public void FishStepWaits_ThenBookOpensAndHintShows_SkipStillGivesHint() {
+		MakeScene(true);
+		StateString loc = Var<StateString>();
+		MakeState(loc).m_profileLocationVar = loc;
+		loc.Value = "Hall";
+		ChallengeGraph.Initialize(new TextAsset("begin\topen\nh\tOpen door\nl\tHall\nend"));
+		Add<PopupMessageDisplay>(Make("popup", typeof(OnGUITextImage)), d => {
+			d.text = d.GetComponent<OnGUITextImage>();
+			d.m_backdropSprite = d.m_continueSprite = Spr();
+			d.m_emitters = new ParticleEmitter[0];
+		});
+		GameObject book = Make("Book");
+		book.transform.parent = Make("Journal", typeof(PinchZoom)).transform;
+		Add<Book>(book, b => {
+			b.m_bookOpenSound = Clip("open");
+			b.m_journalPageData = new JournalPageData[0];
+			b.m_highestPageReadVar = Var<StateInt>();
+			b.m_nextPageButton = b.m_prevPageButton = Make("page");
+			b.m_visitedIcons = new Sprite[0];
+		});
+		SwimmingFish fish = Make("Fish", typeof(Sprite), typeof(SwimmingFish)).GetComponent<SwimmingFish>();
+		fish.m_animationFrames = Var<SpriteSequence>();
+		fish.m_animationFrames.sprites = new[] { Var<SpriteUV>() };
+		GameObject go = Make("queue", typeof(FishControlAction), typeof(OpenBookAction), typeof(GiveDagHintAction), typeof(ActionQueue));
+		FishControlAction swim = go.GetComponent<FishControlAction>();
+		swim.m_fish = fish;
+		swim.m_target = new Vector2(300f, 100f);
+		ActionQueue queue = go.GetComponent<ActionQueue>();
+		Engine.Frame();
+		queue.StartActionQueue();
+		Engine.RunSeconds(0.5f);
+		Assert.False(Book.Open);
+		Assert.Empty(GUI.HostShown);
+		Assert.True(Engine.RunUntil(() => Book.Open, 10f));
+		Assert.InRange(Vector3.Distance(new Vector3(300f, 100f, 0f), fish.transform.position), 0f, 3f);
+		Engine.Frame();
+		Assert.Equal(new[] { "Label: Open door" }, GUI.HostShown);
+		Assert.Equal(new[] { "open" }, Played);
+
+		PopupMessageDisplay.Clear();
+		swim.m_target = Vector2.zero;
+		queue.StartActionQueue();
+		SkipManager.TriggerSkip();
+		Engine.Frame();
+		Assert.Equal(new[] { "Label: Open door" }, GUI.HostShown);
+		Assert.NotEqual(Vector3.zero, fish.transform.position);
+		AssertNoErrors();
+	}
 }
