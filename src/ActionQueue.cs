@@ -7,6 +7,8 @@ using System.Collections;
 /// </summary>
 public class ActionQueue : MonoBehaviour, ISkippable {
 	private bool m_makeCritical;
+	private bool m_critical;
+	private bool m_running;
 	private bool m_skipped;
 	private int m_next;
 	private Action[] m_actions;
@@ -37,16 +39,17 @@ public class ActionQueue : MonoBehaviour, ISkippable {
 	}
 
 	private IEnumerator Run() {
-		bool critical = m_makeCritical;
+		m_critical = m_makeCritical;
 		m_makeCritical = false;
 		m_actions = GetComponents<Action>();
 		m_next = 0;
 		m_skipped = false;
 
-		if (critical) {
+		if (m_critical) {
 			SkippableLockout.Add();
 		}
 		SkipManager.Add(this);
+		m_running = true;
 
 		while (!m_skipped && m_next < m_actions.Length) {
 			Action action = m_actions[m_next++];
@@ -58,10 +61,25 @@ public class ActionQueue : MonoBehaviour, ISkippable {
 			}
 		}
 
+		End();
+	}
+
+	/// <summary>
+	/// A run that ends, or whose object goes away, is no longer skippable and releases its lockout.
+	/// </summary>
+	private void End() {
+		if (!m_running) {
+			return;
+		}
+		m_running = false;
 		SkipManager.Remove(this);
-		if (critical) {
+		if (m_critical) {
 			SkippableLockout.Subtract();
 		}
+	}
+
+	protected void OnDisable() {
+		End();
 	}
 
 	/// <summary>

@@ -52,11 +52,11 @@ public static class ProfileManager {
 
 	/// <summary>
 	/// Makes and saves a fresh profile (an empty folder: its data loads as empty). Null for a name
-	/// already taken (in any letter case) or one that cannot be a folder name (empty or dots only,
-	/// or with a character the file system refuses).
+	/// already taken (in any letter case or by a file such as last.txt) or one that cannot be a folder
+	/// name (empty or dots only, or with a character the file system refuses).
 	/// </summary>
 	public static UserProfile CreateProfile(string name) {
-		if (name.Trim('.').Length == 0 || name.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0 || Find(name) != null)
+		if (name.Trim('.').Length == 0 || name.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0 || Find(name) != null || File.Exists(ProfilesPath + name))
 			return null;
 		UserProfile profile = new UserProfile(name);
 		Directory.CreateDirectory(profile.FolderPath);

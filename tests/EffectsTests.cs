@@ -27,7 +27,7 @@ public class EffectsTests : GameTest {
 			flies[i].m_animation = frames;
 			flies[i].m_initialDelayRandomTime = 0f;
 		}
-		Engine.Frames(1);
+		Engine.Frames(2);
 		Vector3 start = flies[0].transform.position;
 		Rect b = flies[0].m_boundary;
 		Assert.True(start.x == b.xMin || start.x == b.xMax || start.y == b.yMin || start.y == b.yMax);

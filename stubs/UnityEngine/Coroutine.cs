@@ -8,6 +8,7 @@ namespace UnityEngine {
 		internal object m_waitingOn;
 		internal float m_resumeTime;
 		internal bool m_done;
+		internal int m_lastFrame;
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine) {
 			m_owner = owner;

@@ -194,7 +194,7 @@ namespace UnityEngine {
 					s_coroutines.Remove(c);
 					continue;
 				}
-				if (Ready(c)) Advance(c);
+				if (c.m_lastFrame != Time.s_frameCount && Ready(c)) Advance(c);
 			}
 		}
 
@@ -206,7 +206,9 @@ namespace UnityEngine {
 			return true;
 		}
 
+		/// <summary>Runs the routine to its next yield; it waits at least until the next frame.</summary>
 		static void Advance(Coroutine c) {
+			c.m_lastFrame = Time.s_frameCount;
 			bool more;
 			try {
 				more = c.m_routine.MoveNext();
