@@ -12,12 +12,6 @@ public class InputTests : GameTest {
 		void OnButtonPressed() { m_text += "click "; }
 	}
 
-	public class HelpPuzzle : Puzzle {
-		public int m_helps;
-		public override bool HelpAvailable { get { return true; } }
-		public override void OnHelpRequest() { m_helps++; }
-	}
-
 	public InputTests() {
 		MakeCamera();
 		MakeInput();
@@ -54,35 +48,6 @@ public class InputTests : GameTest {
 	}
 
 	[Fact]
-	public void ClickOnAButton3DReachesItAsButtonPressed() {
-		GameObject button = Box("Help", 400, 300, -10, 60, typeof(Sprite));
-		Add<PuzzleHelp>(button, h => h.m_sprite = button.GetComponent<Sprite>());
-		HelpPuzzle puzzle = Make("Puzzle", typeof(HelpPuzzle)).GetComponent<HelpPuzzle>();
-		puzzle.Active = true;
-		Click(button);
-		Assert.Equal(1, puzzle.m_helps);
-		AssertNoErrors();
-	}
-
-	[Fact]
-	public void QuickMissClicksBringTheAbsorberInFrontOfTheHiddenObjects() {
-		HiddenObjectClickAbsorber absorber = Box("Absorber", 0, 0, 100, 2000).AddComponent<HiddenObjectClickAbsorber>();
-		absorber.emitter = Make("Sparks", typeof(ParticleEmitter)).GetComponent<ParticleEmitter>();
-		absorber.clickypantsCursor = Spr("Cursor");
-		Log vase = Box("Vase", 200, 100, 0, 50, typeof(Log)).GetComponent<Log>();
-
-		for (int i = 0; i < 3; ++i) {
-			Press(new Vector2(-300, -200));
-			Release();
-		}
-		Click(vase.gameObject);
-		Assert.Equal("", vase.m_text);
-		Engine.RunSeconds(4.1f);
-		Click(vase.gameObject);
-		Assert.Equal("down up click ", vase.m_text);
-	}
-
-	[Fact]
 	public void InterloperRegisteredOnPressTakesTheDragAndSwallowsAScrollingRelease() {
 		Transform strip = Make("Strip").transform;
 		GameObject list = Box("List", 0, 0, -10, 400);
@@ -111,33 +76,6 @@ public class InputTests : GameTest {
 		Assert.Equal("down down up click ", log.m_text);
 		HybridInput.ProcessInput(4, ToScreen(Vector3.zero));
 		Assert.Equal("down down up click up ", log.m_text);
-	}
-
-	[Fact]
-	public void DraggedCarStaysInItsFreeCellsAndSnapsOnRelease() {
-		TrafficGrid grid = MakeGrid(Make("Blocker", typeof(BoxCollider)).collider);
-		TrafficCar car = Car(grid, 0);
-		grid.m_cars = new TrafficCar[] { car, Car(grid, 5) };
-
-		Press(new Vector2(-350, -50));
-		DragTo(new Vector2(400, 100));
-		Assert.True(((Vector2)car.transform.position - new Vector2(-50, -50)).magnitude < 0.01f);
-		Release();
-		Assert.Equal(3, car.m_gridX);
-		Assert.False(grid.m_blockerBlocker.gameObject.active);
-		AssertNoErrors();
-	}
-
-	TrafficCar Car(TrafficGrid grid, int x) {
-		TrafficCar car = Box("Car" + x, 0, 0, 0, 100, typeof(TrafficCar), typeof(Draggable)).GetComponent<TrafficCar>();
-		car.transform.localScale = new Vector3(200, 100, 1);
-		car.transform.parent = grid.transform;
-		car.transform.localPosition = new Vector3(x * 100 + 50, 250, 0);
-		car.m_isHorizontal = true;
-		car.m_gridX = x;
-		car.m_gridY = 2;
-		car.m_length = 2;
-		return car;
 	}
 
 	[Fact]

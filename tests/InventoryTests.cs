@@ -75,9 +75,16 @@ public class InventoryTests : GameTest {
 		Assert.Same(m_a.m_icon, m_slots[0].GetSpriteUV());
 		Assert.Same(m_b.m_icon, m_slots[1].GetSpriteUV());
 		Assert.Same(m_quantities[1], m_counts[1].GetSpriteUV());
+		Transform tab = GameObject.Find("tab").transform;
+		Assert.Equal(-450f, tab.position.y);
 		Hover(new Vector2(150f, -350f));
 		Hover(m_slots[0].transform.position);
 		Assert.Contains("Label: Apple", GUI.HostShown);
+		Engine.RunSeconds(1f);
+		Assert.Equal(-350f, tab.position.y);
+		Hover(new Vector2(0f, 500f));
+		Engine.RunSeconds(1f);
+		Assert.Equal(-450f, tab.position.y);
 		m_usedA.Value = true;
 		Assert.Same(m_b.m_icon, m_slots[0].GetSpriteUV());
 		Assert.Null(m_slots[1].GetSpriteUV());

@@ -46,20 +46,23 @@ public class ProfileTests : GameTest
 	}
 
 	[Fact]
-	public void NameEntryRefusesBlankTakenAndUnfitNames_ThenMakesTheProfile()
+	public void NameEntryRefusesEmptyBlankUnfitAndTakenNames()
 	{
 		Title();
+		foreach (string refused in new string[] { "", "  ", "A/B" })
+		{
+			Type(refused);
+			Shows("Label: Please choose a different name.");
+		}
+		Assert.Empty(ProfileManager.Profiles);
 		Type("Ann");
 		Shows("Label: Welcome,", "Label: Ann", "Button: Play");
 		Assert.True(Directory.Exists(ProfileManager.ProfilesPath + "Ann"));
 
 		Press("Not you?");
 		Press("New Profile");
-		foreach (string refused in new string[] { "  ", "Ann", "A/B" })
-		{
-			Type(refused);
-			Shows("Label: Please choose a different name.");
-		}
+		Type("Ann");
+		Shows("Label: Please choose a different name.");
 		Press("Cancel");
 		Assert.Single(ProfileManager.Profiles);
 		AssertNoErrors();

@@ -165,6 +165,7 @@ public class PuzzleTestsC : PuzzleTest {
 		grid.SendMessage("OnZoomupBeganOpening");
 		Drag(car.transform.position, new Vector2(-300f, -50f));
 		Assert.Equal(6, car.m_gridX);
+		Assert.False(grid.m_blockerBlocker.gameObject.active);
 		Assert.True(grid.Active);
 		Drag(van.transform.position, new Vector2(150f, 400f));
 		Assert.Equal(4, van.m_gridY);

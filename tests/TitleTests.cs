@@ -1,4 +1,5 @@
 using System.IO;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Primate.Management;
 using com.torreno.primate;
@@ -66,19 +67,27 @@ public class TitleTests : GameTest
 		Engine.RunSeconds(1);
 		Assert.Equal("Game", m_location.Value);
 
-		Input.HostKeyDown(KeyCode.Escape);
-		Engine.RunSeconds(1);
-		Shows("Button: Resume Game", "Button: Options", "Button: Exit to Title");
-		m_needsFull.Value = true;
-		Press("Exit to Title");
+		ExitToTitle();
 		Shows("Label: Ann", "Button: Play");
+		Press("Play");
+		Assert.Equal("Game", Application.loadedLevelName);
 
-		// The saved profile (at "Game") needs the full version, which is off.
+		// Saved at "Game", the profile now needs the full version, which is off.
+		m_needsFull.Value = true;
+		ExitToTitle();
 		Press("Play");
 		Shows("Label: You must unlock the full version to continue playing this profile.");
 		Assert.Equal("Title", Application.loadedLevelName);
 		Assert.Equal("Game", m_location.Value);
 		AssertNoErrors();
+	}
+
+	static void ExitToTitle()
+	{
+		Input.HostKeyDown(KeyCode.Escape);
+		Engine.RunSeconds(1);
+		Shows("Button: Resume Game", "Button: Options");
+		Press("Exit to Title");
 	}
 
 	[Fact]
@@ -114,12 +123,16 @@ public class TitleTests : GameTest
 	{
 		NewProfile("Ann");
 		Make("Teaser", typeof(MeshRenderer), typeof(RatingTeaser));
-		BFGLibAdapter.HostCallback("ShowRatingTeaser");
-		Engine.RunSeconds(1);
-		Assert.DoesNotContain("Button: Play", GUI.HostShown);
-		Press("Rate");
-		Assert.Contains("RateGameImmediately", BFGLib.HostRequests);
-		Shows("Button: Play");
+		foreach (string button in new string[] { "Not Now", "Rate" })
+		{
+			BFGLibAdapter.HostCallback("ShowRatingTeaser");
+			Engine.RunSeconds(1);
+			Shows("Button: Not Now", "Button: Rate");
+			Assert.DoesNotContain("Button: Play", GUI.HostShown);
+			Press(button);
+			Shows("Button: Play");
+			Assert.Equal(button == "Rate", BFGLib.HostRequests.Contains("RateGameImmediately"));
+		}
 	}
 
 	[Fact]
@@ -139,6 +152,21 @@ public class TitleTests : GameTest
 		Assert.Equal("second", ChallengeGraph.GetChallengeForLocation("Game").Name);
 		m_keys.Value = 2;
 		Assert.Null(ChallengeGraph.GetChallengeForLocation("Game"));
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void MalformedChallengeLinesAreLoggedAndSkipped()
+	{
+		m_challenges = new TextAsset("end\nc\tdoor\nbegin\nbegin\tfirst\nbegin\tx\nr\tnone\nc\tkeys\tmany\nc\tghost\nc\tdoor\t1\t2\nx\n"
+			+ "c\tdoor\nl\tGame\nend\nbegin\tsecond\nr\tfirst\nend");
+		NewProfile("Ann");
+		Assert.Equal("1 2 3 5 6 7 8 9 10", string.Join(" ", Debug.HostLog.FindAll(l => l.StartsWith("Error: ")).ConvertAll(l => Regex.Match(l, @"line (\d+)").Groups[1].Value)));
+		Assert.Contains("Warning: No location specified for challenge second", Debug.HostLog);
+		Assert.Equal("first", ChallengeGraph.GetChallenge("Game").Name);
+		m_door.Value = true;
+		Assert.Null(ChallengeGraph.GetChallengeForLocation("Game"));
+		Assert.Equal("second", ChallengeGraph.GetChallenge("Game").Name);
 		AssertNoErrors();
 	}
 
