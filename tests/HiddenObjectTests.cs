@@ -82,7 +82,8 @@ public class HiddenObjectTests : GameTest {
 		Assert.False(Struck(m_objects[2]));
 		Assert.False(m_paradeChild.active);
 
-		HiddenObjectScene.GetAllObjects();
+		Click(m_objects[2].gameObject);
+		Click(m_objects[3].gameObject);
 		Engine.RunSeconds(1.2f);
 		Assert.True(m_paradeChild.active);
 		AssertNoErrors();
@@ -126,7 +127,7 @@ public class HiddenObjectTests : GameTest {
 	[Fact]
 	public void HintRingsTheFirstObjectStillToFind() {
 		Make("hints", typeof(HintStatus));
-		HiddenObjectScene.GetObject(Chosen(0));
+		Click(Chosen(0).gameObject);
 		HintStatus.Fullness = 1f;
 		HintStatus.PressedHintButton();
 		Assert.Equal(0f, HintStatus.Fullness);

@@ -29,6 +29,18 @@ public class PuzzleTestsA : PuzzleTest {
 		AssertCompleted(puzzle, fanfare);
 	}
 
+	/// <summary>Clicks the hint button before and after the puzzle's skip time has passed.</summary>
+	void SkipByHint(Puzzle puzzle) {
+		HintButton hint = Box("hint", 400f, -300f, 80f, typeof(HintButton)).GetComponent<HintButton>();
+		hint.m_labelSprite = Spr("label");
+		hint.m_needlePivot = hint.transform;
+		puzzle.m_skipTime = 1f;
+		Click(hint.gameObject);
+		Assert.True(puzzle.Active);
+		Engine.RunSeconds(1f);
+		Click(hint.gameObject);
+	}
+
 	[Fact]
 	public void AlchemyMakesTheGoalFromSuppliedItems() {
 		AlchemySlot supply = Box("supply", -300f, 0f, 60f, typeof(AlchemySlot)).GetComponent<AlchemySlot>();
@@ -164,7 +176,7 @@ public class PuzzleTestsA : PuzzleTest {
 		Engine.Frame();
 
 		if (skip) {
-			clock.Skip();
+			SkipByHint(clock);
 		} else {
 			Click(weights[0].gameObject);
 			Click(weights[0].gameObject);
@@ -180,16 +192,13 @@ public class PuzzleTestsA : PuzzleTest {
 
 	[Fact]
 	public void ThirdCogJamsTheKeyOnce() {
-		InventoryDisplay inventory = Make("inventory", typeof(InventoryDisplay)).GetComponent<InventoryDisplay>();
-		inventory.m_inventoryItems = new InventoryItem[0];
-		inventory.m_itemGraphicSlots = inventory.m_itemCountSlots = new Sprite[0];
-		inventory.m_merges = new ItemMerge[0];
-		InventoryItem[] cogs = { Var<InventoryItem>(), Var<InventoryItem>(), Var<InventoryItem>(), Var<InventoryItem>() };
 		StateBool[] used = { Var<StateBool>(), Var<StateBool>(), Var<StateBool>() };
+		InventoryItem[] cogs = { Item(1, used[0]), Item(1, used[2]), Item(1, used[1]), Item(1, null) };
+		Inventory(cogs);
 		StateInt special = Var<StateInt>();
 		CogSpot[] spots = new CogSpot[3];
 		for (int i = 0; i < 3; i++) {
-			CogSpot spot = spots[i] = Make("spot", typeof(Sprite), typeof(CogSpot)).GetComponent<CogSpot>();
+			CogSpot spot = spots[i] = Box("spot", 200f * i - 200f, 100f, 80f, typeof(Sprite), typeof(CogSpot)).GetComponent<CogSpot>();
 			spot.m_id = i + 1;
 			spot.m_oldCog1 = cogs[0];
 			spot.m_oldCog2 = cogs[1];
@@ -212,8 +221,12 @@ public class PuzzleTestsA : PuzzleTest {
 		master.m_keyJamSFX = Clip("jam");
 		Engine.Frame();
 
-		Assert.Equal(new[] { ItemUsage.WrongItem, ItemUsage.Accepted, ItemUsage.WrongState, ItemUsage.Accepted, ItemUsage.Accepted },
-			new[] { spots[1].TryUsing(cogs[3]), spots[1].TryUsing(cogs[2]), spots[1].TryUsing(cogs[0]), spots[0].TryUsing(cogs[0]), spots[2].TryUsing(cogs[1]) });
+		int[] slot = { 3, 2, 0, 0, 0 }, at = { 1, 1, 1, 0, 2 };
+		for (int i = 0; i < 5; i++) {
+			Press(new Vector2(100f * slot[i] - 300f, -350f));
+			DragTo(spots[at[i]].transform.position);
+			Release();
+		}
 		Assert.All(used, u => Assert.True(u.Value));
 		Assert.Same(spots[1].m_newCogUV, spots[1].GetComponent<Sprite>().GetSpriteUV());
 		Assert.Same(spots[0].m_oldCogUV, spots[0].GetComponent<Sprite>().GetSpriteUV());
@@ -225,7 +238,7 @@ public class PuzzleTestsA : PuzzleTest {
 		Assert.Equal(360f - master.m_rotators[0].eulerAngles.z, master.m_inverseRotators[0].eulerAngles.z, 1);
 		spots[0].m_cogPlacedHereVar.Value = false;
 		spots[0].m_cogPlacedHereVar.Value = true;
-		Assert.Equal(new[] { "place", "place", "jam", "place" }, Played);
+		Assert.Equal(new[] { "cancel", "place", "cancel", "place", "jam", "place" }, Played);
 		AssertNoErrors();
 	}
 
@@ -289,7 +302,7 @@ public class PuzzleTestsA : PuzzleTest {
 		Engine.Frame();
 
 		if (skip) {
-			pot.Skip();
+			SkipByHint(pot);
 		} else {
 			foreach (int target in new[] { 2, 1, 2 }) {
 				Press(items[0].transform.position);

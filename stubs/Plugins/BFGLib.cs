@@ -2,23 +2,18 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// Nothing is shown or sent; every call is recorded for the host to read.
+/// Nothing is shown or sent; every call is recorded.
 ///
 /// Host-facing:
-///   HostAdsShown        true between ShowAds and HideAds.
-///   HostEvents          the analytics event names given to FlurryEvent, in order.
-///   HostRequests        the name of every other call, in order: "ShowAds", "HideAds",
+///   HostRequests        the name of every call but FlurryEvent, in order: "ShowAds", "HideAds",
 ///                       "RateGameImmediately", "SendNewsletterRequest", "SendFriendTell",
 ///                       "ShowSupport", "ShowMoreGames", "ShowTermsOfService", "ShowPrivacyPolicy".
-///   HostSetAlreadyRated(bool), HostSetNewsletterSent(bool)
-///                       what the SDK reports (e.g. remembered from an earlier run, or the
-///                       newsletter sign-up finishing).
 ///   HostReset()         (internal, called by Engine.Reset) clears all of it.
 ///
 /// Flags: RateGameImmediately sends the player to the store's rating page, which is what the
 /// SDK counts as rated, so AlreadyRated becomes true then. SendNewsletterRequest only opens the
 /// sign-up; the callers keep the button until the SDK reports NewsletterSent, so that flag
-/// changes only through HostSetNewsletterSent.
+/// stays false here.
 /// </summary>
 public class BFGLib
 {
@@ -93,19 +88,7 @@ public class BFGLib
 
 	// ---- Host side ----
 
-	public static bool HostAdsShown				{ get { return s_adsShown; } }
-	public static List<string> HostEvents		{ get { return s_events; } }
 	public static List<string> HostRequests		{ get { return s_requests; } }
-
-	public static void HostSetAlreadyRated(bool rated)
-	{
-		s_alreadyRated = rated;
-	}
-
-	public static void HostSetNewsletterSent(bool sent)
-	{
-		s_newsletterSent = sent;
-	}
 
 	internal static void HostReset()
 	{

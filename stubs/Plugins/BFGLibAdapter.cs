@@ -13,7 +13,6 @@ namespace com.torreno.primate
 	///   HostCallback(string which)  sends method `which` (it must be the registered one) to the
 	///                               registered object: GameObject.Find(objectName).SendMessage(which, "");
 	///                               false (and a warning) if it is not registered or the object is not found.
-	///   HostObjectName, HostRatingTeaserMethod: the names kept.
 	///   HostReset()                 (internal, called by Engine.Reset) forgets them.
 	/// </summary>
 	public static class BFGLibAdapter
@@ -33,9 +32,6 @@ namespace com.torreno.primate
 		}
 
 		// ---- Host side ----
-
-		public static string HostObjectName			{ get { return s_objectName; } }
-		public static string HostRatingTeaserMethod	{ get { return s_ratingTeaserMethod; } }
 
 		/// <summary>
 		/// Fires a registered callback, as the SDK does through the Java side.

@@ -1,11 +1,9 @@
 // Stand-in for the publisher SDK plug-in's BFGLibSettings: the build switches the game reads (SDK enabled, support page URL).
 /// <summary>
-/// The game was built with the publisher SDK, so EnableBFGLib is true unless the host says
-/// otherwise. SupportUrl is the support page configured for this build (the same page as the
-/// game's own support link).
+/// The game was built with the publisher SDK, so EnableBFGLib is true. SupportUrl is the
+/// support page configured for this build (the same page as the game's own support link).
 ///
-/// Host-facing: HostSetEnableBFGLib(bool), HostSetSupportUrl(string);
-/// HostReset() (internal, called by Engine.Reset) restores both defaults.
+/// Host-facing: HostReset() (internal, called by Engine.Reset) restores both defaults.
 /// </summary>
 public class BFGLibSettings
 {
@@ -25,16 +23,6 @@ public class BFGLibSettings
 	}
 
 	// ---- Host side ----
-
-	public static void HostSetEnableBFGLib(bool enable)
-	{
-		s_enableBFGLib = enable;
-	}
-
-	public static void HostSetSupportUrl(string url)
-	{
-		s_supportUrl = url;
-	}
 
 	internal static void HostReset()
 	{

@@ -4,8 +4,7 @@ using System.Collections.Generic;
 /// <summary>
 /// No web view is shown; each is recorded.
 ///
-/// Host-facing: HostWebViews, every web view in order as (Title, Url);
-/// HostReset() (internal, called by Engine.Reset) clears it.
+/// Host-facing: HostReset() (internal, called by Engine.Reset) clears them.
 /// </summary>
 public class EtceteraAndroid
 {
@@ -17,11 +16,6 @@ public class EtceteraAndroid
 	}
 
 	// ---- Host side ----
-
-	public static List<(string Title, string Url)> HostWebViews
-	{
-		get { return s_webViews; }
-	}
 
 	internal static void HostReset()
 	{

@@ -4,8 +4,7 @@ using System.Collections.Generic;
 /// <summary>
 /// No alert is shown; each is recorded.
 ///
-/// Host-facing: HostAlerts, every alert in order as (Title, Message, Button);
-/// HostReset() (internal, called by Engine.Reset) clears it.
+/// Host-facing: HostReset() (internal, called by Engine.Reset) clears them.
 /// </summary>
 public class EtceteraBinding
 {
@@ -17,11 +16,6 @@ public class EtceteraBinding
 	}
 
 	// ---- Host side ----
-
-	public static List<(string Title, string Message, string Button)> HostAlerts
-	{
-		get { return s_alerts; }
-	}
 
 	internal static void HostReset()
 	{

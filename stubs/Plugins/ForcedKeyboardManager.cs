@@ -14,7 +14,6 @@ namespace com.torreno.primate
 	///   HostEnter()            presses enter: the keyboard closes and the text is sent with
 	///                          GameObject.Find(objectName).SendMessage(methodName, text);
 	///                          false (and a warning) if no entry is open or the object is not found.
-	///   HostKeyboardShown, HostMaxChars, HostObjectName, HostMethodName, HostNewEntryCount: state to read.
 	///   HostReset()            (internal, called by Engine.Reset) forgets everything.
 	/// </summary>
 	public static class ForcedKeyboardManager
@@ -69,13 +68,6 @@ namespace com.torreno.primate
 		}
 
 		// ---- Host side ----
-
-		public static bool HostKeyboardShown	{ get { return s_keyboardShown; } }
-		public static int HostMaxChars			{ get { return s_maxChars; } }
-		public static string HostObjectName		{ get { return s_objectName; } }
-		public static string HostMethodName		{ get { return s_methodName; } }
-		/// <summary>How many times NewEntry was called since the last reset.</summary>
-		public static int HostNewEntryCount		{ get { return s_newEntryCount; } }
 
 		/// <summary>
 		/// Types text at the end of the open entry. Characters past the maximum given to Start

@@ -5,10 +5,6 @@ namespace UnityEngine
 	{
 		protected float m_length;
 
-		public AnimationClip()
-		{
-		}
-
 		/// <summary>Host: a clip called name that plays for length seconds.</summary>
 		public AnimationClip(string name, float length)
 		{

@@ -23,11 +23,6 @@ namespace UnityEngine
 			get { return m_name; }
 		}
 
-		public AnimationClip clip
-		{
-			get { return m_clip; }
-		}
-
 		public float length
 		{
 			get { return m_clip != null ? m_clip.length : 0f; }
@@ -48,31 +43,6 @@ namespace UnityEngine
 		{
 			get { return length > 0f ? time / length : 0f; }
 			set { time = value * length; }
-		}
-
-		public float speed
-		{
-			get { return m_speed; }
-			set
-			{
-				// Keeps the current time and goes on from here at the new speed.
-				time = time;
-				m_speed = value;
-			}
-		}
-
-		/// <summary>Playing: switched on and not yet run off its end (the start when playing backwards).</summary>
-		public bool enabled
-		{
-			get { return IsPlaying; }
-			set
-			{
-				if (value == m_enabled)
-					return;
-				float now = time;
-				m_enabled = value;
-				time = now;
-			}
 		}
 
 		/// <summary>Host: normalizedTime at the last Animation.Sample() (the pose shown), -1 before any.</summary>

@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine's Application (not the engine): host-set folders, platform and network; records Quit and OpenURL; level loads go to Engine.
-using System.Collections.Generic;
+// Stand-in for the Unity engine's Application (not the engine): host-set folders and network; records Quit; level loads go to Engine.
 using System.IO;
 
 namespace UnityEngine
@@ -8,10 +7,8 @@ namespace UnityEngine
 	{
 		private static string s_dataPath;
 		private static string s_persistentDataPath;
-		private static RuntimePlatform s_platform = RuntimePlatform.Android;
 		private static NetworkReachability s_internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		private static bool s_quitRequested;
-		private static List<string> s_openedUrls = new List<string>();
 
 		/// <summary>The game's data folder (default: a folder under the system temp dir, created).</summary>
 		public static string dataPath
@@ -35,11 +32,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static RuntimePlatform platform
-		{
-			get { return s_platform; }
-		}
-
 		public static NetworkReachability internetReachability
 		{
 			get { return s_internetReachability; }
@@ -55,11 +47,6 @@ namespace UnityEngine
 			s_quitRequested = true;
 		}
 
-		public static void OpenURL(string url)
-		{
-			s_openedUrls.Add(url);
-		}
-
 		public static void LoadLevel(string name)
 		{
 			Engine.LoadLevel(name);
@@ -71,12 +58,6 @@ namespace UnityEngine
 			get { return s_quitRequested; }
 		}
 
-		/// <summary>Host: the URLs passed to OpenURL, in order.</summary>
-		public static List<string> HostOpenedUrls
-		{
-			get { return s_openedUrls; }
-		}
-
 		/// <summary>Host: sets dataPath and persistentDataPath (the folders are created).</summary>
 		public static void HostSetPaths(string data, string persistent)
 		{
@@ -84,25 +65,13 @@ namespace UnityEngine
 			s_persistentDataPath = MakeFolder(persistent);
 		}
 
-		public static void HostSetPlatform(RuntimePlatform platform)
-		{
-			s_platform = platform;
-		}
-
-		public static void HostSetInternetReachability(NetworkReachability reachability)
-		{
-			s_internetReachability = reachability;
-		}
-
 		/// <summary>Back to the defaults: temp folders, Android, reachable by LAN, no quit, no URLs.</summary>
 		internal static void HostReset()
 		{
 			s_dataPath = null;
 			s_persistentDataPath = null;
-			s_platform = RuntimePlatform.Android;
 			s_internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			s_quitRequested = false;
-			s_openedUrls.Clear();
 		}
 
 		private static string DefaultFolder(string leaf)

@@ -45,21 +45,6 @@ namespace UnityEngine
 			set { m_volume = value < 0f ? 0f : (value > 1f ? 1f : value); }
 		}
 
-		public bool loop
-		{
-			get { return m_loop; }
-			set
-			{
-				if (value == m_loop)
-					return;
-				if (m_playing && !isPlaying)
-					m_playing = false;
-				else if (m_playing && !value && m_clip.length > 0f)
-					m_startTime = Time.time - Elapsed % m_clip.length;
-				m_loop = value;
-			}
-		}
-
 		/// <summary>Until the clip's length has passed since Play; always while looping.</summary>
 		public bool isPlaying
 		{

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's Bounds (not the engine): an axis-aligned box, with a point test and a ray test.
+// Stand-in for the Unity engine's Bounds (not the engine): an axis-aligned box, with a ray test.
 namespace UnityEngine {
 	public struct Bounds {
 		Vector3 m_center;
@@ -14,23 +14,8 @@ namespace UnityEngine {
 			set { m_center = value; }
 		}
 
-		public Vector3 size {
-			get { return m_extents * 2f; }
-			set { m_extents = value * 0.5f; }
-		}
-
-		public Vector3 extents {
-			get { return m_extents; }
-			set { m_extents = value; }
-		}
-
 		public Vector3 min { get { return m_center - m_extents; } }
 		public Vector3 max { get { return m_center + m_extents; } }
-
-		public bool Contains(Vector3 point) {
-			Vector3 lo = min, hi = max;
-			return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
-		}
 
 		/// <summary>Slab test: true when the ray meets the box at or after its origin; distance is where it enters
 		/// (0 when the origin is inside).</summary>

@@ -9,11 +9,6 @@ namespace UnityEngine {
 			set { m_size = value; }
 		}
 
-		public Vector3 center {
-			get { return m_center; }
-			set { m_center = value; }
-		}
-
 		/// <summary>World box from the transform's position and lossyScale (rotation ignored).</summary>
 		public override Bounds bounds {
 			get { return Bounds.FromTransform(transform, m_center, m_size); }

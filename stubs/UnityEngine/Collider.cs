@@ -11,11 +11,6 @@ namespace UnityEngine {
 			s_all.Add(this);
 		}
 
-		public bool enabled {
-			get { return m_enabled; }
-			set { m_enabled = value; }
-		}
-
 		/// <summary>World box: a unit cube at the transform's position, scaled by its lossyScale.</summary>
 		public virtual Bounds bounds {
 			get { return Bounds.FromTransform(transform, Vector3.zero, Vector3.one); }

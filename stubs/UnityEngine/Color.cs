@@ -23,7 +23,6 @@ namespace UnityEngine {
 		public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
 		public static Color green { get { return new Color(0f, 1f, 0f, 1f); } }
 		public static Color blue { get { return new Color(0f, 0f, 1f, 1f); } }
-		public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
 
 		// Per channel, t clamped to 0..1.
 		public static Color Lerp(Color a, Color b, float t) {
@@ -34,14 +33,6 @@ namespace UnityEngine {
 		// Scales all four channels, alpha included.
 		public static Color operator *(Color a, float b) {
 			return new Color(a.r * b, a.g * b, a.b * b, a.a * b);
-		}
-
-		public static Color operator *(float b, Color a) {
-			return a * b;
-		}
-
-		public static Color operator *(Color a, Color b) {
-			return new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a);
 		}
 
 		public override string ToString() {

@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine's Component (not the engine): the part of a GameObject, with the legacy shortcuts.
-using System;
-
 namespace UnityEngine {
 	public class Component : Object {
 		internal GameObject m_gameObject;
@@ -23,10 +21,6 @@ namespace UnityEngine {
 			return m_gameObject.GetComponent<T>();
 		}
 
-		public Component GetComponent(Type type) {
-			return m_gameObject.GetComponent(type);
-		}
-
 		public T[] GetComponents<T>() where T : Component {
 			return m_gameObject.GetComponents<T>();
 		}
@@ -35,16 +29,8 @@ namespace UnityEngine {
 			return m_gameObject.GetComponentsInChildren<T>();
 		}
 
-		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component {
-			return m_gameObject.GetComponentsInChildren<T>(includeInactive);
-		}
-
 		public void SendMessage(string methodName) {
 			m_gameObject.SendMessage(methodName);
-		}
-
-		public void SendMessage(string methodName, object value) {
-			m_gameObject.SendMessage(methodName, value);
 		}
 
 		public void SendMessage(string methodName, object value, SendMessageOptions options) {
@@ -53,10 +39,6 @@ namespace UnityEngine {
 
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) {
 			m_gameObject.BroadcastMessage(methodName, parameter, options);
-		}
-
-		public void BroadcastMessage(string methodName, SendMessageOptions options) {
-			m_gameObject.BroadcastMessage(methodName, null, options);
 		}
 
 		/// <summary>The object became active (or the component was added to an active one): Awake once, then OnEnable.</summary>

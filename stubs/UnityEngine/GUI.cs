@@ -75,16 +75,6 @@ namespace UnityEngine {
 			set { s_contentColor = value; }
 		}
 
-		public static Color backgroundColor {
-			get { return s_backgroundColor; }
-			set { s_backgroundColor = value; }
-		}
-
-		public static int depth {
-			get { return s_depth; }
-			set { s_depth = value; }
-		}
-
 		public static Matrix4x4 matrix {
 			get { return s_matrix; }
 			set { s_matrix = value; }

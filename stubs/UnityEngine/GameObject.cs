@@ -8,9 +8,6 @@ namespace UnityEngine {
 		bool m_active = true;
 		Transform m_transform;
 
-		public GameObject() : this("New Game Object") {
-		}
-
 		public GameObject(string name) : this(name, new Type[0]) {
 		}
 
@@ -110,10 +107,6 @@ namespace UnityEngine {
 			SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
 		}
 
-		public void SendMessage(string methodName, SendMessageOptions options) {
-			SendMessage(methodName, null, options);
-		}
-
 		public void SendMessage(string methodName, object value, SendMessageOptions options) {
 			bool received = false;
 			if (active) {
@@ -128,14 +121,6 @@ namespace UnityEngine {
 
 		public void BroadcastMessage(string methodName) {
 			BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter) {
-			BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, SendMessageOptions options) {
-			BroadcastMessage(methodName, null, options);
 		}
 
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) {

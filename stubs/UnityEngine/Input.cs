@@ -95,12 +95,6 @@ namespace UnityEngine
 			return s_keyDowns.Contains(key);
 		}
 
-		/// <summary>Whether key is held: a fed key is down for its one frame.</summary>
-		public static bool GetKey(KeyCode key)
-		{
-			return s_keyDowns.Contains(key);
-		}
-
 		/// <summary>Whether any key or the mouse button went down this frame.</summary>
 		public static bool anyKeyDown
 		{

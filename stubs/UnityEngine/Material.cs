@@ -3,8 +3,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
 	public class Material : Object {
-		const string kMainTexture = "_MainTex";
-
 		Color m_color = Color.white;
 		Texture m_mainTexture;
 		Vector2 m_mainTextureOffset = Vector2.zero;
@@ -44,28 +42,6 @@ namespace UnityEngine {
 		public Vector2 mainTextureScale {
 			get { return m_mainTextureScale; }
 			set { m_mainTextureScale = value; }
-		}
-
-		public int renderQueue {
-			get { return m_renderQueue; }
-			set { m_renderQueue = value; }
-		}
-
-		/// <summary>"_MainTex" is mainTextureOffset; other names are kept per material.</summary>
-		public void SetTextureOffset(string propertyName, Vector2 offset) {
-			if (propertyName == kMainTexture) {
-				m_mainTextureOffset = offset;
-				return;
-			}
-			if (m_otherOffsets == null) m_otherOffsets = new Dictionary<string, Vector2>();
-			m_otherOffsets[propertyName] = offset;
-		}
-
-		public Vector2 GetTextureOffset(string propertyName) {
-			if (propertyName == kMainTexture) return m_mainTextureOffset;
-			Vector2 offset;
-			if (m_otherOffsets != null && m_otherOffsets.TryGetValue(propertyName, out offset)) return offset;
-			return Vector2.zero;
 		}
 	}
 }

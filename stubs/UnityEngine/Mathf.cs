@@ -6,7 +6,6 @@ namespace UnityEngine {
 		public const float PI = (float)Math.PI;
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
-		public const float Epsilon = 1.401298E-45f;
 
 		public static float Abs(float f) { return Math.Abs(f); }
 		public static float Sin(float f) { return (float)Math.Sin(f); }
@@ -59,12 +58,6 @@ namespace UnityEngine {
 		public static float PingPong(float t, float length) {
 			t = Repeat(t, length * 2f);
 			return length - Math.Abs(t - length);
-		}
-
-		// Equal within a small relative tolerance.
-		public static bool Approximately(float a, float b) {
-			float scale = Math.Max(Math.Abs(a), Math.Abs(b));
-			return Math.Abs(b - a) < Math.Max(1E-06f * scale, Epsilon * 8f);
 		}
 	}
 }

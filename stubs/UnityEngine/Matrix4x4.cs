@@ -39,12 +39,6 @@ namespace UnityEngine {
 			}
 		}
 
-		public static Matrix4x4 Scale(Vector3 v) {
-			Matrix4x4 m = new Matrix4x4();
-			m.m00 = v.x; m.m11 = v.y; m.m22 = v.z; m.m33 = 1f;
-			return m;
-		}
-
 		// Scales by s, then rotates by q, then moves by pos.
 		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s) {
 			Vector3 cx = q * new Vector3(s.x, 0f, 0f);
@@ -77,22 +71,6 @@ namespace UnityEngine {
 			float pw = m30 * v.x + m31 * v.y + m32 * v.z + m33;
 			if (pw != 0f && pw != 1f) return new Vector3(px / pw, py / pw, pz / pw);
 			return new Vector3(px, py, pz);
-		}
-
-		// Affine transform of a point (bottom row ignored).
-		public Vector3 MultiplyPoint3x4(Vector3 v) {
-			return new Vector3(
-				m00 * v.x + m01 * v.y + m02 * v.z + m03,
-				m10 * v.x + m11 * v.y + m12 * v.z + m13,
-				m20 * v.x + m21 * v.y + m22 * v.z + m23);
-		}
-
-		// A direction: no translation.
-		public Vector3 MultiplyVector(Vector3 v) {
-			return new Vector3(
-				m00 * v.x + m01 * v.y + m02 * v.z,
-				m10 * v.x + m11 * v.y + m12 * v.z,
-				m20 * v.x + m21 * v.y + m22 * v.z);
 		}
 
 		// Gauss-Jordan with partial pivoting; the zero matrix when singular.

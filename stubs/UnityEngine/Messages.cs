@@ -28,10 +28,6 @@ namespace UnityEngine {
 			return found;
 		}
 
-		public static bool Has(Object target, string name) {
-			return Find(target.GetType(), name).Length > 0;
-		}
-
 		/// <summary>Calls the method on the component: the one-parameter form when the value fits, else the one without.
 		/// An IEnumerator result runs as a coroutine when startCoroutines is set.</summary>
 		public static bool Send(Object target, string name, object value, bool startCoroutines) {

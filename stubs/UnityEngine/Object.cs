@@ -58,11 +58,6 @@ namespace UnityEngine {
 			Engine.QueueDestroy(obj, Time.time + t);
 		}
 
-		public static void DestroyImmediate(Object obj) {
-			if (IsNull(obj)) return;
-			obj.DestroyNow();
-		}
-
 		internal virtual void DestroyNow() {
 			m_destroyed = true;
 		}
@@ -74,10 +69,6 @@ namespace UnityEngine {
 			if (c != null) c.gameObject.transform.root.gameObject.m_keepOnLoad = true;
 			GameObject go = target as GameObject;
 			if (go != null) go.transform.root.gameObject.m_keepOnLoad = true;
-		}
-
-		public static Object Instantiate(Object original) {
-			return Clone(original, null);
 		}
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {

@@ -30,9 +30,6 @@ namespace UnityEngine {
 		public float maxSize { get { return m_maxSize; } set { m_maxSize = value; } }
 		public float minEnergy { get { return m_minEnergy; } set { m_minEnergy = value; } }
 		public float maxEnergy { get { return m_maxEnergy; } set { m_maxEnergy = value; } }
-		/// <summary>Particles per Emit() call, and per second while emit is set.</summary>
-		public float minEmission { get { return m_minEmission; } set { m_minEmission = value; } }
-		public float maxEmission { get { return m_maxEmission; } set { m_maxEmission = value; } }
 		public float angularVelocity { get { return m_angularVelocity; } set { m_angularVelocity = value; } }
 		public float rndAngularVelocity { get { return m_rndAngularVelocity; } set { m_rndAngularVelocity = value; } }
 

@@ -23,12 +23,5 @@ namespace UnityEngine {
 			// OrderBy is stable: equal distances keep the colliders' creation order.
 			return hits.OrderBy(h => h.m_distance).ToArray();
 		}
-
-		/// <summary>The nearest hit, as RaycastAll.</summary>
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) {
-			RaycastHit[] hits = RaycastAll(ray, distance, layerMask);
-			hitInfo = hits.Length > 0 ? hits[0] : new RaycastHit();
-			return hits.Length > 0;
-		}
 	}
 }

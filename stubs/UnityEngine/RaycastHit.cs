@@ -6,8 +6,5 @@ namespace UnityEngine {
 		internal float m_distance;
 
 		public Collider collider { get { return m_collider; } }
-		public Vector3 point { get { return m_point; } }
-		public float distance { get { return m_distance; } }
-		public Transform transform { get { return m_collider != null ? m_collider.transform : null; } }
 	}
 }

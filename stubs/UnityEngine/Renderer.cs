@@ -35,11 +35,6 @@ namespace UnityEngine {
 			}
 		}
 
-		/// <summary>World box: a unit cube at the transform's position, scaled by its lossyScale.</summary>
-		public Bounds bounds {
-			get { return Bounds.FromTransform(transform, Vector3.zero, Vector3.one); }
-		}
-
 		/// <summary>A copy made by Object.Instantiate shares the original's material until its own first get.</summary>
 		internal override void OnAfterClone() {
 			base.OnAfterClone();

@@ -6,15 +6,5 @@ namespace UnityEngine {
 
 		protected Texture() {
 		}
-
-		public int width {
-			get { return m_width; }
-			set { m_width = value; }
-		}
-
-		public int height {
-			get { return m_height; }
-			set { m_height = value; }
-		}
 	}
 }

@@ -8,6 +8,5 @@ namespace UnityEngine {
 		public static float time { get { return s_time; } }
 		public static float deltaTime { get { return s_deltaTime; } }
 		public static float realtimeSinceStartup { get { return s_time; } }
-		public static int frameCount { get { return s_frameCount; } }
 	}
 }

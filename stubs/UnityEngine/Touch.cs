@@ -23,19 +23,9 @@ namespace UnityEngine
 			m_phase = phase;
 		}
 
-		public int fingerId
-		{
-			get { return m_fingerId; }
-		}
-
 		public Vector2 position
 		{
 			get { return m_position; }
-		}
-
-		public Vector2 deltaPosition
-		{
-			get { return m_deltaPosition; }
 		}
 
 		public TouchPhase phase

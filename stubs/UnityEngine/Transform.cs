@@ -120,14 +120,5 @@ namespace UnityEngine {
 		public void Translate(float x, float y, float z) {
 			Translate(new Vector3(x, y, z));
 		}
-
-		/// <summary>Rotates about the object's own axes.</summary>
-		public void Rotate(Vector3 eulerAngles) {
-			m_localRotation = m_localRotation * Quaternion.Euler(eulerAngles);
-		}
-
-		public void Rotate(float xAngle, float yAngle, float zAngle) {
-			Rotate(new Vector3(xAngle, yAngle, zAngle));
-		}
 	}
 }

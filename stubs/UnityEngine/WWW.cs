@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine's WWW (not the engine): reads a local file at once (file://path, a plain path, or jar:file://X!/Y = file Y under folder X).
 using System;
 using System.IO;
-using System.Text;
 
 namespace UnityEngine
 {
@@ -38,20 +37,10 @@ namespace UnityEngine
 			}
 		}
 
-		public string url
-		{
-			get { return m_url; }
-		}
-
 		/// <summary>The file's contents; empty if it could not be read.</summary>
 		public byte[] bytes
 		{
 			get { return m_bytes; }
-		}
-
-		public string text
-		{
-			get { return Encoding.UTF8.GetString(m_bytes); }
 		}
 
 		/// <summary>Null when the file was read, else why not.</summary>
