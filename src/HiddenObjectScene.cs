@@ -64,13 +64,7 @@ public class HiddenObjectScene : MonoBehaviour, IHintUser {
 
 		// Stable for a profile: the same seed gives the same order on every visit.
 		m_objects = GetComponentsInChildren<HiddenObject>();
-		System.Random random = new System.Random(StateManager.HOSeed());
-		for(int i = m_objects.Length - 1; i > 0; i--) {
-			int j = random.Next(i + 1);
-			HiddenObject swap = m_objects[i];
-			m_objects[i] = m_objects[j];
-			m_objects[j] = swap;
-		}
+		Randomx.Shuffle(m_objects, new System.Random(StateManager.HOSeed()).Next);
 
 		// Labels are filled in chosen order; objects of one name share a label.
 		HiddenObjectLabel[] labels = m_labelList.Labels;

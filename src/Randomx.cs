@@ -11,8 +11,13 @@ public static class Randomx {
 
 	/// <summary>Puts the elements in a random order, in place.</summary>
 	public static void Shuffle<T>(IList<T> list) {
+		Shuffle(list, n => Random.Range(0, n));
+	}
+
+	/// <summary>Puts the elements in an order drawn from pick (n gives a number in 0..n-1), in place.</summary>
+	public static void Shuffle<T>(IList<T> list, System.Func<int, int> pick) {
 		for (int i = list.Count - 1; i > 0; --i) {
-			int j = Random.Range(0, i + 1);
+			int j = pick(i + 1);
 			T swap = list[i];
 			list[i] = list[j];
 			list[j] = swap;

@@ -49,9 +49,7 @@ public class Sprite : MonoBehaviour {
 	}
 
 	protected IEnumerator FadeCoroutine(float duration) {
-		for (float t = 0f; t < duration; t += Time.deltaTime) {
-			yield return null;
-		}
+		yield return new WaitForSeconds(duration);
 	}
 
 	/// <summary>Puts the region, cropped by the borders, on the renderer's material.</summary>
