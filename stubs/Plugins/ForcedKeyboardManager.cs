@@ -23,7 +23,6 @@ namespace com.torreno.primate
 		static string		s_methodName;
 		static string		s_text				= string.Empty;
 		static bool			s_keyboardShown;
-		static int			s_newEntryCount;
 
 		// ---- Java side (called by the game through AndroidJavaClass.CallStatic) ----
 
@@ -47,7 +46,6 @@ namespace com.torreno.primate
 		{
 			s_text = string.Empty;
 			s_keyboardShown = true;
-			s_newEntryCount++;
 		}
 
 		/// <summary>
@@ -116,7 +114,6 @@ namespace com.torreno.primate
 			s_methodName = null;
 			s_text = string.Empty;
 			s_keyboardShown = false;
-			s_newEntryCount = 0;
 		}
 	}
 }

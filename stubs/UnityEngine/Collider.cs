@@ -2,12 +2,10 @@
 using System.Collections.Generic;
 
 namespace UnityEngine {
-	public class Collider : Component {
+	public abstract class Collider : Component {
 		static List<Collider> s_all = new List<Collider>();
 
-		bool m_enabled = true;
-
-		public Collider() {
+		protected Collider() {
 			s_all.Add(this);
 		}
 
@@ -16,12 +14,12 @@ namespace UnityEngine {
 			get { return Bounds.FromTransform(transform, Vector3.zero, Vector3.one); }
 		}
 
-		/// <summary>Colliders Physics may hit: enabled, not destroyed, on an active object; in creation order.</summary>
+		/// <summary>Colliders Physics may hit: not destroyed, on an active object; in creation order.</summary>
 		internal static List<Collider> Live() {
 			s_all.RemoveAll(c => c == null);
 			List<Collider> live = new List<Collider>();
 			foreach (Collider c in s_all) {
-				if (c.m_enabled && c.gameObject != null && c.gameObject.active) live.Add(c);
+				if (c.gameObject != null && c.gameObject.active) live.Add(c);
 			}
 			return live;
 		}

@@ -86,10 +86,7 @@ namespace UnityEngine {
 			if (s_scenes.TryGetValue(name, out build)) build();
 			int index = s_sceneOrder.IndexOf(name);
 			foreach (GameObject go in survivors) {
-				if (!go.active || go.m_destroyed) continue;
-				foreach (Component c in go.m_components.ToArray()) {
-					if (c is MonoBehaviour && !c.m_destroyed) Messages.Send(c, "OnLevelWasLoaded", index, false);
-				}
+				if (go.active) go.SendToScripts("OnLevelWasLoaded", index, false);
 			}
 		}
 
@@ -121,7 +118,7 @@ namespace UnityEngine {
 			foreach (MonoBehaviour b in scripts) {
 				if (!b.m_started && Live(b)) {
 					b.m_started = true;
-					Messages.Send(b, "Start", null, false);
+					Messages.Send(b, "Start", null, true);
 				}
 			}
 			foreach (MonoBehaviour b in scripts) {
@@ -152,7 +149,7 @@ namespace UnityEngine {
 
 		static List<MonoBehaviour> Scripts() {
 			List<MonoBehaviour> list = new List<MonoBehaviour>();
-			foreach (GameObject go in s_objects.ToArray()) {
+			foreach (GameObject go in s_objects) {
 				if (!go.active) continue;
 				foreach (Component c in go.m_components) {
 					MonoBehaviour b = c as MonoBehaviour;
@@ -202,7 +199,6 @@ namespace UnityEngine {
 			object wait = c.m_waitingOn;
 			if (wait is WaitForSeconds) return Time.s_time >= c.m_resumeTime - 0.0001f;
 			if (wait is Coroutine) return ((Coroutine)wait).m_done;
-			if (wait is WWW) return ((WWW)wait).isDone;
 			return true;
 		}
 

@@ -5,9 +5,8 @@ using System.Globalization;
 
 namespace UnityEngine {
 	/// <summary>
-	/// Immediate-mode GUI without drawing or layout. GUI state (color, contentColor,
-	/// backgroundColor, depth, matrix, enabled, skin) is kept and reset to its defaults at the
-	/// start of each pass.
+	/// Immediate-mode GUI without drawing or layout. GUI state (color, contentColor, matrix,
+	/// enabled, skin) is kept and reset to its defaults at the start of each pass.
 	///
 	/// What the host sees: every pass (the Engine wraps all OnGUI calls of a frame in
 	/// BeginPass/EndPass) records, in call order, one entry per thing shown:
@@ -40,8 +39,6 @@ namespace UnityEngine {
 	public class GUI {
 		static Color s_color = Color.white;
 		static Color s_contentColor = Color.white;
-		static Color s_backgroundColor = Color.white;
-		static int s_depth;
 		static Matrix4x4 s_matrix = Matrix4x4.identity;
 		static bool s_enabled = true;
 		static GUISkin s_skin;
@@ -151,8 +148,6 @@ namespace UnityEngine {
 		internal static void BeginPass() {
 			s_color = Color.white;
 			s_contentColor = Color.white;
-			s_backgroundColor = Color.white;
-			s_depth = 0;
 			s_matrix = Matrix4x4.identity;
 			s_enabled = true;
 			s_skin = null;

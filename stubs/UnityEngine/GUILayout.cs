@@ -83,19 +83,19 @@ namespace UnityEngine {
 		}
 
 		public static GUILayoutOption Width(float width) {
-			return new GUILayoutOption("Width", width);
+			return new GUILayoutOption();
 		}
 
 		public static GUILayoutOption Height(float height) {
-			return new GUILayoutOption("Height", height);
+			return new GUILayoutOption();
 		}
 
 		public static GUILayoutOption MinWidth(float minWidth) {
-			return new GUILayoutOption("MinWidth", minWidth);
+			return new GUILayoutOption();
 		}
 
 		public static GUILayoutOption MaxWidth(float maxWidth) {
-			return new GUILayoutOption("MaxWidth", maxWidth);
+			return new GUILayoutOption();
 		}
 	}
 }

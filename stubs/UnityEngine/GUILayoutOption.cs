@@ -1,14 +1,7 @@
-// Stand-in for the Unity engine's GUILayoutOption (not the engine): a named size option (Width, Height, MinWidth, MaxWidth) that nothing lays out.
-using System;
-
+// Stand-in for the Unity engine's GUILayoutOption (not the engine): a size option (Width, Height, MinWidth, MaxWidth) that nothing lays out or keeps.
 namespace UnityEngine {
 	public sealed class GUILayoutOption {
-		internal readonly string m_kind;
-		internal readonly float m_value;
-
-		internal GUILayoutOption(string kind, float value) {
-			m_kind = kind;
-			m_value = value;
+		internal GUILayoutOption() {
 		}
 	}
 }

@@ -58,7 +58,7 @@ namespace UnityEngine {
 			m_components.Add(c);
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true)) {
 				foreach (Type required in new Type[] { r.m_Type0, r.m_Type1 }) {
-					if (required != null && !required.IsAbstract && required != typeof(Collider) && GetComponent(required) == null) AddComponent(required);
+					if (required != null && !required.IsAbstract && GetComponent(required) == null) AddComponent(required);
 				}
 			}
 			if (active) c.Activate();
@@ -108,12 +108,7 @@ namespace UnityEngine {
 		}
 
 		public void SendMessage(string methodName, object value, SendMessageOptions options) {
-			bool received = false;
-			if (active) {
-				foreach (Component c in m_components.ToArray()) {
-					if (c is MonoBehaviour && !c.m_destroyed) received |= Messages.Send(c, methodName, value, true);
-				}
-			}
+			bool received = active && SendToScripts(methodName, value, true);
 			if (!received && options == SendMessageOptions.RequireReceiver) {
 				Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
 			}
@@ -128,14 +123,20 @@ namespace UnityEngine {
 			CollectObjects(all);
 			bool received = false;
 			foreach (GameObject go in all) {
-				if (!go.active) continue;
-				foreach (Component c in go.m_components.ToArray()) {
-					if (c is MonoBehaviour && !c.m_destroyed) received |= Messages.Send(c, methodName, parameter, true);
-				}
+				if (go.active) received |= go.SendToScripts(methodName, parameter, true);
 			}
 			if (!received && options == SendMessageOptions.RequireReceiver) {
 				Debug.LogError("BroadcastMessage " + methodName + " has no receiver on " + name);
 			}
+		}
+
+		/// <summary>Sends the message to each live script (MonoBehaviour) of this object; true if one had the method.</summary>
+		internal bool SendToScripts(string name, object value, bool startCoroutines) {
+			bool received = false;
+			foreach (Component c in m_components.ToArray()) {
+				if (c is MonoBehaviour && !c.m_destroyed) received |= Messages.Send(c, name, value, startCoroutines);
+			}
+			return received;
 		}
 
 		internal void CollectObjects(List<GameObject> list) {

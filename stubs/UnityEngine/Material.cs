@@ -1,14 +1,10 @@
 // Stand-in for the Unity engine's Material (not the engine): colour, texture and texture placement as plain data.
-using System.Collections.Generic;
-
 namespace UnityEngine {
 	public class Material : Object {
 		Color m_color = Color.white;
 		Texture m_mainTexture;
 		Vector2 m_mainTextureOffset = Vector2.zero;
 		Vector2 m_mainTextureScale = Vector2.one;
-		int m_renderQueue = 2000;
-		Dictionary<string, Vector2> m_otherOffsets;
 
 		public Material() {
 		}
@@ -20,8 +16,6 @@ namespace UnityEngine {
 			m_mainTexture = source.m_mainTexture;
 			m_mainTextureOffset = source.m_mainTextureOffset;
 			m_mainTextureScale = source.m_mainTextureScale;
-			m_renderQueue = source.m_renderQueue;
-			if (source.m_otherOffsets != null) m_otherOffsets = new Dictionary<string, Vector2>(source.m_otherOffsets);
 		}
 
 		public Color color {

@@ -6,10 +6,10 @@ using System.Reflection;
 
 namespace UnityEngine {
 	internal static class Messages {
-		static Dictionary<string, MethodInfo[]> s_cache = new Dictionary<string, MethodInfo[]>();
+		static Dictionary<(Type, string), MethodInfo[]> s_cache = new Dictionary<(Type, string), MethodInfo[]>();
 
 		static MethodInfo[] Find(Type type, string name) {
-			string key = type.AssemblyQualifiedName + ":" + name;
+			(Type, string) key = (type, name);
 			MethodInfo[] found;
 			if (s_cache.TryGetValue(key, out found)) return found;
 			List<MethodInfo> list = new List<MethodInfo>();
@@ -59,7 +59,7 @@ namespace UnityEngine {
 				return true;
 			}
 			IEnumerator routine = result as IEnumerator;
-			if (routine != null && (startCoroutines || name == "Start") && target is MonoBehaviour) {
+			if (routine != null && startCoroutines && target is MonoBehaviour) {
 				((MonoBehaviour)target).StartCoroutine(routine);
 			}
 			return true;

@@ -7,7 +7,6 @@ namespace UnityEngine {
 		float m_rotation;
 		float m_angularVelocity;
 		float m_energy;
-		float m_startEnergy;
 		Color m_color;
 
 		public Vector3 position { get { return m_position; } set { m_position = value; } }
@@ -17,7 +16,6 @@ namespace UnityEngine {
 		public float angularVelocity { get { return m_angularVelocity; } set { m_angularVelocity = value; } }
 		/// <summary>Seconds of life left; the particle dies at 0.</summary>
 		public float energy { get { return m_energy; } set { m_energy = value; } }
-		public float startEnergy { get { return m_startEnergy; } set { m_startEnergy = value; } }
 		public Color color { get { return m_color; } set { m_color = value; } }
 	}
 }

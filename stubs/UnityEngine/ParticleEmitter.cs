@@ -78,7 +78,6 @@ namespace UnityEngine {
 			p.velocity = velocity;
 			p.size = size;
 			p.energy = energy;
-			p.startEnergy = energy;
 			p.color = color;
 			p.rotation = rotation;
 			p.angularVelocity = angularVelocity;

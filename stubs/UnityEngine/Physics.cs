@@ -17,7 +17,6 @@ namespace UnityEngine {
 				RaycastHit hit = new RaycastHit();
 				hit.m_collider = c;
 				hit.m_distance = d;
-				hit.m_point = ray.GetPoint(d);
 				hits.Add(hit);
 			}
 			// OrderBy is stable: equal distances keep the colliders' creation order.

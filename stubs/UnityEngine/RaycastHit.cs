@@ -2,7 +2,6 @@
 namespace UnityEngine {
 	public struct RaycastHit {
 		internal Collider m_collider;
-		internal Vector3 m_point;
 		internal float m_distance;
 
 		public Collider collider { get { return m_collider; } }

@@ -3,23 +3,13 @@ namespace UnityEngine
 {
 	public struct Touch
 	{
-		private int m_fingerId;
 		private Vector2 m_position;
-		private Vector2 m_deltaPosition;
 		private TouchPhase m_phase;
 
-		/// <summary>Host: finger fingerId at position (screen pixels, origin bottom left), not moved since the last frame.</summary>
+		/// <summary>Host: finger fingerId at position (screen pixels, origin bottom left); only position and phase are kept.</summary>
 		public Touch(int fingerId, Vector2 position, TouchPhase phase)
-			: this(fingerId, position, Vector2.zero, phase)
 		{
-		}
-
-		/// <summary>Host: finger fingerId at position, moved by deltaPosition since the last frame.</summary>
-		public Touch(int fingerId, Vector2 position, Vector2 deltaPosition, TouchPhase phase)
-		{
-			m_fingerId = fingerId;
 			m_position = position;
-			m_deltaPosition = deltaPosition;
 			m_phase = phase;
 		}
 

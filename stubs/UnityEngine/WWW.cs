@@ -10,14 +10,12 @@ namespace UnityEngine
 		private const string kFilePrefix = "file://";
 		private const string kJarSeparator = "!/";
 
-		private string m_url;
 		private byte[] m_bytes = new byte[0];
 		private string m_error;
 
 		/// <summary>Reads the file now, so the request is done when the constructor returns.</summary>
 		public WWW(string url)
 		{
-			m_url = url;
 			string path = LocalPath(url);
 			if (path == null)
 			{
