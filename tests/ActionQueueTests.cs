@@ -8,10 +8,7 @@ public class ActionQueueTests : GameTest {
 
 	/// <summary>A queue that turns a cog for the seconds, then sets the door's UV.</summary>
 	ActionQueue MakeQueue(float seconds) {
-		GameObject sys = new GameObject("state");
-		sys.active = false;
-		sys.AddComponent<StateManager>().m_allVars = new StateVariable[0];
-		sys.active = true;
+		MakeState();
 		CogMaster master = Make("cogs", typeof(CogMaster)).GetComponent<CogMaster>();
 		master.m_cog1placedVar = master.m_cog2placedVar = master.m_cog3placedVar = master.m_neverAgainVar = Var<StateBool>();
 		m_cog = Make("cog").transform;
@@ -78,9 +75,7 @@ public class ActionQueueTests : GameTest {
 
 	[Fact]
 	public void HintSkipsPuzzleOnlyAfterSkipTime() {
-		MakeSkipButton();
-		Make("lockout", typeof(SkippableLockout));
-		Make("fanfare", typeof(CompletionFanfare)).GetComponent<CompletionFanfare>().m_sound = Clip("fanfare", 2f);
+		MakeScene(true, Clip("fanfare", 2f));
 		SafeButton safe = Make("safe", typeof(SafeButton)).GetComponent<SafeButton>();
 		safe.m_skipTime = 5f;
 		safe.m_completedVar = Var<StateBool>();

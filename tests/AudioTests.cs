@@ -4,15 +4,11 @@ using Xunit;
 
 public class AudioTests : GameTest {
 	AudioSource m_bgm, m_amb, m_voice;
-	StateBool m_flag = ScriptableObject.CreateInstance<StateBool>();
-	StateString m_place = ScriptableObject.CreateInstance<StateString>();
+	StateBool m_flag = Var<StateBool>();
+	StateString m_place = Var<StateString>();
 
 	public AudioTests() {
-		GameObject sys = new GameObject("state") { active = false };
-		StateManager state = sys.AddComponent<StateManager>();
-		state.m_profileLocationVar = m_place;
-		state.m_allVars = new StateVariable[] { m_flag, m_place };
-		sys.active = true;
+		MakeState(m_flag, m_place).m_profileLocationVar = m_place;
 		Make("lockout", typeof(SkippableLockout));
 		GameObject go = Make("Audio", typeof(AudioManager));
 		AudioManager am = go.GetComponent<AudioManager>();
@@ -21,10 +17,11 @@ public class AudioTests : GameTest {
 		am.m_VoiceAudioSource = m_voice = go.AddComponent<AudioSource>();
 	}
 
-	static GameObject Var<T>(string clip, int priority, StateBool playIf = null, StateBool playUnless = null) where T : Component {
+	/// <summary>A music or ambience track: a minute-long clip of the name, at the priority, under the conditions.</summary>
+	static GameObject Track<T>(string clip, int priority, StateBool playIf = null, StateBool playUnless = null) where T : Component {
 		GameObject go = Make(clip, typeof(T));
 		dynamic v = go.GetComponent(typeof(T));
-		if (v is VarBGM) v.m_bgm = new AudioClip(clip, 60f); else v.m_ambient = new AudioClip(clip, 60f);
+		if (v is VarBGM) v.m_bgm = Clip(clip, 60f); else v.m_ambient = Clip(clip, 60f);
 		v.m_priority = priority; v.m_playIf = playIf; v.m_playUnless = playUnless;
 		return go;
 	}
@@ -34,10 +31,10 @@ public class AudioTests : GameTest {
 
 	[Fact]
 	public void MusicAndAmbienceFollowTheStateByPriority() {
-		Var<VarBGM>("town", 10);
-		GameObject danger = Var<VarBGM>("danger", 20, m_flag);
-		Var<VarAmbient>("wind", 10, null, m_flag);
-		GameObject zoom = Var<VarAmbient>("clock", 30);
+		Track<VarBGM>("town", 10);
+		GameObject danger = Track<VarBGM>("danger", 20, m_flag);
+		Track<VarAmbient>("wind", 10, null, m_flag);
+		GameObject zoom = Track<VarAmbient>("clock", 30);
 		zoom.layer = Layer.Scroll;
 		Engine.Frame();
 		Assert.Equal(new[] { "town@1", "wind@1" }, Both());
@@ -61,20 +58,20 @@ public class AudioTests : GameTest {
 	[Fact]
 	public void EffectsVoicesAndTransitionSoundsPlay() {
 		GameObject go = new GameObject("transitions") { active = false };
-		go.AddComponent<TransitionSounds>().m_soundGroups = new[] { new TransitionSoundGroup { m_type = TransitionType.TRAINDOOR, m_sfx = new[] { new AudioClip("door", 1f) } } };
+		go.AddComponent<TransitionSounds>().m_soundGroups = new[] { new TransitionSoundGroup { m_type = TransitionType.TRAINDOOR, m_sfx = new[] { Clip("door", 1f) } } };
 		go.active = true;
 		TransitionSounds.Play(TransitionType.WALK);
 		TransitionSounds.Play(TransitionType.TRAINDOOR);
 		TransitionSounds.Play();
 		Assert.Equal(new[] { "door", "door" }, AudioSource.HostPlayed);
 		AudioManager.SFXVolume = 0.5f;
-		AudioSource hit = AudioManager.PlaySFX(new AudioClip("hit", 1f));
+		AudioSource hit = AudioManager.PlaySFX(Clip("hit", 1f));
 		Assert.Equal("hit@0.5", Now(hit));
-		var steps = System.Array.ConvertAll(new[] { "a", "b", "c" }, c => new AudioClip(c, 0.1f));
+		var steps = System.Array.ConvertAll(new[] { "a", "b", "c" }, c => Clip(c, 0.1f));
 		string last = null;
 		for (int i = 0; i < 8; ++i) Assert.NotEqual(last, last = AudioManager.PlaySFX(steps).clip.name);
-		AudioManager.PlayVoice(new AudioClip("hello", 5f));
-		AudioManager.PlayVoice(new AudioClip("bye", 5f));
+		AudioManager.PlayVoice(Clip("hello", 5f));
+		AudioManager.PlayVoice(Clip("bye", 5f));
 		Engine.RunSeconds(0.5f);
 		Assert.Equal("bye@1", Now(m_voice));
 		AudioManager.StopVoice();
@@ -94,7 +91,7 @@ public class AudioTests : GameTest {
 		p.m_info = new LinkedBool[0];
 		p.SyncToMetaState(meta);
 		p.m_info[1].val = false;
-		p.m_clips = new[] { new AudioClip("owl", 3f) };
+		p.m_clips = new[] { Clip("owl", 3f) };
 		p.m_excludeNodesByPrefix = new[] { "Zoom" };
 		p.m_minSeconds = p.m_maxSeconds = 10f;
 		p.m_missedDelay = 5f;
@@ -124,8 +121,8 @@ public class AudioTests : GameTest {
 	}
 
 	static SubtitledAudio Line(string clip, params SubtitleLine[] lines) {
-		SubtitledAudio sta = ScriptableObject.CreateInstance<SubtitledAudio>();
-		sta.audioClip = new AudioClip(clip, 3f);
+		SubtitledAudio sta = Var<SubtitledAudio>();
+		sta.audioClip = Clip(clip, 3f);
 		sta.lines = lines;
 		return sta;
 	}

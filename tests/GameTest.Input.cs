@@ -25,8 +25,26 @@ public abstract partial class GameTest {
 
 	/// <summary>Presses and releases the mouse over the centre of the object's collider (two frames).</summary>
 	protected void Click(GameObject go) {
-		Press(go.collider.bounds.center);
+		Click(go.collider.bounds.center);
+	}
+
+	/// <summary>Presses and releases the mouse at the world point (two frames).</summary>
+	protected void Click(Vector2 world) {
+		Press(world);
 		Release();
+	}
+
+	/// <summary>Presses at from, drags to to and releases there (three frames).</summary>
+	protected void Drag(Vector2 from, Vector2 to) {
+		Press(from);
+		DragTo(to);
+		Release();
+	}
+
+	/// <summary>Moves the unpressed mouse to the world point (two frames).</summary>
+	protected void Hover(Vector2 world) {
+		Input.HostMouse(ToScreen(world));
+		Engine.Frames(2);
 	}
 
 	/// <summary>Moves the mouse to the world point and presses there (one frame).</summary>

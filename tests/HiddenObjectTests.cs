@@ -146,10 +146,7 @@ public class HiddenObjectTests : GameTest {
 		HiddenObjectClickAbsorber penalty = absorber.GetComponent<HiddenObjectClickAbsorber>();
 		penalty.emitter = Make("miss", typeof(ParticleEmitter)).GetComponent<ParticleEmitter>();
 		penalty.clickypantsCursor = Spr("cursor");
-		for (int i = 0; i < 3; i++) {
-			Press(new Vector2(300f, 300f));
-			Release();
-		}
+		for (int i = 0; i < 3; i++) Click(new Vector2(300f, 300f));
 		HiddenObject key = m_objects[2];
 		Click(key.gameObject);
 		Assert.False(Struck(key));

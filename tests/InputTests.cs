@@ -58,9 +58,7 @@ public class InputTests : GameTest {
 		Set(scroller, "m_maximum", 1000f);
 		Log item = Box("Item", 0, 0, 0, 400, typeof(Log)).GetComponent<Log>();
 
-		Press(Vector2.zero);
-		DragTo(new Vector2(-100, 0));
-		Release();
+		Drag(Vector2.zero, new Vector2(-100, 0));
 		Assert.Equal(-100f, strip.position.x, 1);
 		Assert.Equal("", item.m_text);
 		Click(list);
@@ -95,12 +93,10 @@ public class InputTests : GameTest {
 		}).Open();
 		Engine.RunSeconds(0.6f);
 
-		Press(Vector2.zero);
-		Release();
+		Click(Vector2.zero);
 		Assert.Equal("down up click ", lever.m_text);
 		Assert.Equal(5000f, HybridInput.LastInputPosition.x, 1);
-		Press(new Vector2(-450, -330));
-		Release();
+		Click(new Vector2(-450, -330));
 		Engine.RunSeconds(0.6f);
 		Assert.False(go.camera.enabled);
 		Assert.Equal(Layer.Scroll, lever.gameObject.layer);

@@ -57,17 +57,6 @@ public class InventoryTests : GameTest {
 		Engine.Frame();
 	}
 
-	void Hover(Vector2 world) {
-		Input.HostMouse(ToScreen(world));
-		Engine.Frames(2);
-	}
-
-	void DragOnto(Sprite slot, Vector2 world) {
-		Press(slot.transform.position);
-		DragTo(world);
-		Release();
-	}
-
 	[Fact]
 	public void BarFollowsTheStateAndNamesTheItem() {
 		m_haveA.Value = true;
@@ -123,11 +112,11 @@ public class InventoryTests : GameTest {
 		m_countB.Value = 1;
 		Engine.Frame();
 
-		DragOnto(m_slots[1], new Vector2(0f, 100f));
+		Drag(m_slots[1].transform.position, new Vector2(0f, 100f));
 		Assert.Null(m_slots[1].GetSpriteUV());
 		Engine.RunSeconds(2f);
 		Assert.Same(m_b.m_icon, m_slots[1].GetSpriteUV());
-		DragOnto(m_slots[0], new Vector2(0f, 100f));
+		Drag(m_slots[0].transform.position, new Vector2(0f, 100f));
 		Assert.True(m_usedA.Value);
 		Assert.Same(m_b.m_icon, m_slots[0].GetSpriteUV());
 		Assert.Same(spot.m_oldCogUV, spot.GetComponent<Sprite>().GetSpriteUV());

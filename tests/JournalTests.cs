@@ -114,12 +114,10 @@ public class JournalTests : GameTest {
 		Click(m_prev);
 		Assert.Equal("Map(Clone)", Shown().name);
 		Assert.True(m_next.active && !m_prev.active && m_visited.active);
-		Input.HostMouse(ToScreen(new Vector2(-50f, 0f)));
-		Engine.Frames(2);
+		Hover(new Vector2(-50f, 0f));
 		Assert.Contains("Label: Docks", GUI.HostShown);
 		Assert.Equal(-50f, Marker().position.x, 2);
-		Input.HostMouse(ToScreen(new Vector2(-100f, 0f)));
-		Engine.Frames(2);
+		Hover(new Vector2(-100f, 0f));
 		Assert.DoesNotContain("Label: Caves", GUI.HostShown);
 		Assert.DoesNotContain("Label: Docks", GUI.HostShown);
 

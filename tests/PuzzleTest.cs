@@ -73,4 +73,9 @@ public abstract class PuzzleTest : GameTest {
 		d.m_getItemSound = d.m_cancelItemSound = Clip("cancel");
 		d.m_merges = new ItemMerge[0];
 	}
+
+	/// <summary>Drags the item in the inventory slot to the world point and drops it there.</summary>
+	protected void Use(int slot, Vector2 at) {
+		Drag(new Vector2(100f * slot - 300f, -350f), at);
+	}
 }

@@ -67,9 +67,7 @@ public class PuzzleTestsA : PuzzleTest {
 		Engine.Frame();
 
 		Click(machine.gameObject);
-		Press(supply.transform.position);
-		DragTo(new Vector2(45f, -45f));
-		Release();
+		Drag(supply.transform.position, new Vector2(45f, -45f));
 		Engine.RunSeconds(0.5f);
 		Assert.Equal(1, input.m_occupant.m_id);
 		Assert.NotSame(salt, input.m_occupant);
@@ -222,11 +220,7 @@ public class PuzzleTestsA : PuzzleTest {
 		Engine.Frame();
 
 		int[] slot = { 3, 2, 0, 0, 0 }, at = { 1, 1, 1, 0, 2 };
-		for (int i = 0; i < 5; i++) {
-			Press(new Vector2(100f * slot[i] - 300f, -350f));
-			DragTo(spots[at[i]].transform.position);
-			Release();
-		}
+		for (int i = 0; i < 5; i++) Use(slot[i], spots[at[i]].transform.position);
 		Assert.All(used, u => Assert.True(u.Value));
 		Assert.Same(spots[1].m_newCogUV, spots[1].GetComponent<Sprite>().GetSpriteUV());
 		Assert.Same(spots[0].m_oldCogUV, spots[0].GetComponent<Sprite>().GetSpriteUV());
@@ -305,9 +299,7 @@ public class PuzzleTestsA : PuzzleTest {
 			SkipByHint(pot);
 		} else {
 			foreach (int target in new[] { 2, 1, 2 }) {
-				Press(items[0].transform.position);
-				DragTo(items[target].transform.position + new Vector3(90f, -60f, 0f));
-				Release();
+				Drag(items[0].transform.position, items[target].transform.position + new Vector3(90f, -60f, 0f));
 				Engine.Frames(2);
 				Assert.Equal(new Vector3(-200f, 0f, 0f), items[0].transform.position);
 				Assert.Equal(Layer.Default, items[0].gameObject.layer);

@@ -4,13 +4,6 @@ using Xunit;
 
 /// <summary>Jobs 43-50: fuses, jigsaw, lockpicking, loop trace, maze, memory, peg and base, persuasion.</summary>
 public class PuzzleTestsB : PuzzleTest {
-	/// <summary>Drags the item in the inventory slot to the world point and drops it there.</summary>
-	void Use(int slot, Vector2 at) {
-		Press(new Vector2(100f * slot - 300f, -350f));
-		DragTo(at);
-		Release();
-	}
-
 	[Fact]
 	public void FusesComeOutAlongRowsAndColumns() {
 		FuseRemove puzzle = Make("fuses", typeof(FuseRemove)).GetComponent<FuseRemove>();
@@ -75,9 +68,7 @@ public class PuzzleTestsB : PuzzleTest {
 		Assert.Equal(new[] { true, false }, jig.m_pieceLocked.Value);
 		Assert.Equal(new[] { "cancel", "click" }, Played);
 
-		Press(new Vector2(0f, 150f));
-		DragTo(new Vector2(90f, 10f));
-		Release();
+		Drag(new Vector2(0f, 150f), new Vector2(90f, 10f));
 		Assert.Equal(new Vector3(100f, 0f, -10f), jig.m_pieces[1].transform.position);
 		Assert.Equal(new[] { true, true }, jig.m_pieceLocked.Value);
 		Engine.RunSeconds(1f);
@@ -163,9 +154,7 @@ public class PuzzleTestsB : PuzzleTest {
 		loop.m_loopProgressSounds = new AudioClip[0];
 		loop.m_actionQueueOnCompleted = m_queue;
 		Engine.Frame();
-		Press(new Vector2(100f, 100f));
-		DragTo(new Vector2(50f, 50f));
-		Release();
+		Drag(new Vector2(100f, 100f), new Vector2(50f, 50f));
 		Assert.Empty(Played);
 
 		Trace(50f);
@@ -184,8 +173,7 @@ public class PuzzleTestsB : PuzzleTest {
 	}
 
 	void Step(MazeNode n) {
-		Press(n.transform.position);
-		Release();
+		Click(n.transform.position);
 		Engine.RunSeconds(0.6f);
 	}
 
@@ -310,9 +298,7 @@ public class PuzzleTestsB : PuzzleTest {
 		Assert.Equal("100100111010", m.m_redPegStateVar.Value);
 		Assert.DoesNotContain("fanfare", Played);
 
-		Press(m.m_redSlots[10].transform.position);
-		DragTo((Vector2)m.m_redSlots[11].transform.position + new Vector2(40f, -40f));
-		Release();
+		Drag(m.m_redSlots[10].transform.position, (Vector2)m.m_redSlots[11].transform.position + new Vector2(40f, -40f));
 		Assert.Equal(PegAndBaseMaster.kRedGoalState, m.m_redPegStateVar.Value);
 		Assert.Equal(7, Array.FindAll(Played, s => s == "tone").Length);
 		Engine.RunSeconds(0.6f);

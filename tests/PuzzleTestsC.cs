@@ -8,18 +8,16 @@ public class PuzzleTestsC : PuzzleTest {
 	/// <summary>The puzzle scene, its boxes under a root in the activity mode.</summary>
 	public PuzzleTestsC() : base(true) { }
 
-	/// <summary>Presses at from, drags to to, releases, and lets things settle.</summary>
-	void Drag(Vector3 from, Vector2 to) {
-		Press(from);
-		DragTo(to);
-		Release();
+	/// <summary>Drags from the one point to the other, and lets things settle for half a second.</summary>
+	void DragAndWait(Vector2 from, Vector2 to) {
+		Drag(from, to);
 		Engine.RunSeconds(0.5f);
 	}
 
 	/// <summary>A second on, the puzzle is completed.</summary>
-	void AssertCompleted(Puzzle puzzle) {
+	void AssertCompletedAfterASecond(Puzzle puzzle) {
 		Engine.RunSeconds(1f);
-		base.AssertCompleted(puzzle);
+		AssertCompleted(puzzle);
 	}
 
 	[Fact]
@@ -58,7 +56,7 @@ public class PuzzleTestsC : PuzzleTest {
 		}
 		Click(safe.gameObject);
 		Assert.Equal(new[] { "clunk", "clunk", "fanfare" }, Played.Where(c => c != "tick"));
-		AssertCompleted(safe);
+		AssertCompletedAfterASecond(safe);
 	}
 
 	[Fact]
@@ -88,17 +86,17 @@ public class PuzzleTestsC : PuzzleTest {
 		Release();
 		Engine.RunSeconds(0.5f);
 		Assert.Equal(s[0].m_inPosition, s[0].transform.position);
-		Drag(s[1].transform.position, new Vector2(100f, 90f));
+		DragAndWait(s[1].transform.position, new Vector2(100f, 90f));
 		Assert.False(puzzle.m_lights[0].enabled);
-		Drag(s[1].transform.position, new Vector2(100f, 300f));
+		DragAndWait(s[1].transform.position, new Vector2(100f, 300f));
 		Assert.Equal(new[] { true, false }, Array.ConvertAll(puzzle.m_lights, l => l.enabled));
 		Assert.Equal(new Vector3(-100f, 100f, 0f), s[0].transform.position);
 		Assert.True(puzzle.Active);
-		Drag(s[0].transform.position, new Vector2(-100f, 110f));
-		Drag(s[1].transform.position, new Vector2(100f, 200f));
+		DragAndWait(s[0].transform.position, new Vector2(-100f, 110f));
+		DragAndWait(s[1].transform.position, new Vector2(100f, 200f));
 		Assert.True(puzzle.m_lights[1].enabled);
 		Assert.Equal(new[] { "level", "level", "fanfare" }, Played);
-		AssertCompleted(puzzle);
+		AssertCompletedAfterASecond(puzzle);
 	}
 
 	StepsMaster StepsPuzzle(params StateBool[] vars) {
@@ -129,7 +127,7 @@ public class PuzzleTestsC : PuzzleTest {
 		Click(steps[0].gameObject);
 		Assert.Equal(new[] { true, true }, new[] { a.Value, b.Value });
 		Assert.Equal(new[] { "step", "step", "step", "fanfare" }, Played);
-		AssertCompleted(m);
+		AssertCompletedAfterASecond(m);
 	}
 
 	[Fact]
@@ -139,7 +137,7 @@ public class PuzzleTestsC : PuzzleTest {
 		Engine.Frame();
 		HintStatus.PressedHintButton();
 		Assert.True(a.Value && b.Value);
-		AssertCompleted(m);
+		AssertCompletedAfterASecond(m);
 	}
 
 	TrafficCar Car(TrafficGrid grid, int x, bool horizontal) {
@@ -163,15 +161,15 @@ public class PuzzleTestsC : PuzzleTest {
 		grid.m_cars = new[] { car, van };
 		Engine.Frame();
 		grid.SendMessage("OnZoomupBeganOpening");
-		Drag(car.transform.position, new Vector2(-300f, -50f));
+		DragAndWait(car.transform.position, new Vector2(-300f, -50f));
 		Assert.Equal(6, car.m_gridX);
 		Assert.False(grid.m_blockerBlocker.gameObject.active);
 		Assert.True(grid.Active);
-		Drag(van.transform.position, new Vector2(150f, 400f));
+		DragAndWait(van.transform.position, new Vector2(150f, 400f));
 		Assert.Equal(4, van.m_gridY);
-		Drag(car.transform.position, new Vector2(-50f, -50f));
+		DragAndWait(car.transform.position, new Vector2(-50f, -50f));
 		Assert.Equal(3, car.m_gridX);
-		AssertCompleted(grid);
+		AssertCompletedAfterASecond(grid);
 		Assert.False(grid.gameObject.active);
 
 		Truck truck = Make("truck", typeof(Truck)).GetComponent<Truck>();
@@ -224,31 +222,31 @@ public class PuzzleTestsC : PuzzleTest {
 	public void TrigramsFromTheInventoryFillTheWheelAndASwapSolvesIt() {
 		TrigramMaster m = Wheel();
 		Assert.True(m.Active);
-		Drag(new Vector2(-300f, -350f), new Vector2(0f, 200f));
-		Drag(new Vector2(-300f, -350f), new Vector2(0f, 200f));
+		DragAndWait(new Vector2(-300f, -350f), new Vector2(0f, 200f));
+		DragAndWait(new Vector2(-300f, -350f), new Vector2(0f, 200f));
 		Assert.Equal("1 0", m.m_trigramStateVar.Value);
 		Assert.Equal(2, m.m_trigramCountVar.Value);
-		Drag(new Vector2(-100f, 0f), new Vector2(-80f, 30f));
+		DragAndWait(new Vector2(-100f, 0f), new Vector2(-80f, 30f));
 		Assert.Equal("1 0", m.m_trigramStateVar.Value);
 		Press(new Vector2(-100f, 0f));
 		Assert.Equal(2, m.m_backButton.layer);
-		Drag(new Vector2(-100f, 0f), new Vector2(90f, 0f));
+		DragAndWait(new Vector2(-100f, 0f), new Vector2(90f, 0f));
 		Assert.Equal("0 1", m.m_trigramStateVar.Value);
 		Assert.Equal(new[] { "drop", "drop", "pick", "drop", "pick", "fanfare", "drop" }, Played);
 		Assert.Equal(new[] { 2, 0 }, new[] { m.m_trigrams[1].gameObject.layer, m.m_backButton.layer });
-		AssertCompleted(m);
+		AssertCompletedAfterASecond(m);
 	}
 
 	[Fact]
 	public void TrigramSkipDropsTheHeldGlyphAndPutsEveryGoalInPlace() {
 		TrigramMaster m = Wheel();
-		Drag(new Vector2(-300f, -350f), new Vector2(0f, 200f));
+		DragAndWait(new Vector2(-300f, -350f), new Vector2(0f, 200f));
 		Press(new Vector2(-100f, 0f));
 		HintStatus.PressedHintButton();
 		Assert.Equal("0 1", m.m_trigramStateVar.Value);
 		Assert.Equal(2, m.m_trigramCountVar.Value);
 		Release();
-		AssertCompleted(m);
+		AssertCompletedAfterASecond(m);
 	}
 
 	[Fact]
@@ -278,7 +276,7 @@ public class PuzzleTestsC : PuzzleTest {
 		Click(b[1].gameObject);
 		Click(b[2].gameObject);
 		Assert.Equal(new[] { "ding", "ding", "ding", "fanfare" }, Played);
-		AssertCompleted(urn);
+		AssertCompletedAfterASecond(urn);
 		Assert.DoesNotContain(b, x => x.Lit || x.m_glow.renderer.enabled);
 	}
 
