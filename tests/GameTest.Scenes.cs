@@ -67,6 +67,41 @@ public abstract partial class GameTest {
 		return lockout;
 	}
 
+	/// <summary>
+	/// A zoom-up in m_scene over the contents, its camera showing the main camera's world within
+	/// 320 by 240 of the origin, and its spot at the point, with the scene's icons.
+	/// </summary>
+	protected InteractSpot ZoomupSpot(Vector3 at, params GameObject[] contents) {
+		Transform root = Make("zoom").transform;
+		root.parent = m_scene;
+		foreach (GameObject go in contents) go.transform.parent = root;
+		Tips();
+		GameObject cam = Make("Zoomup", typeof(Camera));
+		cam.transform.position = new Vector3(0f, 0f, -1000f);
+		cam.camera.orthographicSize = 240f;
+		cam.camera.cullingMask = 1 << Layer.ZoomupBack;
+		InteractSpot spot = Box("spot", at, 40f, typeof(InteractSpot)).GetComponent<InteractSpot>();
+		spot.m_zoomup = Add<Zoomup>(cam, z => {
+			z.m_root = root;
+			z.m_frame = Make("Frame").transform;
+			z.m_origin = spot.transform;
+			z.m_blocker = Box("Blocker", new Vector3(0f, 0f, -1000f), 2000f, typeof(ZoomupBlocker));
+		});
+		return spot;
+	}
+
+	/// <summary>The scene's interaction icons, one a type.</summary>
+	protected static void Tips() {
+		GameObject icon = Make("icon", typeof(MeshRenderer), typeof(InteractIcon));
+		Make("tips", typeof(InteractTipManager)).GetComponent<InteractTipManager>().m_interactIconPrefabs = new[] { icon, icon, icon, icon, icon, icon };
+	}
+
+	/// <summary>Clicks the spot and waits for its zoom-up to open.</summary>
+	protected void Open(InteractSpot spot) {
+		Click(spot.gameObject);
+		Engine.RunSeconds(0.6f);
+	}
+
 	/// <summary>The scene's state manager over the variables.</summary>
 	protected static StateManager MakeState(params StateVariable[] vars) {
 		return Add<StateManager>(Make("state"), s => s.m_allVars = vars);

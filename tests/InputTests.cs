@@ -77,28 +77,41 @@ public class InputTests : GameTest {
 	}
 
 	[Fact]
-	public void OpenZoomupTakesTapsInsideAndItsBlockerClosesItOnATapOutside() {
-		GameObject go = Make("Zoomup", typeof(Camera));
-		go.transform.position = new Vector3(5000, 0, -1000);
-		go.camera.orthographicSize = 240;
-		Transform root = Make("Root").transform;
-		Log lever = Box("Lever", 5000, 0, 0, 100, typeof(Log)).GetComponent<Log>();
-		lever.transform.parent = root;
-		GameObject blocker = Box("Blocker", 0, 0, -1000, 2000, typeof(ZoomupBlocker));
-		Add<Zoomup>(go, z => {
-			z.m_root = root;
-			z.m_frame = Make("Frame").transform;
-			z.m_origin = Make("Origin").transform;
-			z.m_blocker = blocker;
-		}).Open();
-		Engine.RunSeconds(0.6f);
+	public void ASpotShowsItsIconOpensItsZoomupWhoseBlockerClosesItOnATapOutside() {
+		Log lever = Box("Lever", 0, 0, 0, 100, typeof(Log)).GetComponent<Log>();
+		InteractSpot spot = ZoomupSpot(new Vector3(300, 300, 0), lever.gameObject);
+		Engine.Frame();
+		Renderer icon = Engine.Objects.Find(o => o.name == "icon(Clone)").renderer;
+		Hover(new Vector2(300, 300));
+		Engine.RunSeconds(0.5f);
+		Assert.Equal(0.35f, icon.material.color.a);
+		Click(Vector2.zero);
+		Assert.Equal("", lever.m_text);
+		Engine.RunSeconds(0.5f);
+		Assert.Equal(0f, icon.material.color.a);
 
+		Open(spot);
+		Assert.Same(spot.m_zoomup, Zoomup.Current);
 		Click(Vector2.zero);
 		Assert.Equal("down up click ", lever.m_text);
-		Assert.Equal(5000f, HybridInput.LastInputPosition.x, 1);
 		Click(new Vector2(-450, -330));
 		Engine.RunSeconds(0.6f);
-		Assert.False(go.camera.enabled);
+		Assert.False(spot.m_zoomup.camera.enabled);
 		Assert.Equal(Layer.Scroll, lever.gameObject.layer);
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void AnExitSpotPlaysItsTransitionSoundAndWalksToItsNode() {
+		Tips();
+		Add<TransitionSounds>(Make("transitions"), t => t.m_soundGroups = new[] { new TransitionSoundGroup { m_type = TransitionType.TRAINDOOR, m_sfx = new[] { Clip("door") } } });
+		InteractSpot exit = Box("exit", 0, 0, 0, 100, typeof(InteractSpot)).GetComponent<InteractSpot>();
+		exit.m_nodeName = "Platform";
+		exit.m_transition = TransitionType.TRAINDOOR;
+		Click(exit.gameObject);
+		Engine.RunSeconds(0.6f);
+		Assert.Equal(new[] { "door" }, Played);
+		Assert.Equal("Platform", Application.loadedLevelName);
+		AssertNoErrors();
 	}
 }
