@@ -61,9 +61,10 @@ public class CainesSafeRing : MonoBehaviour
 		
 		ParentPuzzle.RequestSpokeWithdrawal();
 		
-		// Wait until all spokes are withdrawn.
-		while (!ParentPuzzle.SpokesWithdrawn())
+		// Wait until all spokes are withdrawn; a frame first, so their Update sees the new level.
+		do
 			yield return 1;
+		while (!ParentPuzzle.SpokesWithdrawn());
 		
 		// ... turn to the appropriate angle.
 		float oldAngle = transform.eulerAngles.z;

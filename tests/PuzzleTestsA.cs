@@ -88,32 +88,37 @@ public class PuzzleTestsA : PuzzleTest {
 		blocker.m_disabler = off;
 		blocker.m_subs = new[] { Voice("caine") };
 		CainesSafePuzzle safe = Make("safe", typeof(CainesSafePuzzle)).GetComponent<CainesSafePuzzle>();
-		CainesSafeRing[] rings = new CainesSafeRing[2];
-		for (int i = 0; i < 2; i++) {
-			rings[i] = Box("ring", 200f * i - 100f, 0f, 60f, typeof(CainesSafeRing)).GetComponent<CainesSafeRing>();
-			rings[i].m_openings = i == 0 ? new[] { false, true, false } : new[] { false };
+		CainesSafeRing[] rings = new CainesSafeRing[3];
+		for (int i = 0; i < 3; i++) {
+			rings[i] = Box("ring", 150f * i - 150f, 0f, 60f, typeof(CainesSafeRing)).GetComponent<CainesSafeRing>();
+			rings[i].transform.parent = safe.transform;
+			rings[i].m_openings = i == 1 ? new[] { false, true, false } : new[] { i == 0 };
 			rings[i].m_meddlesWith = new CainesSafeRing[0];
 			rings[i].m_turnSFX = Clip("turn");
 		}
 		CainesSafeSpoke spoke = Make("spoke", typeof(CainesSafeSpoke)).GetComponent<CainesSafeSpoke>();
-		spoke.m_levels = new[] { Vector3.zero, new Vector3(0f, 50f, 0f) };
+		spoke.transform.parent = safe.transform;
+		spoke.m_levels = new[] { Vector3.zero, new Vector3(0f, 50f, 0f), new Vector3(0f, 100f, 0f) };
 		spoke.m_glow = Make("glow", typeof(MeshRenderer)).renderer;
 		safe.m_spokes = new[] { spoke };
 		safe.m_rings = rings;
 		safe.m_actionQueueOnCompleted = m_queue;
+		InteractSpot spot = ZoomupSpot(new Vector3(0f, -250f, 10f), safe.gameObject);
 		Engine.Frame();
 		Click(blocker.gameObject);
 		off.Value = true;
 		Assert.Equal(Layer.Inventory, blocker.gameObject.layer);
-		safe.SendMessage("OnZoomupBeganOpening");
-
-		Click(rings[0].gameObject);
-		Engine.RunSeconds(1f);
+		Open(spot);
 		Assert.True(safe.Active);
-		Assert.Equal(Vector3.zero, spoke.transform.localPosition);
-		Click(rings[0].gameObject);
-		Engine.RunSeconds(1f);
-		Assert.Equal(spoke.m_levels[1], spoke.transform.localPosition);
+
+		for (int n = 1; n <= 2; n++) {
+			Assert.Equal(spoke.m_levels[1], spoke.transform.localPosition);
+			Click(rings[1].gameObject);
+			Assert.Equal(120f * (n - 1), rings[1].transform.eulerAngles.z, 2);
+			Engine.RunSeconds(1f);
+			Assert.Equal(120f * n, rings[1].transform.eulerAngles.z, 2);
+		}
+		Assert.Equal(spoke.m_levels[2], spoke.transform.localPosition);
 		Assert.True(spoke.m_glow.enabled);
 		Assert.Equal(new[] { "caine", "turn", "turn", "fanfare" }, Played);
 		AssertDone(safe, true);
