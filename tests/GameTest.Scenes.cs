@@ -68,13 +68,14 @@ public abstract partial class GameTest {
 	}
 
 	/// <summary>
-	/// A zoom-up in m_scene over the contents, its camera showing the main camera's world within
-	/// 320 by 240 of the origin, and its spot at the point, with the scene's icons.
+	/// A zoom-up in m_scene over the contents and a backdrop, its camera showing the main camera's world
+	/// within 320 by 240 of the origin, and its spot at the point, with the scene's icons.
 	/// </summary>
 	protected InteractSpot ZoomupSpot(Vector3 at, params GameObject[] contents) {
 		Transform root = Make("zoom").transform;
 		root.parent = m_scene;
 		foreach (GameObject go in contents) go.transform.parent = root;
+		Box("backdrop", new Vector3(0f, 0f, 100f), 640f).transform.parent = root;
 		Tips();
 		GameObject cam = Make("Zoomup", typeof(Camera));
 		cam.transform.position = new Vector3(0f, 0f, -1000f);

@@ -4,6 +4,9 @@ using Xunit;
 
 /// <summary>Jobs 43-50: fuses, jigsaw, lockpicking, loop trace, maze, memory, peg and base, persuasion.</summary>
 public class PuzzleTestsB : PuzzleTest {
+	/// <summary>Where a zoom-up's spot is.</summary>
+	static readonly Vector3 Spot = new Vector3(0f, 300f, 0f);
+
 	[Fact]
 	public void FusesComeOutAlongRowsAndColumns() {
 		FuseRemove puzzle = Make("fuses", typeof(FuseRemove)).GetComponent<FuseRemove>();
@@ -20,7 +23,7 @@ public class PuzzleTestsB : PuzzleTest {
 		lever.m_sfx = Clip("lever");
 		lever.m_leverDown = Spr();
 		puzzle.m_actionQueueOnCompleted = m_queue;
-		Engine.Frame();
+		Open(ZoomupSpot(Spot, puzzle.gameObject, f[0].gameObject, f[1].gameObject, f[2].gameObject, lever.gameObject));
 
 		Click(f[0].gameObject);
 		Click(f[2].gameObject);
@@ -100,7 +103,7 @@ public class PuzzleTestsB : PuzzleTest {
 		pick.m_levelUpSFX = Clip("level");
 		pick.m_timeRequired = 0.5f;
 		pick.m_actionQueueOnCompleted = m_queue;
-		Engine.Frame();
+		Open(ZoomupSpot(Spot, pick.gameObject));
 		Press(new Vector2(100f, 0f));
 		Engine.RunSeconds(1f);
 		Release();
@@ -232,11 +235,12 @@ public class PuzzleTestsB : PuzzleTest {
 			card.m_flipping = Var<SpriteUV>();
 			card.m_faceDown = back;
 		}
-		Engine.Frame();
+		Open(ZoomupSpot(Spot, mem.gameObject));
 		Click(cards[0].gameObject);
 		Assert.Empty(Played);
 
 		mem.m_sunVar.Value = true;
+		Engine.RunSeconds(2f);
 		int[] taps = { 0, 1, 0, 2, 1, 3 };
 		for (int i = 0; i < taps.Length; i += 2) {
 			Click(cards[taps[i]].gameObject);
@@ -245,7 +249,7 @@ public class PuzzleTestsB : PuzzleTest {
 			Assert.Equal(i > 0, cards[taps[i]].GetSpriteUV() != back);
 		}
 		Engine.RunSeconds(1f);
-		Assert.Equal(new[] { "flip", "flip", "hide", "hide", "flip", "flip", "match", "flip", "flip", "match", "fanfare" }, Played);
+		Assert.Equal(new[] { "flip", "flip", "flip", "flip", "hide", "hide", "hide", "hide", "flip", "flip", "hide", "hide", "flip", "flip", "match", "flip", "flip", "match", "fanfare" }, Played);
 		AssertCompleted();
 	}
 

@@ -39,8 +39,7 @@ public class PuzzleTestsC : PuzzleTest {
 			b.m_adjustment = -1;
 			b.m_sfx = Clip("tick");
 		}
-		Engine.Frame();
-		safe.SendMessage("OnZoomupFinishedOpening");
+		Open(ZoomupSpot(new Vector3(0f, 300f, 0f), safe.gameObject, wheels[0].gameObject, wheels[1].gameObject, buttons[0], buttons[1]));
 		Click(safe.gameObject);
 		Assert.True(SkippableLockout.Active());
 		Engine.RunSeconds(2f);
@@ -159,8 +158,7 @@ public class PuzzleTestsC : PuzzleTest {
 		TrafficCar car = Car(grid, 6, true), van = Car(grid, 5, false);
 		van.m_isBlocker = true;
 		grid.m_cars = new[] { car, van };
-		Engine.Frame();
-		grid.SendMessage("OnZoomupBeganOpening");
+		Open(ZoomupSpot(new Vector3(0f, 300f, 0f), grid.gameObject));
 		DragAndWait(car.transform.position, new Vector2(-300f, -50f));
 		Assert.Equal(6, car.m_gridX);
 		Assert.False(grid.m_blockerBlocker.gameObject.active);
