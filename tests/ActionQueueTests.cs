@@ -81,7 +81,7 @@ public class ActionQueueTests : GameTest {
 		safe.m_completedVar = Var<StateBool>();
 		safe.m_actionQueue = Make("empty", typeof(ActionQueue)).GetComponent<ActionQueue>();
 		safe.m_actionQueueOnCompleted = MakeQueue(0f);
-		safe.gameObject.BroadcastMessage("OnZoomupFinishedOpening");
+		Open(ZoomupSpot(new Vector3(0f, 300f, 0f), safe.gameObject));
 		HintStatus.Fullness = 1f;
 
 		Engine.RunSeconds(4f);

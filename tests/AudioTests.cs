@@ -34,8 +34,9 @@ public class AudioTests : GameTest {
 		Track<VarBGM>("town", 10);
 		GameObject danger = Track<VarBGM>("danger", 20, m_flag);
 		Track<VarAmbient>("wind", 10, null, m_flag);
-		GameObject zoom = Track<VarAmbient>("clock", 30);
-		zoom.layer = Layer.Scroll;
+		MakeCamera();
+		MakeInput();
+		InteractSpot spot = ZoomupSpot(new Vector3(0f, 300f, 0f), Track<VarAmbient>("clock", 30));
 		Engine.Frame();
 		Assert.Equal(new[] { "town@1", "wind@1" }, Both());
 		m_flag.Value = true;
@@ -43,12 +44,11 @@ public class AudioTests : GameTest {
 		Assert.True(m_bgm.volume < 0.9f && m_amb.volume < 0.9f);
 		Engine.RunSeconds(0.3f);
 		Assert.Equal(new[] { "danger@1", "-" }, Both());
-		zoom.layer = Layer.ZoomupBack;
-		zoom.SendMessage("OnZoomupBeganOpening");
 		Object.Destroy(danger);
-		Engine.RunSeconds(0.5f);
+		Open(spot);
 		Assert.Equal(new[] { "town@1", "clock@1" }, Both());
-		zoom.SendMessage("OnZoomupFinishedClosing");
+		Click(new Vector2(-450f, -330f));
+		Engine.RunSeconds(0.6f);
 		m_flag.Value = false;
 		Engine.RunSeconds(0.5f);
 		Assert.Equal(new[] { "town", "wind", "danger", "clock", "town", "wind" }, AudioSource.HostPlayed);
