@@ -139,20 +139,24 @@ public class JigsawPuzzle : DWPuzzle
 
 	public override void Skip()
 	{
-		// Skipping still bumps the consumed count for each unplaced piece, so the saved state
-		// matches a puzzle that was solved by hand.
+		// Skipping still bumps the consumed count for each unplaced piece and sets every placed and
+		// locked flag, so the saved state matches a puzzle that was solved by hand.
+		int j = 0;
 		for( int i = 0; i < m_pieces.Length; ++i )
 		{
+			if( m_pieces[i].m_item == null ) continue;
 			if( !m_pieces[i].Placed )
 			{
 				m_pieces[i].m_itemConsumedCountVar.Value++;
 				m_pieces[i].Placed = true;
 			}
+			m_piecePlaced.Value[j++] = true;
 		}
 
 		for( int i = 0; i < m_pieces.Length; ++i )
 		{
 			m_pieces[i].MoveToGoalPoint();
+			m_pieces[i].Locked = true;
 			m_pieceLocked.Value[i] = true;
 		}
 

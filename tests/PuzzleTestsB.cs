@@ -82,6 +82,8 @@ public class PuzzleTestsB : PuzzleTest {
 		HintStatus.PressedHintButton();
 		Assert.Equal(2, used.Value);
 		Assert.Equal(new[] { true, true }, jig.m_pieceLocked.Value);
+		Assert.Equal(new[] { true, true }, jig.m_piecePlaced.Value);
+		Drag(new Vector2(-100f, 0f), new Vector2(0f, 150f));
 		Assert.Equal(new Vector3(-100f, 0f, -10f), jig.m_pieces[0].transform.position);
 		Engine.RunSeconds(1f);
 		AssertCompleted();
