@@ -156,11 +156,11 @@ public class Persuasion : DWPuzzle
 		}
 		
 		m_undoList.Clear();
-		SetValidMovesFrom(null);
 		// m_currentFace is left unchanged here; Update fades the face back on the next frame.
 		m_maxClip = 0;
 		m_currentClip = 0;
 		m_nextNumber = 1;
+		SetValidMovesFrom(null);
 	}
 	
 	protected void Start()

@@ -355,6 +355,9 @@ public class PuzzleTestsB : PuzzleTest {
 		}
 		GameObject undo = Box("undo", 0f, -200f, 80f, typeof(PersuasionControl));
 		undo.GetComponent<PersuasionControl>().m_puzzle = p;
+		PersuasionControl reset = Box("reset", 200f, -200f, 80f, typeof(PersuasionControl)).GetComponent<PersuasionControl>();
+		reset.m_puzzle = p;
+		reset.m_isReset = true;
 		p.m_actionQueueOnCompleted = m_queue;
 		Engine.Frame();
 
@@ -367,6 +370,10 @@ public class PuzzleTestsB : PuzzleTest {
 		Click(undo);
 		Assert.False(t[0].Flipped);
 		Assert.False(arrow.renderer.enabled);
+		Click(t[0].gameObject);
+		Click(reset.gameObject);
+		Click(t[2].gameObject);
+		Assert.False(t[2].Flipped);
 
 		foreach (PersuasionTile tile in t) Click(tile.gameObject);
 		Engine.RunSeconds(1f);
@@ -374,7 +381,7 @@ public class PuzzleTestsB : PuzzleTest {
 		Assert.DoesNotContain("fanfare", Played);
 		Engine.RunSeconds(2f);
 		Assert.Same(p.m_faceUVs[2], p.m_faceSprite.GetSpriteUV());
-		Assert.Equal(new[] { "flip", "flip", "flip", "flip", "flip", "fanfare" }, Played);
+		Assert.Equal(new[] { "flip", "flip", "flip", "flip", "flip", "flip", "fanfare" }, Played);
 		AssertCompleted();
 		Assert.Equal(0.2f, t[2].GetComponent<Sprite>().GetSpriteUV().uvs.y, 5);
 	}
