@@ -255,11 +255,11 @@ public class ScrollPuzzle : DWPuzzle
 			yield return 1;
 		}
 		
-		// Check if each piece is in a place in which it matches the previous piece
-		for(int i = 0; i < m_pieces.Length; ++i) {
+		// Check if each place i + 1 holds its piece: a row's first piece is one no piece sockets
+		// into, every other is the one the previous piece sockets into
+		for(int i = -1; i < m_pieces.Length - 1; ++i) {
 			
-			ScrollPiece target = m_pieces[i].m_socketsInto;
-			// The last piece must have no m_socketsInto here too, or i + 1 goes out of range.
+			ScrollPiece target = (i + 1) % 5 == 0 ? m_pieces[Array.FindIndex(m_pieces, i + 1, p => !Array.Exists(m_pieces, q => q.m_socketsInto == p))] : m_pieces[i].m_socketsInto;
 			if(target && m_pieces[i + 1] != target) {
 			
 				// Find the slot that currently holds the target

@@ -177,7 +177,7 @@ public class ScrollTests : GameTest {
 
 	[Fact]
 	public void HintSkipSortsThePiecesAndSolvesIt() {
-		var puzzle = MakePuzzle(0, 2, 1, 3, 4, 5, 9, 7, 8, 6);
+		var puzzle = MakePuzzle(1, 0, 2, 3, 4, 5, 9, 7, 8, 6);
 		HintStatus.PressedHintButton();
 		Engine.RunSeconds(6f);
 		Assert.False(puzzle.Active);
