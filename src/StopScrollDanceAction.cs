@@ -10,6 +10,14 @@ public class StopScrollDanceAction : Action
 	}
 
 	/// <summary>
+	/// Stops the dance at once when skipped, so the scroll ends in the same state.
+	/// </summary>
+	public override void Skip()
+	{
+		ScrollButton.StopScrollDance(false);
+	}
+
+	/// <summary>
 	/// Ends at once, without waiting for the dance to stop.
 	/// </summary>
 	protected override IEnumerator _StartAction()

@@ -176,6 +176,20 @@ public class ScrollTests : GameTest {
 	}
 
 	[Fact]
+	public void SkippedQueueStillStopsTheDance() {
+		GameObject go = Make("queue", typeof(ScrollDanceAction), typeof(SetSpriteUVAction), typeof(StopScrollDanceAction), typeof(ActionQueue));
+		go.GetComponent<ScrollDanceAction>().m_target = m_scroll.transform;
+		SetSpriteUVAction wait = go.GetComponent<SetSpriteUVAction>();
+		wait.m_target = Spr();
+		wait.m_time = 5f;
+		go.GetComponent<ActionQueue>().StartActionQueue();
+		SkipManager.TriggerSkip();
+		Engine.RunSeconds(1f);
+		Assert.Equal(Layer.Default, m_button.gameObject.layer);
+		AssertNoErrors();
+	}
+
+	[Fact]
 	public void HintSkipSortsThePiecesAndSolvesIt() {
 		var puzzle = MakePuzzle(1, 0, 2, 3, 4, 5, 9, 7, 8, 6);
 		HintStatus.PressedHintButton();
