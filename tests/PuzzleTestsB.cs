@@ -85,6 +85,8 @@ public class PuzzleTestsB : PuzzleTest {
 		HintStatus.PressedHintButton();
 		Assert.Equal(2, used.Value);
 		Assert.Equal(new[] { true, true }, jig.m_pieceLocked.Value);
+		Assert.Equal(new[] { true, true }, jig.m_piecePlaced.Value);
+		Drag(new Vector2(-100f, 0f), new Vector2(0f, 150f));
 		Assert.Equal(new Vector3(-100f, 0f, -10f), jig.m_pieces[0].transform.position);
 		Engine.RunSeconds(1f);
 		AssertCompleted();
@@ -357,6 +359,9 @@ public class PuzzleTestsB : PuzzleTest {
 		}
 		GameObject undo = Box("undo", 0f, -200f, 80f, typeof(PersuasionControl));
 		undo.GetComponent<PersuasionControl>().m_puzzle = p;
+		PersuasionControl reset = Box("reset", 200f, -200f, 80f, typeof(PersuasionControl)).GetComponent<PersuasionControl>();
+		reset.m_puzzle = p;
+		reset.m_isReset = true;
 		p.m_actionQueueOnCompleted = m_queue;
 		Engine.Frame();
 
@@ -369,6 +374,10 @@ public class PuzzleTestsB : PuzzleTest {
 		Click(undo);
 		Assert.False(t[0].Flipped);
 		Assert.False(arrow.renderer.enabled);
+		Click(t[0].gameObject);
+		Click(reset.gameObject);
+		Click(t[2].gameObject);
+		Assert.False(t[2].Flipped);
 
 		foreach (PersuasionTile tile in t) Click(tile.gameObject);
 		Engine.RunSeconds(1f);
@@ -376,7 +385,7 @@ public class PuzzleTestsB : PuzzleTest {
 		Assert.DoesNotContain("fanfare", Played);
 		Engine.RunSeconds(2f);
 		Assert.Same(p.m_faceUVs[2], p.m_faceSprite.GetSpriteUV());
-		Assert.Equal(new[] { "flip", "flip", "flip", "flip", "flip", "fanfare" }, Played);
+		Assert.Equal(new[] { "flip", "flip", "flip", "flip", "flip", "flip", "fanfare" }, Played);
 		AssertCompleted();
 		Assert.Equal(0.2f, t[2].GetComponent<Sprite>().GetSpriteUV().uvs.y, 5);
 	}
