@@ -48,7 +48,7 @@ public class HintButton : MonoBehaviour
 			return;
 		}
 		HintMode mode = HintStatus.DetectCurrentMode();
-		if(m_mode != mode)
+		if(m_mode != mode || !m_labelVisible && mode != HintMode.HINT)
 		{
 			m_mode = mode;
 			switch(m_mode)

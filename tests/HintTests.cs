@@ -20,7 +20,7 @@ public class HintTests : GameTest {
 	}
 
 	public HintTests() {
-		MakeScene();
+		MakeScene(true);
 		m_door.name = "door";
 		MakeState(m_loc, m_door).m_profileLocationVar = m_loc;
 		m_loc.Value = "Hall";
@@ -68,6 +68,12 @@ public class HintTests : GameTest {
 		Engine.RunSeconds(1);
 		Assert.Same(b.m_cantSkipLabel, label.GetSpriteUV());
 		Assert.InRange(needle.eulerAngles.z, 40, 46);
+		var q = Make("queue", typeof(SetSpriteUVAction), typeof(ActionQueue));
+		q.GetComponent<SetSpriteUVAction>().m_target = Spr();
+		q.GetComponent<SetSpriteUVAction>().m_time = 0.2f;
+		q.GetComponent<ActionQueue>().StartActionQueue();
+		Engine.RunSeconds(0.5f);
+		Assert.Same(b.m_cantSkipLabel, label.GetSpriteUV());
 		Engine.RunSeconds(1.1f);
 		Assert.Same(b.m_skipLabel, label.GetSpriteUV());
 		Assert.Equal(90, needle.eulerAngles.z, 1);
