@@ -23,7 +23,8 @@ public class PopupMessageDisplay : MonoBehaviour
 	/// </summary>
 	public static void ShowMessage(PopupMessage pm, PopupMessageStyle style)
 	{
-		s_instance.SetStyle(style);
+		if (!s_instance.m_showing)
+			s_instance.SetStyle(style);
 		s_instance._ShowMessage(pm);
 	}
 	

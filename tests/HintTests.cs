@@ -163,7 +163,7 @@ public class HintTests : GameTest {
 		style.m_backdropSpriteUV = Var<SpriteUV>();
 		style.m_textImageRect = new Rect(10, 20, 300, 200);
 		PopupMessageDisplay.ShowMessage(note, style);
-		PopupMessageDisplay.ShowMessage(Var<PopupMessage>(), null);
+		PopupMessageDisplay.ShowMessage(Var<PopupMessage>(), Var<PopupMessageStyle>());
 		Click(m_popup.gameObject);
 		Assert.Equal(new[] { "Image: note", "Label: A note" }, GUI.HostShown);
 		Assert.Contains("Warning: Was already showing a popup message.", Debug.HostLog);
