@@ -162,6 +162,7 @@ public class ItemParade : MonoBehaviour
 			if (oversizeRatio > 1)
 			{
 				spriteScaler = new GameObject(itemSprite.name + " Holder");	
+				spriteScaler.transform.position = itemSprite.transform.position;
 				itemSprite.transform.parent = spriteScaler.transform;
 				spriteScaler.transform.localScale = 
 					new Vector3(1 / oversizeRatio, 1 / oversizeRatio, 1);

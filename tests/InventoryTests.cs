@@ -159,7 +159,7 @@ public class InventoryTests : GameTest {
 		parade.m_children = new GameObject[0];
 		parade.m_items = new[] { new ItemParadePair { item = m_a, largeSprite = m_big, m_stateVariable = m_haveA } };
 		parade.m_itemPrefab = prefab;
-		parade.m_maxItemSpriteSize = new Vector2(200f, 200f);
+		parade.m_maxItemSpriteSize = new Vector2(50f, 50f);
 		parade.m_appearSFX = new[] { Clip("pop", 1f) };
 		parade.m_setToTrueWhenDone = new[] { done };
 		parade.m_exitNode = "Next";
@@ -170,7 +170,9 @@ public class InventoryTests : GameTest {
 		Assert.True(bonus.Value);
 		Assert.False(slot.renderer.enabled);
 		ItemParade.StartItemParade();
-		Engine.RunSeconds(4f);
+		Engine.RunSeconds(1.2f);
+		Assert.Equal(-40f, GameObject.Find("parade item(Clone)").transform.position.y);
+		Engine.RunSeconds(2.8f);
 		Assert.True(slot.renderer.enabled);
 		Assert.True(m_haveA.Value);
 		Assert.Same(m_a.m_icon, m_slots[0].GetSpriteUV());
