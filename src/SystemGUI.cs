@@ -1004,7 +1004,7 @@ public abstract class SystemGUI : MonoBehaviour
 		GUILayout.EndArea();
 
 		// the entire screen gets a giant button that restarts the entry process.
-		if (GUI.Button(new Rect(0, 0, Screen.width, Screen.height), string.Empty, GUIStyle.none))
+		if (GUI.Button(new Rect(0, 0, DesignResolution.x, DesignResolution.y), string.Empty, GUIStyle.none))
 		{
 			Debug.Log("Giant button pushed!");
 			JavaKeyboardManager.CallStatic("NewEntry");
