@@ -20,7 +20,7 @@ public class HintTests : GameTest {
 	}
 
 	public HintTests() {
-		MakeScene();
+		MakeScene(true);
 		m_door.name = "door";
 		MakeState(m_loc, m_door).m_profileLocationVar = m_loc;
 		m_loc.Value = "Hall";
@@ -68,6 +68,12 @@ public class HintTests : GameTest {
 		Engine.RunSeconds(1);
 		Assert.Same(b.m_cantSkipLabel, label.GetSpriteUV());
 		Assert.InRange(needle.eulerAngles.z, 40, 46);
+		var q = Make("queue", typeof(SetSpriteUVAction), typeof(ActionQueue));
+		q.GetComponent<SetSpriteUVAction>().m_target = Spr();
+		q.GetComponent<SetSpriteUVAction>().m_time = 0.2f;
+		q.GetComponent<ActionQueue>().StartActionQueue();
+		Engine.RunSeconds(0.5f);
+		Assert.Same(b.m_cantSkipLabel, label.GetSpriteUV());
 		Engine.RunSeconds(1.1f);
 		Assert.Same(b.m_skipLabel, label.GetSpriteUV());
 		Assert.Equal(90, needle.eulerAngles.z, 1);
@@ -157,7 +163,7 @@ public class HintTests : GameTest {
 		style.m_backdropSpriteUV = Var<SpriteUV>();
 		style.m_textImageRect = new Rect(10, 20, 300, 200);
 		PopupMessageDisplay.ShowMessage(note, style);
-		PopupMessageDisplay.ShowMessage(Var<PopupMessage>(), null);
+		PopupMessageDisplay.ShowMessage(Var<PopupMessage>(), Var<PopupMessageStyle>());
 		Click(m_popup.gameObject);
 		Assert.Equal(new[] { "Image: note", "Label: A note" }, GUI.HostShown);
 		Assert.Contains("Warning: Was already showing a popup message.", Debug.HostLog);
