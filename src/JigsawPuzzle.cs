@@ -144,13 +144,13 @@ public class JigsawPuzzle : DWPuzzle
 		int j = 0;
 		for( int i = 0; i < m_pieces.Length; ++i )
 		{
-			if( m_pieces[i].m_item == null ) continue;
 			if( !m_pieces[i].Placed )
 			{
 				m_pieces[i].m_itemConsumedCountVar.Value++;
 				m_pieces[i].Placed = true;
 			}
-			m_piecePlaced.Value[j++] = true;
+			if( m_pieces[i].m_item != null )
+				m_piecePlaced.Value[j++] = true;
 		}
 
 		for( int i = 0; i < m_pieces.Length; ++i )
