@@ -14,7 +14,7 @@ using Primate.Management;
 ///   press TEXT   press the GUI control keyed TEXT ("Play", "Ok", "#2", "[DeleteButton]#1")
 ///   type NAME    type NAME on the on-screen keyboard and press enter
 ///   key KEY      press a key (Escape, Menu, C, BackQuote, Alpha1, ...)
-///   tap X Y      tap the screen at pixel X, Y (origin bottom left)
+///   tap X Y      tap the screen (the scene and the GUI) at pixel X, Y (origin bottom left)
 ///   wait N       let N seconds pass
 ///   quit
 /// </summary>
@@ -100,7 +100,9 @@ public static class Program
 	static void Tap(string xy)
 	{
 		string[] p = xy.Split(' ');
-		Input.HostMouse(new Vector2(float.Parse(p[0], CultureInfo.InvariantCulture), float.Parse(p[1], CultureInfo.InvariantCulture)));
+		Vector2 at = new Vector2(float.Parse(p[0], CultureInfo.InvariantCulture), float.Parse(p[1], CultureInfo.InvariantCulture));
+		Input.HostMouse(at);
+		GUI.HostTap(at.x, Screen.height - at.y);
 		Input.HostMouseButton(true);
 		Engine.Frame();
 		Input.HostMouseButton(false);

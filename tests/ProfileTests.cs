@@ -48,7 +48,12 @@ public class ProfileTests : GameTest
 	[Fact]
 	public void NameEntryRefusesEmptyBlankUnfitAndTakenNames()
 	{
+		Screen.HostSetSize(800, 480);
 		Title();
+		// A tap anywhere off the dialog starts the entry afresh.
+		ForcedKeyboardManager.HostType("Bo");
+		GUI.HostTap(790f, 470f);
+		Engine.Frame();
 		foreach (string refused in new string[] { "", "  ", "A/B" })
 		{
 			Type(refused);

@@ -30,11 +30,12 @@ namespace UnityEngine {
 	/// "#N", the N-th control of that kind in the pass (buttons and toggles count together,
 	/// text fields and sliders each on their own), i.e. the N-th such entry in HostShown.
 	///
-	/// Input: HostPress / HostSetField / HostSetSlider act on the next pass only. The first
+	/// Input: HostPress / HostTap / HostSetField / HostSetSlider act on the next pass only. The first
 	/// enabled control whose key matches takes the press or value; whatever no control takes is
 	/// dropped at the end of that pass. A pressed button returns true, a pressed toggle returns
 	/// the flipped value, a field returns the host's string, a slider the host's value clamped
-	/// to its range; otherwise each returns what it was given.
+	/// to its range; otherwise each returns what it was given. A tap is taken by the first enabled
+	/// GUI.Button whose rect, through GUI.matrix, holds it.
 	/// </summary>
 	public class GUI {
 		static Color s_color = Color.white;
@@ -49,6 +50,8 @@ namespace UnityEngine {
 		static List<KeyValuePair<string, string>> s_queuedFields = new List<KeyValuePair<string, string>>();
 		static List<KeyValuePair<string, float>> s_queuedSliders = new List<KeyValuePair<string, float>>();
 		static List<string> s_presses = new List<string>();
+		static List<Vector3> s_queuedTaps = new List<Vector3>();
+		static List<Vector3> s_taps = new List<Vector3>();
 		static List<KeyValuePair<string, string>> s_fields = new List<KeyValuePair<string, string>>();
 		static List<KeyValuePair<string, float>> s_sliders = new List<KeyValuePair<string, float>>();
 
@@ -104,7 +107,9 @@ namespace UnityEngine {
 		}
 
 		public static bool Button(Rect position, string text, GUIStyle style) {
-			return DoButton(text, style);
+			int tap = s_enabled ? s_taps.FindIndex(t => position.Contains(s_matrix.inverse.MultiplyPoint(t))) : -1;
+			if (tap >= 0) s_taps.RemoveAt(tap);
+			return DoButton(text, style) || tap >= 0;
 		}
 
 		/// <summary>Pure layout: records nothing.</summary>
@@ -121,6 +126,11 @@ namespace UnityEngine {
 		/// <summary>Presses the control keyed <paramref name="text"/> (see the class comment) in the next pass.</summary>
 		public static void HostPress(string text) {
 			s_queuedPresses.Add(text ?? string.Empty);
+		}
+
+		/// <summary>Taps the screen at pixel (x, y), origin top left as the GUI counts, in the next pass.</summary>
+		public static void HostTap(float x, float y) {
+			s_queuedTaps.Add(new Vector3(x, y, 0f));
 		}
 
 		/// <summary>The next pass's text field keyed <paramref name="key"/> returns <paramref name="value"/>.</summary>
@@ -152,6 +162,8 @@ namespace UnityEngine {
 			s_enabled = true;
 			s_skin = null;
 			s_presses = s_queuedPresses;
+			s_taps = s_queuedTaps;
+			s_queuedTaps = new List<Vector3>();
 			s_fields = s_queuedFields;
 			s_sliders = s_queuedSliders;
 			s_queuedPresses = new List<string>();
@@ -165,6 +177,7 @@ namespace UnityEngine {
 
 		internal static void EndPass() {
 			s_presses.Clear();
+			s_taps.Clear();
 			s_fields.Clear();
 			s_sliders.Clear();
 			s_lastShown = s_shown;
@@ -174,6 +187,7 @@ namespace UnityEngine {
 		/// <summary>Drops pending host input and the recorded screen, and resets the GUI state.</summary>
 		internal static void HostReset() {
 			s_queuedPresses.Clear();
+			s_queuedTaps.Clear();
 			s_queuedFields.Clear();
 			s_queuedSliders.Clear();
 			BeginPass();
