@@ -255,12 +255,14 @@ public class ScrollPuzzle : DWPuzzle
 			yield return 1;
 		}
 		
-		// Check if each place i + 1 holds its piece: a row's first piece is one no piece sockets
-		// into, every other is the one the previous piece sockets into
+		// Check if each place i + 1 holds its piece: the one the previous piece sockets into, or
+		// after a row's last piece (and first of all) the next one that no piece sockets into
 		for(int i = -1; i < m_pieces.Length - 1; ++i) {
 			
-			ScrollPiece target = (i + 1) % 5 == 0 ? m_pieces[Array.FindIndex(m_pieces, i + 1, p => !Array.Exists(m_pieces, q => q.m_socketsInto == p))] : m_pieces[i].m_socketsInto;
-			if(target && m_pieces[i + 1] != target) {
+			ScrollPiece target = i >= 0 ? m_pieces[i].m_socketsInto : null;
+			if(!target)
+				target = m_pieces[Array.FindIndex(m_pieces, i + 1, p => !Array.Exists(m_pieces, q => q.m_socketsInto == p))];
+			if(m_pieces[i + 1] != target) {
 			
 				// Find the slot that currently holds the target
 				ScrollPieceSlot targetSlot = Array.Find(m_slots, s => s.m_pieceHeld == target);
