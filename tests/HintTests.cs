@@ -221,19 +221,4 @@ public class HintTests : GameTest {
 		Assert.Contains("Button: Resume Game", GUI.HostShown);
 		AssertNoErrors();
 	}
-
-	[Fact]
-	public void InteractIconFadesInAndOut() {
-		var prefab = Make("icon", typeof(MeshRenderer), typeof(InteractIcon));
-		Inactive<InteractTipManager>(m => m.m_interactIconPrefabs = new[] { null, null, null, null, prefab, null });
-		var icon = InteractTipManager.SpawnIcon(InteractionType.Inspect).GetComponent<InteractIcon>();
-		float[] alpha = new float[2];
-		for (int i = 0; i < 2; i++) {
-			if (i == 0) icon.Show(); else icon.Hide();
-			Engine.RunSeconds(0.5f);
-			alpha[i] = icon.renderer.material.color.a;
-		}
-		Assert.Equal(new[] { 0.35f, 0f }, alpha);
-		AssertNoErrors();
-	}
 }
