@@ -169,8 +169,9 @@ public class StateManager : MonoBehaviour, IProfileData {
     }
 
     public static void NotifySubscribers(StateVariable svar) {
-        // A listener that changes another variable re-enters here, and the inner call clears this
-        // flag before the outer loop ends.
+        // A listener that changes another variable re-enters here; only the outermost call clears
+        // this flag and applies the queued changes, after its loop ends.
+        bool nested = m_delaySubscriptionModifications;
         m_delaySubscriptionModifications = true;
         if(m_listeners.ContainsKey(svar)) {
             foreach(IStateListener subscriber in m_listeners[svar]) {
@@ -180,6 +181,7 @@ public class StateManager : MonoBehaviour, IProfileData {
                     subscriber.OnStateChange();
             }
         }
+        if(nested) return;
         m_delaySubscriptionModifications = false;
 
         // Queued unsubscribes are applied before subscribes, so a listener that leaves and rejoins

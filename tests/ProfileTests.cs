@@ -20,6 +20,12 @@ public class ProfileTests : GameTest
 		public void OnStateChange() { m_calls++; }
 	}
 
+	class Call : IStateListener
+	{
+		public System.Action m_do;
+		public void OnStateChange() { m_do(); }
+	}
+
 	/// <summary>Loads the title scene: the system objects (state, audio, GUI) and its node.</summary>
 	void Title()
 	{
@@ -175,6 +181,20 @@ public class ProfileTests : GameTest
 		Assert.Equal(new bool[] { true, false }, m_doors.Value);
 		Assert.Equal(2, m_count.Value);
 		Assert.Equal("Hall", m_location.Value);
+	}
+
+	[Fact]
+	public void ListenerSettingAnotherVariable_AllStillHear_NewSubscriberJoinsAfter()
+	{
+		Title();
+		Listener last = new Listener(), late = new Listener();
+		StateManager.Subscribe(m_flag, new Call { m_do = () => m_count.Value++ });
+		StateManager.Subscribe(m_flag, last);
+		StateManager.Subscribe(m_count, new Call { m_do = () => StateManager.Subscribe(m_flag, late) });
+		m_flag.Value = true;
+		Assert.Equal(new[] { 1, 0 }, new[] { last.m_calls, late.m_calls });
+		m_flag.Value = false;
+		Assert.Equal(new[] { 2, 1 }, new[] { last.m_calls, late.m_calls });
 	}
 
 	[Fact]
