@@ -8,6 +8,7 @@ public class VarAmbient : MonoBehaviour, IStateListener
 	public StateBool m_playIf;
 
     protected AudioRequest m_outstandingRequest = null;
+	protected bool m_started;
 
     public void OnStateChange()
     {
@@ -43,6 +44,14 @@ public class VarAmbient : MonoBehaviour, IStateListener
 			StateManager.Subscribe(m_playIf, this);
 		}
         OnStateChange();
+		m_started = true;
+	}
+	
+	// Re-enabling subscribes again and restarts the ambient that OnDisable cancelled.
+	protected void OnEnable()
+	{
+		if (m_started)
+			Start();
 	}
 	
 	protected void Play()

@@ -56,6 +56,21 @@ public class AudioTests : GameTest {
 	}
 
 	[Fact]
+	public void ReenabledAmbienceFollowsTheStateAgain() {
+		GameObject wind = Track<VarAmbient>("wind", 10, null, m_flag);
+		Engine.Frame();
+		wind.active = false;
+		Engine.RunSeconds(0.5f);
+		wind.active = true;
+		Engine.RunSeconds(0.5f);
+		Assert.Equal("wind@1", Now(m_amb));
+		m_flag.Value = true;
+		Engine.RunSeconds(0.5f);
+		Assert.Equal("-", Now(m_amb));
+		AssertNoErrors();
+	}
+
+	[Fact]
 	public void EffectsVoicesAndTransitionSoundsPlay() {
 		GameObject go = new GameObject("transitions") { active = false };
 		go.AddComponent<TransitionSounds>().m_soundGroups = new[] { new TransitionSoundGroup { m_type = TransitionType.TRAINDOOR, m_sfx = new[] { Clip("door", 1f) } } };
