@@ -491,7 +491,7 @@ public class Cheats : MonoBehaviour
                 
                 if(!handled.Name.ToLower().Contains(m_dagName.ToLower())) skip = true;
                 
-                else if(handled.Location == null && m_dagLoc.Length > 1) skip = true;
+                else if(handled.Location == null && m_dagLoc.Length > 0) skip = true;
                 
                 else if(handled.Location != null && !handled.Location.ToLower().Contains(m_dagLoc.ToLower())) skip = true;
                 
