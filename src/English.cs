@@ -34,7 +34,7 @@ public static class English {
 				return a[aPos].CompareTo(b[bPos]);
 			}
 		}
-		// If one string is a prefix of the other, the shorter sorts first.
-		return a.Length.CompareTo(b.Length);
+		// If one string runs out first, it sorts first; lengths left count, as digit runs may differ in length.
+		return (a.Length - aPos).CompareTo(b.Length - bPos);
 	}
 }
