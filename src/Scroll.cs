@@ -260,8 +260,7 @@ public class Scroll : MonoBehaviour
             float t = 0;
             while (t < m_scrollOpenTime)
             {
-                // u runs from 0 towards 1; the loop ends before 1, so the heads never quite reach
-                // the open position.
+                // u runs from 0 towards 1; the open position is set after the loop.
                 float u = t / m_scrollOpenTime;
 
                 m_mainPage.m_leftBorder = 0.5f * (1f - u);
@@ -273,6 +272,10 @@ public class Scroll : MonoBehaviour
                 yield return 1;
                 t += Time.deltaTime;
             }
+
+            m_mainPage.m_leftBorder = m_mainPage.m_rightBorder = 0;
+            m_mainPage.SyncWithAtlas();
+            SetScrollHeads(1);
 
             if (m_newScrollPage)
             {

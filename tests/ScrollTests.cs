@@ -112,6 +112,19 @@ public class ScrollTests : GameTest {
 		AssertNoErrors();
 	}
 
+	[Fact]
+	public void OpeningEndsWithThePageWholeAndTheHeadsOpen() {
+		m_jade[0].Value = true;
+		m_placed.Value = 1;
+		m_scroll.m_rightHeadOpenPosition = Vector3.right * 100f;
+		Click(m_button.gameObject);
+		Engine.FrameTime = 0.4f;
+		Engine.RunSeconds(2f);
+		Assert.Equal(0f, m_scroll.m_mainPage.m_leftBorder + m_scroll.m_mainPage.m_rightBorder);
+		Assert.Equal(100f, m_scroll.m_rightHead.transform.localPosition.x);
+		AssertNoErrors();
+	}
+
 	ScrollPuzzle MakePuzzle(params int[] order) {
 		ScrollPuzzle p = Make("puzzle", typeof(ScrollPuzzle), typeof(Animation), typeof(OnGUIText)).GetComponent<ScrollPuzzle>();
 		Transform root = p.transform;
