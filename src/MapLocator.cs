@@ -24,7 +24,6 @@ public class MapLocator : MonoBehaviour
 		m_locations.TryGetValue(StateManager.CurrentLocationVar().Value, out current);
 		if(current)
 			m_indicator.position = current.transform.position;
-		else
-			m_indicator.gameObject.active = false;
+		m_indicator.gameObject.active = current;
 	}
 }

@@ -175,8 +175,10 @@ public class JournalTests : GameTest {
 		Pinch(300f, TouchPhase.Ended);
 		Assert.Equal(2f, root.localScale.x);
 		Book.Open = false;
+		StateManager.CurrentLocationVar().Value = "Docks";
 		Book.Open = true;
 		Assert.Equal(1f, root.localScale.x);
+		Assert.True(Marker().gameObject.active);
 		AssertNoErrors();
 	}
 }
