@@ -76,7 +76,8 @@ public class ScrollButton : MonoBehaviour
     protected IEnumerator ScrollDanceCoroutine(Transform target)
     {
         m_dance = true;
-        m_emitter.emit = true;
+        if(m_emitter)
+            m_emitter.emit = true;
 
         // Ignored during the dance so the moving button cannot be clicked.
         Layer.SetLayerRecursive(gameObject, Layer.GetIgnore(gameObject));
