@@ -233,6 +233,12 @@ public class Book : MonoBehaviour, IStateListener, IProfileData
 		OnStateChange();
 	}
 
+	protected void OnDestroy()
+	{
+		foreach (JournalPageData data in m_journalPageData)
+			StateManager.Unsubscribe(data.m_var, this);
+	}
+
 	void Update()
 	{
 		if (m_mapAreaActive) m_mapAreaActive = false;
