@@ -96,7 +96,8 @@ public class PopupMessageDisplay : MonoBehaviour
 		m_continueSprite.FadeToSpriteUV(m_continueSpriteUV, 0.25f);
 		m_dismissable = true;
 		
-		m_dismissed = false;
+		// Taps during the wait are dropped, but a Clear during it still dismisses the message.
+		m_dismissed = !m_showing;
 		while (!m_dismissed)
 			yield return 1;
 		
@@ -117,7 +118,7 @@ public class PopupMessageDisplay : MonoBehaviour
 	
 	/// <summary>
 	/// Clear ends the wait loop and frees the showing flag at once; the visual teardown still runs
-	/// on the next frame.
+	/// in the coroutine, after the opening wait.
 	/// </summary>
 	protected void _Clear()
 	{
