@@ -277,6 +277,10 @@ public class InventoryDisplay : MonoBehaviour, IProfileDependent, IStateListener
 		Vector3 endScale = new Vector3(scale, scale, 1);
 		
 		RebuildDisplay();
+		if(!m_animatingItemTarget.ContainsKey(item)) {
+			// An item scrolled out of view past the last slot has no slot of its own; it flies to the last one.
+			m_animatingItemTarget[item] = m_itemGraphicSlots[m_itemGraphicSlots.Length - 1].transform.position;
+		}
 		
 		Vector3 start = go.transform.position;
 		// Start takes the slot's depth so the lerp moves only in the screen plane and the actor

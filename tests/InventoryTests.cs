@@ -137,6 +137,27 @@ public class InventoryTests : GameTest {
 		AssertNoErrors();
 	}
 
+	void OneSlot() { m_display.m_itemGraphicSlots = new[] { m_slots[0] }; m_display.m_itemCountSlots = new[] { m_counts[0] }; }
+	static float TabY() { return GameObject.Find("tab").transform.position.y; }
+
+	[Fact]
+	public void ItemPickedUpOutOfViewLandsAndReleasesTheBar() {
+		OneSlot();
+		m_countB.Value = 1;
+		Sprite found = Make("found", typeof(GetItemAction)).AddComponent<Sprite>();
+		found.SetSpriteUV(m_big);
+		GetItemAction get = found.GetComponent<GetItemAction>();
+		get.m_sprite = found;
+		get.m_item = m_a;
+		get.m_stateVar = m_haveA;
+		get.StartAction();
+		Engine.RunSeconds(3f);
+		Assert.Equal(-450f, TabY());
+		m_countB.Value = 0;
+		Assert.Same(m_a.m_icon, m_slots[0].GetSpriteUV());
+		AssertNoErrors();
+	}
+
 	[Fact]
 	public void BonusItemAndParadeItemsFlyToTheirTabsThenTheSceneIsLeft() {
 		StateBool done = Var<StateBool>(), bonus = Var<StateBool>();
