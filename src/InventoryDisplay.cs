@@ -519,10 +519,9 @@ public class InventoryDisplay : MonoBehaviour, IProfileDependent, IStateListener
 			InventoryItem seek = im.m_itemsRequired[i];
 			for(int j = 0; j < m_displayList.Count; j++) {
 				if(m_displayList[j].item == seek) {
-					// Slot index is the list index minus the scroll offset, so a required item
-					// scrolled out of view leaves graphics[i] unset or points outside the slot
-					// array.
-					graphics[i] = m_itemGraphicSlots[j - m_scrollOffset];
+					// Slot index is the list index minus the scroll offset; a required item
+					// scrolled out of view past the last slot starts from the last slot.
+					graphics[i] = m_itemGraphicSlots[Mathf.Min(j - m_scrollOffset, m_itemGraphicSlots.Length - 1)];
 					break;
 				}
 			}
@@ -543,7 +542,7 @@ public class InventoryDisplay : MonoBehaviour, IProfileDependent, IStateListener
 			GameObject actor = new GameObject("Item Merge Actor " + i, typeof(Sprite));
 			Sprite actorSprite = actor.GetComponent<Sprite>();
 			actorSprite.SpriteMaterial = graphics[i].SpriteMaterial;
-			actorSprite.SetSpriteUV(graphics[i].GetSpriteUV());
+			actorSprite.SetSpriteUV(im.m_itemsRequired[i].m_icon);
 			actorSprite.transform.position = new Vector3(graphics[i].transform.position.x, graphics[i].transform.position.y, m_mergeBackground.transform.position.z - 5);
 			actorSprite.transform.localScale = graphics[i].transform.localScale;
 			actorSprite.transform.eulerAngles = graphics[i].transform.eulerAngles;
@@ -605,14 +604,15 @@ public class InventoryDisplay : MonoBehaviour, IProfileDependent, IStateListener
 		Sprite newGraphic = null;
 		for(int i = 0; i < m_displayList.Count; i++) {
 			if(m_displayList[i].item == im.m_itemGranted) {
-				newGraphic = m_itemGraphicSlots[i - m_scrollOffset];
+				// Granted out of view past the last slot, it lands in the last slot.
+				newGraphic = m_itemGraphicSlots[Mathf.Min(i - m_scrollOffset, m_itemGraphicSlots.Length - 1)];
 				break;
 			}
 		}
 		GameObject newItem = new GameObject("Item Merge Actor", typeof(Sprite));
 		Sprite sprite = newItem.GetComponent<Sprite>();
 		sprite.SpriteMaterial = newGraphic.SpriteMaterial;
-		sprite.SetSpriteUV(newGraphic.GetSpriteUV());
+		sprite.SetSpriteUV(im.m_itemGranted.m_icon);
 		sprite.transform.position = new Vector3(0, m_mergeVerticalOffset, newGraphic.transform.position.z);
 		sprite.transform.localScale = newGraphic.transform.localScale;
 		RebuildDisplay();

@@ -159,6 +159,19 @@ public class InventoryTests : GameTest {
 	}
 
 	[Fact]
+	public void PartAndProductOutOfViewStillMerge() {
+		OneSlot();
+		m_display.m_merges = new[] { new ItemMerge { m_itemsRequired = new[] { m_a }, m_itemGranted = m_m, m_boolSet = m_merged } };
+		m_countB.Value = 2;
+		m_haveA.Value = true;
+		Engine.RunSeconds(6f);
+		Assert.True(m_merged.Value);
+		Assert.False(SkippableLockout.Active());
+		Assert.Equal(-450f, TabY());
+		AssertNoErrors();
+	}
+
+	[Fact]
 	public void BonusItemAndParadeItemsFlyToTheirTabsThenTheSceneIsLeft() {
 		StateBool done = Var<StateBool>(), bonus = Var<StateBool>();
 		GameObject slot = Make("bonus slot", typeof(MeshRenderer));
