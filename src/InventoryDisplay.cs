@@ -661,12 +661,18 @@ public abstract class ItemUser : MonoBehaviour {
 	public abstract ItemUsage TryUsing(InventoryItem item);
 	public abstract List<InventoryItem> DesiredItems();
 	
+	protected bool m_started;
+	
 	/// <summary>
-	/// Registration happens in Start but removal in OnDisable, so a component that is re-enabled is
-	/// not registered again.
+	/// Registration happens in Start and again on every re-enable; removal in OnDisable.
 	/// </summary>
 	protected virtual void Start() {
 		InventoryDisplay.RegisterItemUser(this);
+		m_started = true;
+	}
+	
+	protected virtual void OnEnable() {
+		if(m_started) InventoryDisplay.RegisterItemUser(this);
 	}
 	
 	protected virtual void OnDisable() {
