@@ -57,6 +57,9 @@ public class InventoryTab : MonoBehaviour, IProfileDependent
 		if(s_instance != null)
 		{
 			s_instance.transform.localPosition = s_instance.m_retractedOffset;
+			// A new ID stops any slide in progress from moving the tab back.
+			s_instance.NewCoroutineID();
+			s_instance.m_transitioning = false;
 			s_upCount = 0;
 			s_playerUp = false;
 		}
