@@ -47,11 +47,10 @@ public class HiddenObjectOnFound : MonoBehaviour {
     }
 
     /// <summary>
-    /// Removed on disable but added again only in Start, so a re-enabled handler stays
-    /// unregistered.
+    /// Removes only its own entry, so a newer handler for the same object stays registered.
     /// </summary>
     protected virtual void OnDisable() {
-        m_extant.Remove(m_hiddenObject);
+        if(Exists(m_hiddenObject) && m_extant[m_hiddenObject] == this) m_extant.Remove(m_hiddenObject);
     }
 
     protected virtual AudioClip PickupSound(HiddenObject ho) {
