@@ -6,7 +6,7 @@ public class HiddenObjectOnFound : MonoBehaviour {
     public HiddenObject m_hiddenObject;
 
     /// <summary>
-    /// Static across scenes; only one handler per object, and the latest Start wins.
+    /// Static across scenes; only one handler per object, and the latest Start or re-enable wins.
     /// </summary>
     protected static Dictionary<HiddenObject, HiddenObjectOnFound> m_extant = new Dictionary<HiddenObject, HiddenObjectOnFound>();
 
@@ -42,8 +42,15 @@ public class HiddenObjectOnFound : MonoBehaviour {
             return false;
         }
     }
+    protected bool m_started;
+
     protected virtual void Start() {
         m_extant[m_hiddenObject] = this;
+        m_started = true;
+    }
+
+    protected virtual void OnEnable() {
+        if(m_started) m_extant[m_hiddenObject] = this;
     }
 
     /// <summary>
