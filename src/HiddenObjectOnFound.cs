@@ -6,7 +6,7 @@ public class HiddenObjectOnFound : MonoBehaviour {
     public HiddenObject m_hiddenObject;
 
     /// <summary>
-    /// Static across scenes; only one handler per object, and the latest Start wins.
+    /// Static across scenes; only one handler per object, and the latest Start or re-enable wins.
     /// </summary>
     protected static Dictionary<HiddenObject, HiddenObjectOnFound> m_extant = new Dictionary<HiddenObject, HiddenObjectOnFound>();
 
@@ -42,16 +42,22 @@ public class HiddenObjectOnFound : MonoBehaviour {
             return false;
         }
     }
+    protected bool m_started;
+
     protected virtual void Start() {
         m_extant[m_hiddenObject] = this;
+        m_started = true;
+    }
+
+    protected virtual void OnEnable() {
+        if(m_started) m_extant[m_hiddenObject] = this;
     }
 
     /// <summary>
-    /// Removed on disable but added again only in Start, so a re-enabled handler stays
-    /// unregistered.
+    /// Removes only its own entry, so a newer handler for the same object stays registered.
     /// </summary>
     protected virtual void OnDisable() {
-        m_extant.Remove(m_hiddenObject);
+        if(Exists(m_hiddenObject) && m_extant[m_hiddenObject] == this) m_extant.Remove(m_hiddenObject);
     }
 
     protected virtual AudioClip PickupSound(HiddenObject ho) {
