@@ -122,13 +122,13 @@ public class PegAndBaseMaster : DWPuzzle
         if (RedPegsActive && m_redPegStateVar.Value == kRedGoalState)
         {
             Debug.Log("Red pegs complete");
-            StartCoroutine(OnCompleted());
+            StartCoroutine(OnCompleted(true));
         }
         // Both boards can finish in the same call, and each match starts its own OnCompleted
         // coroutine.
         if (BluePegsActive && m_bluePegStateVar.Value == kBlueGoalState)
         {
-            StartCoroutine(OnCompleted());
+            StartCoroutine(OnCompleted(false));
         }
     }
 
@@ -311,7 +311,7 @@ public class PegAndBaseMaster : DWPuzzle
         CheckActive();
     }
 	
-	protected override IEnumerator OnCompleted()
+	protected IEnumerator OnCompleted(bool red)
 	{
         SkippableLockout.Add();
 
@@ -323,14 +323,13 @@ public class PegAndBaseMaster : DWPuzzle
 
         ActionQueue toLaunch = null;
 
-        // Red finishing launches the repeat queue and blue finishing launches the base queue; if
-        // both remain active, blue wins.
-        if (RedPegsActive)
+        // Red finishing launches the repeat queue and blue finishing launches the base queue.
+        if (red && RedPegsActive)
         {
             Debug.Log("Launching red peg AQ");
             toLaunch = m_actionQueueOnCompletedAgain;
         }
-        if (BluePegsActive)
+        if (!red && BluePegsActive)
         {
             toLaunch = m_actionQueueOnCompleted;
         }

@@ -255,7 +255,8 @@ public class PuzzleTestsB : PuzzleTest {
 		AssertCompleted();
 	}
 
-	PegAndBaseMaster Pegs() {
+	/// <summary>With a blue pattern, the right base is down with its 6 pegs placed in it.</summary>
+	PegAndBaseMaster Pegs(string blue = null) {
 		PegAndBaseMaster m = Make("pegs", typeof(PegAndBaseMaster)).GetComponent<PegAndBaseMaster>();
 		m.m_redPegCountVar = Var<StateInt>();
 		m.m_bluePegCountVar = Var<StateInt>();
@@ -278,7 +279,16 @@ public class PuzzleTestsB : PuzzleTest {
 			m.m_redSlots[i].transform.position = new Vector3(60f * i - 330f, 100f, 0f);
 			m.m_redSlots[i].m_tone = Clip("tone");
 		}
-		m.m_blueSlots = new PegSlot[0];
+		m.m_blueSlots = new PegSlot[blue == null ? 0 : 11];
+		for (int i = 0; i < m.m_blueSlots.Length; i++) {
+			m.m_blueSlots[i] = Make("slot", typeof(PegSlot)).GetComponent<PegSlot>();
+			m.m_blueSlots[i].transform.position = new Vector3(60f * i - 330f, 300f, 0f);
+		}
+		if (blue != null) {
+			m.m_baseRightPlacedVar.Value = true;
+			m.m_bluePegCountVar.Value = 6;
+			m.m_bluePegStateVar.Value = blue;
+		}
 		ActionQueue blink = Queue(typeof(PegLightBlinkAction));
 		blink.GetComponent<PegLightBlinkAction>().m_pegMaster = m;
 		blink.GetComponent<PegLightBlinkAction>().m_duration = 1f;
@@ -295,9 +305,11 @@ public class PuzzleTestsB : PuzzleTest {
 		return m;
 	}
 
-	[Fact]
-	public void PegsPlacedInTheRedPatternCompleteTheBase() {
-		PegAndBaseMaster m = Pegs();
+	[Theory]
+	[InlineData(null)]
+	[InlineData("11111100000")]
+	public void PegsPlacedInTheRedPatternCompleteTheBase(string blue) {
+		PegAndBaseMaster m = Pegs(blue);
 		Use(1, new Vector2(0f, 100f));
 		Assert.True(m.Active);
 		foreach (int i in new[] { 0, 3, 6, 7, 8, 10 }) Use(0, m.m_redSlots[i].transform.position);
