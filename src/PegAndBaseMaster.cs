@@ -142,7 +142,9 @@ public class PegAndBaseMaster : DWPuzzle
             // EnforceState indexes the string by slot, so the goal string must be at least as long
             // as the slot array.
             EnforceState(PegType.Red, kRedGoalState);
-            CheckComplete();
+            // With blue active too, the CheckComplete below completes both boards in one call.
+            if (!BluePegsActive)
+                CheckComplete();
         }
         if (BluePegsActive)
         {

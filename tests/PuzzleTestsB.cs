@@ -342,6 +342,17 @@ public class PuzzleTestsB : PuzzleTest {
 		AssertCompleted();
 	}
 
+	[Fact]
+	public void PegSkipWithBothBoardsActiveCompletesEachOnce() {
+		PegAndBaseMaster m = Pegs("11111100000");
+		Use(1, new Vector2(0f, 100f));
+		HintStatus.PressedHintButton();
+		Assert.Equal(PegAndBaseMaster.kBlueGoalState, m.m_bluePegStateVar.Value);
+		Engine.RunSeconds(2f);
+		Assert.Equal(2, Array.FindAll(Played, s => s == "fanfare").Length);
+		AssertCompleted();
+	}
+
 	static SubtitledAudio Line(string text) {
 		SubtitledAudio a = Var<SubtitledAudio>();
 		a.lines = new[] { new SubtitleLine { text = text, endTime = 0.5f } };
