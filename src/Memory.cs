@@ -8,6 +8,7 @@ public class Memory : DWPuzzle, IStateListener
 	public StateBool m_sunVar;
 
 	protected MemoryCard[] m_cards;
+	protected bool m_started;
 	
 	public MemoryCard RevealedCard { get; set; }
 	
@@ -60,6 +61,12 @@ public class Memory : DWPuzzle, IStateListener
 		}
 		
 		StateManager.Subscribe( m_sunVar, this );
+		m_started = true;
+	}
+
+	protected void OnEnable()
+	{
+		if( m_started ) StateManager.Subscribe( m_sunVar, this );
 	}
 
 	protected void OnZoomupBeganOpening()
