@@ -122,13 +122,13 @@ public class PegAndBaseMaster : DWPuzzle
         if (RedPegsActive && m_redPegStateVar.Value == kRedGoalState)
         {
             Debug.Log("Red pegs complete");
-            StartCoroutine(OnCompleted());
+            StartCoroutine(OnCompleted(true));
         }
         // Both boards can finish in the same call, and each match starts its own OnCompleted
         // coroutine.
         if (BluePegsActive && m_bluePegStateVar.Value == kBlueGoalState)
         {
-            StartCoroutine(OnCompleted());
+            StartCoroutine(OnCompleted(false));
         }
     }
 
@@ -142,7 +142,9 @@ public class PegAndBaseMaster : DWPuzzle
             // EnforceState indexes the string by slot, so the goal string must be at least as long
             // as the slot array.
             EnforceState(PegType.Red, kRedGoalState);
-            CheckComplete();
+            // With blue active too, the CheckComplete below completes both boards in one call.
+            if (!BluePegsActive)
+                CheckComplete();
         }
         if (BluePegsActive)
         {
@@ -311,7 +313,7 @@ public class PegAndBaseMaster : DWPuzzle
         CheckActive();
     }
 	
-	protected override IEnumerator OnCompleted()
+	protected IEnumerator OnCompleted(bool red)
 	{
         SkippableLockout.Add();
 
@@ -323,14 +325,13 @@ public class PegAndBaseMaster : DWPuzzle
 
         ActionQueue toLaunch = null;
 
-        // Red finishing launches the repeat queue and blue finishing launches the base queue; if
-        // both remain active, blue wins.
-        if (RedPegsActive)
+        // Red finishing launches the repeat queue and blue finishing launches the base queue.
+        if (red && RedPegsActive)
         {
             Debug.Log("Launching red peg AQ");
             toLaunch = m_actionQueueOnCompletedAgain;
         }
-        if (BluePegsActive)
+        if (!red && BluePegsActive)
         {
             toLaunch = m_actionQueueOnCompleted;
         }
