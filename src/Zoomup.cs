@@ -55,7 +55,7 @@ public class Zoomup : MonoBehaviour
         if(SystemInfox.IsD3D) // Hurray for the "Half-texel"
             transform.Translate(new Vector3(0.5f, 0.5f, 0f));
 
-        m_zoomupAspect = 1024f/768f;
+        m_zoomupAspect = SystemGUI.ScreenLetterboxed ? SystemGUI.DesignAspectRatio : ((float)Screen.width/(float)Screen.height);
 
         // A Zoomup dialog should cover the center of the screen.
         float totalHeight = Screen.height/1.6f*m_scalingFactor;

@@ -102,6 +102,16 @@ public class InputTests : GameTest {
 	}
 
 	[Fact]
+	public void AZoomupOnAWideScreenIsNotStretched() {
+		Screen.HostSetSize(1280, 720);
+		Log lever = Box("Lever", 300, 0, 0, 100, typeof(Log)).GetComponent<Log>();
+		Open(ZoomupSpot(new Vector3(300, 300, 0), lever.gameObject));
+		Click(lever.gameObject);
+		Assert.Equal("down up click ", lever.m_text);
+		AssertNoErrors();
+	}
+
+	[Fact]
 	public void AnExitSpotPlaysItsTransitionSoundAndWalksToItsNode() {
 		Tips();
 		Add<TransitionSounds>(Make("transitions"), t => t.m_soundGroups = new[] { new TransitionSoundGroup { m_type = TransitionType.TRAINDOOR, m_sfx = new[] { Clip("door") } } });
