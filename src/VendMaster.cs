@@ -13,6 +13,7 @@ public class VendMaster : MonoBehaviour, IStateListener {
 	public float m_transitTime;
 	
 	protected int m_money;
+	protected bool m_started;
 	
 	/// <summary>
 	/// Card i stands for a balance of i; only the matching card rises, after a delay of
@@ -41,6 +42,14 @@ public class VendMaster : MonoBehaviour, IStateListener {
 			} else {
 				m_moneyCards[i].localPosition = m_downPosition;
 			}
+		}
+		m_started = true;
+	}
+	
+	protected void OnEnable() {
+		if (m_started) {
+			StateManager.Subscribe(m_moneyIn, this);
+			StateManager.Subscribe(m_moneyOut, this);
 		}
 	}
 	

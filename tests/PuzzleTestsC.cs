@@ -311,6 +311,11 @@ public class PuzzleTestsC : PuzzleTest {
 		Assert.Equal(new[] { "press", "vend", "press", "press", "press", "vend" }, Played);
 		Engine.RunSeconds(1.1f);
 		Assert.Equal(new[] { 0f, 100f, 0f }, Array.ConvertAll(cards, c => c.localPosition.y));
+		vend.enabled = false;
+		vend.enabled = true;
+		paid.Value = 5;
+		Engine.RunSeconds(1.1f);
+		Assert.Equal(new[] { 0f, 0f, 100f }, Array.ConvertAll(cards, c => c.localPosition.y));
 		AssertNoErrors();
 	}
 
