@@ -130,7 +130,7 @@ public class Wheelometer : MonoBehaviour, IStateListener
             m_emitterSmall.Emit();
         }
 
-        m_gems[newGem].renderer.enabled = true;
+        m_gems[newGem].renderer.enabled = newGem < m_gemCountVar.Value;
     }
 
     protected bool IsLargeGem(int gemSlot)
