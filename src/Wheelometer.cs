@@ -15,6 +15,7 @@ public class Wheelometer : MonoBehaviour, IStateListener
     public ParticleEmitter m_emitterLarge;
 
     public StateInt m_gemCountVar;
+    protected bool m_started;
 
     public AudioClip m_gemAddSFX;
 
@@ -65,6 +66,20 @@ public class Wheelometer : MonoBehaviour, IStateListener
 
         RefreshGemVisibility();
         OnStateChange();
+        m_started = true;
+    }
+    protected void OnEnable()
+    {
+        if (!m_started) return;
+        foreach (StateBool b in m_bools)
+        {
+            StateManager.Subscribe(b, this);
+        }
+
+        foreach (StateInt i in m_ints)
+        {
+            StateManager.Subscribe(i, this);
+        }
     }
     protected void OnDisable()
     {

@@ -350,6 +350,10 @@ public class PuzzleTestsC : PuzzleTest {
 		Assert.Equal(new[] { "gem", "gem", "gem", "gem" }, Played);
 		pieces.Value = 1;
 		Assert.Equal(new[] { true, true, false, false, false }, Array.ConvertAll(w.m_gems, g => g.renderer.enabled));
+		w.enabled = false;
+		w.enabled = true;
+		pieces.Value = 0;
+		Assert.Equal(new[] { true, false, false, false, false }, Array.ConvertAll(w.m_gems, g => g.renderer.enabled));
 		AssertNoErrors();
 	}
 }
