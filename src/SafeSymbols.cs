@@ -72,7 +72,7 @@ public class SafeSymbols : MonoBehaviour
 	{
 		// Turns the scroll offset into a symbol index; C# % keeps the sign of the dividend, so
 		// negative results are wrapped below.
-		int d = Mathf.RoundToInt(((m_topToBottom ? -1 : 1) * m_scroller.BgOffset.y - m_zeroPoint) * m_symbolCount) % m_symbolCount;
+		int d = Mathf.RoundToInt((m_topToBottom ? -1 : 1) * (m_scroller.BgOffset.y - m_zeroPoint) * m_symbolCount) % m_symbolCount;
 		
 		if(d < 0) {
 			d += m_symbolCount;
