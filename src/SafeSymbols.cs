@@ -44,6 +44,8 @@ public class SafeSymbols : MonoBehaviour
 	/// </summary>
 	protected float m_symbolDistance;
 	
+	protected bool m_animating;
+	
 	public void Move(int amount)
 	{
 		// Example: with 8 symbols, Move(1) scrolls by 0.125 of the texture.
@@ -109,6 +111,11 @@ public class SafeSymbols : MonoBehaviour
 	protected IEnumerator Animate(float distance, float time)
 	{
 		SkippableLockout.Add();
+		// Waits for a running animation, so each one starts from a symbol and sets the rate alone.
+		while(m_animating) {
+			yield return 1;
+		}
+		m_animating = true;
 		float startTime = Time.time;
 		float endTime = startTime + time;
 		
@@ -128,6 +135,7 @@ public class SafeSymbols : MonoBehaviour
 		m_scroller.BgOffset = new Vector2(0, bgStart + distance);
 		
 		SnapToNearestSymbol();
+		m_animating = false;
 
 		SkippableLockout.Subtract();
 	}
