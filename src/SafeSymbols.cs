@@ -44,6 +44,8 @@ public class SafeSymbols : MonoBehaviour
 	/// </summary>
 	protected float m_symbolDistance;
 	
+	protected bool m_animating;
+	
 	public void Move(int amount)
 	{
 		// Example: with 8 symbols, Move(1) scrolls by 0.125 of the texture.
@@ -72,7 +74,7 @@ public class SafeSymbols : MonoBehaviour
 	{
 		// Turns the scroll offset into a symbol index; C# % keeps the sign of the dividend, so
 		// negative results are wrapped below.
-		int d = Mathf.RoundToInt(((m_topToBottom ? -1 : 1) * m_scroller.BgOffset.y - m_zeroPoint) * m_symbolCount) % m_symbolCount;
+		int d = Mathf.RoundToInt((m_topToBottom ? -1 : 1) * (m_scroller.BgOffset.y - m_zeroPoint) * m_symbolCount) % m_symbolCount;
 		
 		if(d < 0) {
 			d += m_symbolCount;
@@ -109,6 +111,11 @@ public class SafeSymbols : MonoBehaviour
 	protected IEnumerator Animate(float distance, float time)
 	{
 		SkippableLockout.Add();
+		// Waits for a running animation, so each one starts from a symbol and sets the rate alone.
+		while(m_animating) {
+			yield return 1;
+		}
+		m_animating = true;
 		float startTime = Time.time;
 		float endTime = startTime + time;
 		
@@ -128,6 +135,7 @@ public class SafeSymbols : MonoBehaviour
 		m_scroller.BgOffset = new Vector2(0, bgStart + distance);
 		
 		SnapToNearestSymbol();
+		m_animating = false;
 
 		SkippableLockout.Subtract();
 	}

@@ -311,6 +311,11 @@ public class PuzzleTestsC : PuzzleTest {
 		Assert.Equal(new[] { "press", "vend", "press", "press", "press", "vend" }, Played);
 		Engine.RunSeconds(1.1f);
 		Assert.Equal(new[] { 0f, 100f, 0f }, Array.ConvertAll(cards, c => c.localPosition.y));
+		vend.enabled = false;
+		vend.enabled = true;
+		paid.Value = 5;
+		Engine.RunSeconds(1.1f);
+		Assert.Equal(new[] { 0f, 0f, 100f }, Array.ConvertAll(cards, c => c.localPosition.y));
 		AssertNoErrors();
 	}
 
@@ -345,6 +350,10 @@ public class PuzzleTestsC : PuzzleTest {
 		Assert.Equal(new[] { "gem", "gem", "gem", "gem" }, Played);
 		pieces.Value = 1;
 		Assert.Equal(new[] { true, true, false, false, false }, Array.ConvertAll(w.m_gems, g => g.renderer.enabled));
+		w.enabled = false;
+		w.enabled = true;
+		pieces.Value = 0;
+		Assert.Equal(new[] { true, false, false, false, false }, Array.ConvertAll(w.m_gems, g => g.renderer.enabled));
 		AssertNoErrors();
 	}
 }
