@@ -6,6 +6,8 @@ public class ChestMaster : DWPuzzle, IStateListener
 	public ChestPiece[]	m_pieces;
 	public StateBool 	m_fixedVar;
 	
+	protected bool		m_started;
+	
 	/// <summary>
 	/// The puzzle becomes active once the fixed variable turns true; it is never deactivated here.
 	/// </summary>
@@ -36,6 +38,13 @@ public class ChestMaster : DWPuzzle, IStateListener
 		
 		// State subscribe.
 		StateManager.Subscribe(m_fixedVar, this);
+		m_started = true;
+	}
+	
+	protected void OnEnable()
+	{
+		if (m_started)
+			StateManager.Subscribe(m_fixedVar, this);
 	}
 	
 	protected override void OnDisable()

@@ -142,6 +142,8 @@ public class PuzzleTestsA : PuzzleTest {
 		chest.m_fixedVar = fixedVar;
 		chest.m_actionQueueOnCompleted = m_queue;
 		Engine.Frame();
+		chest.gameObject.active = false;
+		chest.gameObject.active = true;
 		Assert.False(chest.Active);
 		fixedVar.Value = true;
 		Assert.True(chest.Active);
