@@ -36,8 +36,9 @@ public class ChestPiece : MonoBehaviour
 	
 	protected void OnInputDown()
 	{
-		// Prereqs.
-		if ((m_brokenUnlessVar && !m_brokenUnlessVar.Value) || m_rotating)
+		// Prereqs: this piece and every piece it turns are still.
+		if ((m_brokenUnlessVar && !m_brokenUnlessVar.Value) || m_rotating
+			|| System.Array.Exists(m_meddlesWith, delegate(ChestPiece p) { return p.m_rotating; }))
 			return;
 		
 		// Play SFX.

@@ -131,7 +131,7 @@ public class PuzzleTestsA : PuzzleTest {
 		ChestPiece[] pieces = new ChestPiece[2];
 		for (int i = 0; i < 2; i++) {
 			pieces[i] = Box("piece", 200f * i - 100f, 0f, 60f, typeof(ChestPiece)).GetComponent<ChestPiece>();
-			pieces[i].m_rotation = 3;
+			pieces[i].m_rotation = 3 - i;
 			pieces[i].m_meddlesWith = new ChestPiece[0];
 			pieces[i].m_glow = Make("glow");
 			pieces[i].m_turnSFX = Clip("turn");
@@ -149,13 +149,17 @@ public class PuzzleTestsA : PuzzleTest {
 		Assert.True(chest.Active);
 
 		Click(pieces[1].gameObject);
-		Assert.Equal(3, pieces[1].m_rotation);
+		Assert.Equal(2, pieces[1].m_rotation);
 		mended.Value = true;
+		Click(pieces[1].gameObject);
+		Click(pieces[0].gameObject);
+		Engine.RunSeconds(1f);
 		Click(pieces[0].gameObject);
 		Engine.RunSeconds(1f);
 		Assert.Equal(new[] { 0, 0 }, pieces.Select(p => p.m_rotation));
+		Assert.Equal(180f, pieces[1].transform.eulerAngles.z, 1);
 		Assert.True(pieces[1].m_glow.active);
-		Assert.Equal(new[] { "turn" }, Played);
+		Assert.Equal(new[] { "turn", "turn" }, Played);
 		AssertDone(chest, false);
 	}
 
