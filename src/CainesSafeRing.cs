@@ -34,7 +34,7 @@ public class CainesSafeRing : MonoBehaviour
 	
 	protected void OnInputDown()
 	{
-		if (m_rotating)
+		if (m_rotating || m_meddlesWith.Any(r => r.m_rotating))
 			return;
 		
 		StartCoroutine(OnInputCoroutine());
