@@ -20,11 +20,10 @@ public class ClockWeight : MonoBehaviour
 		
 		AudioManager.PlaySFX(m_sfx);
 		
-		// Only values above 12 wrap back to 0, so 12 can be reached and is distinct from 0. Below
-		// 0 wraps to 11.
+		// The hours run 0 to 11: above 11 wraps to 0, below 0 wraps to 11.
 		int val = m_var.Value + m_adjustment;
 		if (val < 0) val = 11;
-		if (val > 12) val = 0;
+		if (val > 11) val = 0;
 		
 		m_var.Value = val;
 		

@@ -166,6 +166,7 @@ public class PuzzleTestsA : PuzzleTest {
 	[Theory, InlineData(false), InlineData(true)]
 	public void ClockStopsAtTheGoalHours(bool skip) {
 		StateInt hour1 = Var<StateInt>(), hour2 = Var<StateInt>();
+		hour1.Value = 11;
 		ClockPuzzle clock = Box("clock", 0f, 300f, 60f, typeof(ClockPuzzle)).GetComponent<ClockPuzzle>();
 		clock.m_goalVar1 = hour1;
 		clock.m_goalVar2 = hour2;
@@ -189,7 +190,9 @@ public class PuzzleTestsA : PuzzleTest {
 		} else {
 			Click(weights[0].gameObject);
 			Click(weights[0].gameObject);
-			Assert.Equal(1, hour1.Value);
+			Assert.Equal(0, hour1.Value);
+			Click(weights[0].gameObject);
+			Click(weights[0].gameObject);
 			Assert.True(clock.Active);
 			Click(weights[1].gameObject);
 		}
