@@ -7,6 +7,8 @@ public class CainesBlocker : MonoBehaviour, IStateListener
 	public StateBool m_disabler;
 	public SubtitledAudio[] m_subs;
 
+	protected bool m_started;
+
 	/// <summary>
 	/// Blocks clicks only while the enabler is true and the disabler false; otherwise it sits on
 	/// the Inventory layer.
@@ -27,6 +29,16 @@ public class CainesBlocker : MonoBehaviour, IStateListener
 		OnStateChange();
 		StateManager.Subscribe(m_enabler, this);
 		StateManager.Subscribe(m_disabler, this);
+		m_started = true;
+	}
+
+	protected void OnEnable()
+	{
+		if (m_started)
+		{
+			StateManager.Subscribe(m_enabler, this);
+			StateManager.Subscribe(m_disabler, this);
+		}
 	}
 
 	protected void OnInputDown()
