@@ -212,9 +212,8 @@ public class CookingReaction
 	{
 		if (m_effect != null)
 		{
-			// Keeps the text from the last space on, including that space; a name with no space
-			// throws.
-			name = m_effect.name.Substring(m_effect.name.LastIndexOf(" "));
+			// Keeps the text after the last space, or the whole name if it has none.
+			name = m_effect.name.Substring(m_effect.name.LastIndexOf(" ") + 1);
 		}
 		else
 		{
