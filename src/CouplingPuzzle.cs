@@ -26,7 +26,7 @@ public class CouplingPuzzle : MonoBehaviour
 	
 	/// <summary>
 	/// Waits for the gun to settle on its last target with input frozen, then fires at the clicked
-	/// target.
+	/// target unless an earlier click has already shot it off.
 	/// </summary>
 	protected IEnumerator GunCoroutine(CouplingTarget t)
 	{
@@ -38,13 +38,18 @@ public class CouplingPuzzle : MonoBehaviour
 			yield return 0;
 		}
 		
-		m_gun.Fire();
-		t.ShotOff = true;
+		Boolean fire = !t.ShotOff;
+		if (fire)
+		{
+			m_gun.Fire();
+			t.ShotOff = true;
+		}
 		
 		m_gun.IgnoreInput = false;
 		SkippableLockout.Subtract();
 		
-		CheckCompleted();
+		if (fire)
+			CheckCompleted();
 	}
 	
 	protected void CheckCompleted()
