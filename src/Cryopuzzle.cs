@@ -65,7 +65,7 @@ public class Cryopuzzle : DWPuzzle
 	
 	public void EjectTube()
 	{
-		if (Active && IsEjectable())
+		if (Active && !m_topMoving && !m_middleMoving && !m_bottomMoving && IsEjectable())
 		{
 			StartCoroutine(EjectTubeCoroutine());
 		}
