@@ -80,8 +80,8 @@ public class InventoryTests : GameTest {
 		AssertNoErrors();
 	}
 
-	[Fact]
-	public void PickedUpItemFliesIntoItsSlot() {
+	/// <summary>A found sprite of item A, picked up by its action.</summary>
+	void PickUpA() {
 		Sprite found = Make("found", typeof(GetItemAction)).AddComponent<Sprite>();
 		found.transform.position = new Vector3(0f, 200f, 0f);
 		found.SetSpriteUV(m_big);
@@ -90,6 +90,11 @@ public class InventoryTests : GameTest {
 		get.m_item = m_a;
 		get.m_stateVar = m_haveA;
 		get.StartAction();
+	}
+
+	[Fact]
+	public void PickedUpItemFliesIntoItsSlot() {
+		PickUpA();
 		Engine.Frame();
 		Assert.True(m_haveA.Value);
 		Assert.Null(m_slots[0].GetSpriteUV());
@@ -144,13 +149,7 @@ public class InventoryTests : GameTest {
 	public void ItemPickedUpOutOfViewLandsAndReleasesTheBar() {
 		OneSlot();
 		m_countB.Value = 1;
-		Sprite found = Make("found", typeof(GetItemAction)).AddComponent<Sprite>();
-		found.SetSpriteUV(m_big);
-		GetItemAction get = found.GetComponent<GetItemAction>();
-		get.m_sprite = found;
-		get.m_item = m_a;
-		get.m_stateVar = m_haveA;
-		get.StartAction();
+		PickUpA();
 		Engine.RunSeconds(3f);
 		Assert.Equal(-450f, TabY());
 		m_countB.Value = 0;
