@@ -170,19 +170,22 @@ public class StateManager : MonoBehaviour, IProfileData {
 
     public static void NotifySubscribers(StateVariable svar) {
         // A listener that changes another variable re-enters here; only the outermost call clears
-        // this flag and applies the queued changes, after its loop ends.
+        // this flag (even if a listener throws) and applies the queued changes, after its loop ends.
         bool nested = m_delaySubscriptionModifications;
         m_delaySubscriptionModifications = true;
-        if(m_listeners.ContainsKey(svar)) {
-            foreach(IStateListener subscriber in m_listeners[svar]) {
-                if(m_batchNotifications)
-                    m_batchedListeners.Add(subscriber);
-                else
-                    subscriber.OnStateChange();
+        try {
+            if(m_listeners.ContainsKey(svar)) {
+                foreach(IStateListener subscriber in m_listeners[svar]) {
+                    if(m_batchNotifications)
+                        m_batchedListeners.Add(subscriber);
+                    else
+                        subscriber.OnStateChange();
+                }
             }
+        } finally {
+            m_delaySubscriptionModifications = nested;
         }
         if(nested) return;
-        m_delaySubscriptionModifications = false;
 
         // Queued unsubscribes are applied before subscribes, so a listener that leaves and rejoins
         // during one notification stays subscribed.
