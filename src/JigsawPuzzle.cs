@@ -13,10 +13,15 @@ public class JigsawPuzzle : DWPuzzle
 	/// <summary>
 	/// Activates the puzzle only once no item is demanded by more unplaced pieces than its
 	/// SupposedQuantity allows; for example, three unplaced pieces wanting an item with quantity
-	/// two keep it inactive.
+	/// two keep it inactive. A solved puzzle, every piece locked, as on a return visit, stays inactive.
 	/// </summary>
 	public void CheckActive()
 	{
+		if( Array.TrueForAll<JigsawPiece>( m_pieces, p => p.Locked ) )
+		{
+			return;
+		}
+
 		Dictionary<InventoryItem, int> itemDict = new Dictionary<InventoryItem,int>();
 
 		for( int i = 0; i < m_pieces.Length; ++i )

@@ -39,13 +39,14 @@ public class PuzzleTestsB : PuzzleTest {
 		AssertCompleted();
 	}
 
-	JigsawPuzzle Jigsaw(out StateInt used) {
+	/// <summary>With a solved jigsaw, the new one is the scene visited again, on its saved flags.</summary>
+	JigsawPuzzle Jigsaw(out StateInt used, JigsawPuzzle solved = null) {
 		used = Var<StateInt>();
 		InventoryItem piece = Item(2, used);
-		Inventory(piece, Item(1, null));
+		if (solved == null) Inventory(piece, Item(1, null));
 		JigsawPuzzle jig = Box("jigsaw", 0f, 0f, 400f, typeof(JigsawPuzzle)).GetComponent<JigsawPuzzle>();
-		jig.m_piecePlaced = Var<StateBoolArray>();
-		jig.m_pieceLocked = Var<StateBoolArray>();
+		jig.m_piecePlaced = solved ? solved.m_piecePlaced : Var<StateBoolArray>();
+		jig.m_pieceLocked = solved ? solved.m_pieceLocked : Var<StateBoolArray>();
 		jig.m_correctPlacementSFX = Clip("click");
 		jig.m_actionQueueOnCompleted = m_queue;
 		jig.m_pieces = new JigsawPiece[2];
@@ -90,6 +91,8 @@ public class PuzzleTestsB : PuzzleTest {
 		Assert.Equal(new Vector3(-100f, 0f, -10f), jig.m_pieces[0].transform.position);
 		Engine.RunSeconds(1f);
 		AssertCompleted();
+		UnityEngine.Object.Destroy(jig.gameObject);
+		Assert.False(Jigsaw(out used, jig).Active);
 	}
 
 	[Fact]
