@@ -358,7 +358,9 @@ public class Scroll : MonoBehaviour
             yield return new WaitForSeconds(SceneLoader.LoadSceneThroughWhite(load));
         }
 
-        s_instance.gameObject.SetActiveRecursively(false);
+        // A scroll opened again during the wait stays open.
+        if (!s_visibility)
+            s_instance.gameObject.SetActiveRecursively(false);
     }
 
     protected void SetScrollHeads(float u)

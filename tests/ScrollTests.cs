@@ -34,7 +34,7 @@ public class ScrollTests : GameTest {
 		});
 	}
 
-	/// <summary>The scroll button and the hidden scroll of three pages.</summary>
+	/// <summary>The scroll button and the hidden scroll of three pages, which outlives scene loads.</summary>
 	public ScrollTests() {
 		MakeScene(true, Clip("fanfare"));
 		GameGUIManager.Visible = true;
@@ -47,7 +47,7 @@ public class ScrollTests : GameTest {
 		m_button.m_emitter = go.GetComponent<ParticleEmitter>();
 		m_button.m_scrollItemAdded = Clip("item");
 		go.active = true;
-		Scroll s = m_scroll = Make("Scroll", typeof(Scroll)).GetComponent<Scroll>();
+		Scroll s = m_scroll = Make("Scroll", typeof(Scroll), typeof(DontDestroyOnLoad)).GetComponent<Scroll>();
 		Transform t = s.transform;
 		s.m_ejectToVar = Var<StateString>();
 		s.m_jadePlacedCountVar = m_placed;
@@ -109,6 +109,19 @@ public class ScrollTests : GameTest {
 		Engine.RunSeconds(0.6f);
 		Assert.Equal("Harbour", Engine.LoadedLevelName);
 		Assert.Equal("", m_scroll.m_ejectToVar.Value);
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void ASecondCloseTapDuringTheEjectFadeLeavesTheScrollUsable() {
+		Click(m_button.gameObject);
+		Scroll.EjectToOnClose = "Harbour";
+		Click(m_close);
+		Click(m_close);
+		Engine.RunSeconds(2f);
+		Assert.Equal("Harbour", Engine.LoadedLevelName);
+		Assert.True(Scroll.Open && m_scroll.gameObject.active);
+		Assert.False(SkippableLockout.Active());
 		AssertNoErrors();
 	}
 
