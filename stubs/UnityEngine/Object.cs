@@ -94,7 +94,7 @@ namespace UnityEngine {
 			}
 			if (place != null) place(clone.transform);
 			clone.AwakeHierarchy();
-			return go != null ? (Object)clone : (Object)map[comp];
+			return go != null ? clone : (Object)map[comp];
 		}
 
 		static void Repoint(object target, Type type, Dictionary<object, object> map) {
