@@ -131,10 +131,10 @@ namespace UnityEngine {
 		}
 
 		/// <summary>Sends the message to each live script (MonoBehaviour) of this object; true if one had the method.</summary>
-		internal bool SendToScripts(string name, object value, bool startCoroutines) {
+		internal bool SendToScripts(string methodName, object value, bool startCoroutines) {
 			bool received = false;
 			foreach (Component c in m_components.ToArray()) {
-				if (c is MonoBehaviour && !c.m_destroyed) received |= Messages.Send(c, name, value, startCoroutines);
+				if (c is MonoBehaviour && !c.m_destroyed) received |= Messages.Send(c, methodName, value, startCoroutines);
 			}
 			return received;
 		}
