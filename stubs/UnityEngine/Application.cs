@@ -65,7 +65,7 @@ namespace UnityEngine
 			s_persistentDataPath = MakeFolder(persistent);
 		}
 
-		/// <summary>Back to the defaults: temp folders, Android, reachable by LAN, no quit, no URLs.</summary>
+		/// <summary>Back to the defaults: temp folders, reachable by LAN, no quit.</summary>
 		internal static void HostReset()
 		{
 			s_dataPath = null;
