@@ -24,7 +24,7 @@ public class HOListTouchScroller : MonoBehaviour, IInputInterloper
 		// scrolling after release.
 		m_velocity = inputPosition.x - m_lastInputPosition.x;
 		HybridInput.RegisterInterloper(null);
-		gameObject.layer = 0;
+		gameObject.layer = Layer.Default;
 		// Returning whether the drag passed the threshold tells the input system to swallow the
 		// release, so a scroll does not also click an item.
 		return m_movedDuringDrag;
@@ -58,7 +58,7 @@ public class HOListTouchScroller : MonoBehaviour, IInputInterloper
 		m_dragging = true;
 		// Layer 2 is Unity's Ignore Raycast layer, which keeps the list from catching its own hits
 		// while dragging; InputUp puts it back on layer 0.
-		gameObject.layer = 2;
+		gameObject.layer = Layer.IgnoreRaycast;
 		m_movedDuringDrag = false;
 		HybridInput.RegisterInterloper(this);
 		m_startInputPosition = HybridInput.LastInputPosition;
