@@ -62,9 +62,9 @@ public class Cheats : MonoBehaviour
                 
             // Three-finger gesture: the midpoint of the first two touches and the third touch must
             // swing roughly half a turn around each other while staying about as far apart.
-            Touch[] icheatTouches = Input.touches;
+            Touch[] touches = Input.touches;
             
-            if(icheatTouches.Length != 3)
+            if(touches.Length != 3)
             {
                 // Any touch count other than three cancels the gesture, including lifting one
                 // finger partway through.
@@ -72,8 +72,8 @@ public class Cheats : MonoBehaviour
             }
             else if(m_touchCheatState == 0)
             {
-                m_cheatPointA = (icheatTouches[0].position + icheatTouches[1].position) / 2;
-                m_cheatPointB = icheatTouches[2].position;
+                m_cheatPointA = (touches[0].position + touches[1].position) / 2;
+                m_cheatPointB = touches[2].position;
 
                 // Arms only when the two points start at least 100 pixels apart, so a tight
                 // cluster of fingers cannot trigger it.
@@ -84,8 +84,8 @@ public class Cheats : MonoBehaviour
             }
             else if(m_touchCheatState == 1)
             {
-                Vector2 pointA = (icheatTouches[0].position + icheatTouches[1].position) / 2;
-                Vector2 pointB = icheatTouches[2].position;
+                Vector2 pointA = (touches[0].position + touches[1].position) / 2;
+                Vector2 pointB = touches[2].position;
 
                 Vector2 vector1 = m_cheatPointB - m_cheatPointA;
                 Vector2 vector2 = pointB - pointA;
@@ -275,10 +275,10 @@ public class Cheats : MonoBehaviour
             
             int filtered = 0;
             
-            foreach(StateVariable i in m_stateVarList)
+            foreach(StateVariable variable in m_stateVarList)
             {
                 // The filter ignores case. An empty filter matches every variable.
-                if(!i.name.ToLower().Contains(m_varFilter.ToLower()))
+                if(!variable.name.ToLower().Contains(m_varFilter.ToLower()))
                 {
                     filtered++;
                     continue;
@@ -286,13 +286,13 @@ public class Cheats : MonoBehaviour
                 
                 GUILayout.BeginHorizontal();
                 
-                GUILayout.Label(i.name);
+                GUILayout.Label(variable.name);
                 GUILayout.FlexibleSpace();
                 
                 // Exact type checks: a subclass of these types gets a name row with no editor.
-                if(i.GetType() == typeof(StateBool))
+                if(variable.GetType() == typeof(StateBool))
                 {
-                    StateBool boolVar = (StateBool)i;
+                    StateBool boolVar = (StateBool)variable;
                     
                     bool oldVal = boolVar.Value;
                     bool newVal = GUILayout.Toggle(oldVal, string.Empty);
@@ -302,9 +302,9 @@ public class Cheats : MonoBehaviour
                         boolVar.Value = newVal;
                     }
                 }
-                else if(i.GetType() == typeof(StateInt))
+                else if(variable.GetType() == typeof(StateInt))
                 {
-                    StateInt intVar = (StateInt)i;
+                    StateInt intVar = (StateInt)variable;
                     
                     int oldVal = intVar.Value;
                     // The field is rebuilt from the live value every frame, so text that fails to
@@ -318,9 +318,9 @@ public class Cheats : MonoBehaviour
                         intVar.Value = newVal;
                     }
                 }
-                else if(i.GetType() == typeof(StateString))
+                else if(variable.GetType() == typeof(StateString))
                 {
-                    StateString stringVar = (StateString)i;
+                    StateString stringVar = (StateString)variable;
                     
                     string oldVal = stringVar.Value;
                     string newVal = GUILayout.TextField(oldVal, GUILayout.MinWidth(100));
@@ -351,16 +351,16 @@ public class Cheats : MonoBehaviour
             
             m_stateLoaderScrollPos = GUILayout.BeginScrollView(m_stateLoaderScrollPos);
             
-            foreach(string i in m_stateDumps)
+            foreach(string dumpPath in m_stateDumps)
             {
                 GUILayout.BeginHorizontal();
                 
-                System.IO.FileInfo fileInfo = new System.IO.FileInfo(i);
+                System.IO.FileInfo fileInfo = new System.IO.FileInfo(dumpPath);
                 
                 if(GUILayout.Button(fileInfo.Name))
                 {
                     // A dump is one state line per entry, as written by Save below.
-                    StateManager.LoadStateArray(System.IO.File.ReadAllLines(i));
+                    StateManager.LoadStateArray(System.IO.File.ReadAllLines(dumpPath));
                     Debug.Log("Loaded State Array: " + fileInfo.Name);
                     
                     if(m_autoTeleport)
@@ -374,7 +374,7 @@ public class Cheats : MonoBehaviour
                 if(GUILayout.Button("Del", GUILayout.Width(36)))
                 {
                     Debug.Log("Deleting State Array: " + fileInfo.Name);
-                    System.IO.File.Delete(i);
+                    System.IO.File.Delete(dumpPath);
                     
                     // Refreshes the array that this loop is iterating over.
                     RefreshStateLoader();
@@ -511,9 +511,9 @@ public class Cheats : MonoBehaviour
                     }
                     else
                     {
-                        foreach(ChallengeNode i in handled.Prerequisites)
+                        foreach(ChallengeNode prerequisite in handled.Prerequisites)
                         {
-                            i.ForceComplete();
+                            prerequisite.ForceComplete();
                         }
                     }
                 }
