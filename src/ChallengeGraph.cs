@@ -32,7 +32,7 @@ public class ChallengeGraph {
         StringReader textReader = new StringReader(dagText.text);
         ChallengeNode currentNode = null;
 
-        int arrayIndex = 0;
+        int lineIndex = 0;
         while(textReader.Peek() != -1) {
             string curLine = textReader.ReadLine();
             string[] fields = curLine.Split('\t');
@@ -47,7 +47,7 @@ public class ChallengeGraph {
                         // A malformed line is logged and skipped; parsing carries on with the next
                         // line.
                         if(fields.Length <= 1) {
-                            NotEnoughFieldsError(arrayIndex);
+                            NotEnoughFieldsError(lineIndex);
                             break;
                         }
 
@@ -59,7 +59,7 @@ public class ChallengeGraph {
                         // If we don't have a root built already, this must be it
                         if(m_rootNode == null) m_rootNode = currentNode;
                     } else
-                        MalformedFileError(fields[0], arrayIndex, "Previous block not ended");
+                        MalformedFileError(fields[0], lineIndex, "Previous block not ended");
                     break;
                 case "end":
                     // "end" only closes the block. A node with no location is still kept and can
@@ -69,21 +69,21 @@ public class ChallengeGraph {
                         if(currentNode.Location == null) Debug.LogWarning("No location specified for challenge " + currentNode.Name);
                         currentNode = null;
                     } else
-                        MalformedFileError(fields[0], arrayIndex, "Block not yet begun");
+                        MalformedFileError(fields[0], lineIndex, "Block not yet begun");
                     break;
                 case "r":
                     if(currentNode != null) {
                         if(fields.Length <= 1) {
-                            NotEnoughFieldsError(arrayIndex);
+                            NotEnoughFieldsError(lineIndex);
                             break;
                         }
 
                         if(m_nodesByName.ContainsKey(fields[1]))
                             currentNode.AddPrerequisite(m_nodesByName[fields[1]]);
                         else
-                            MalformedFileError(curLine, arrayIndex, "That challenge node not yet declared");
+                            MalformedFileError(curLine, lineIndex, "That challenge node not yet declared");
                     } else
-                        MalformedFileError(fields[0], arrayIndex, "Not between 'begin' and 'end' tags");
+                        MalformedFileError(fields[0], lineIndex, "Not between 'begin' and 'end' tags");
                     break;
                 case "c":
                     if(currentNode != null) {
@@ -94,7 +94,7 @@ public class ChallengeGraph {
                             // State bool
                             StateBool completer = (StateBool)StateManager.FindVariable(fields[1]);
                             if(completer == null)
-                                Debug.LogError("Could not fetch StateBool " + fields[1] + " for challenge " + currentNode.Name + " on line " + (arrayIndex + 1));
+                                Debug.LogError("Could not fetch StateBool " + fields[1] + " for challenge " + currentNode.Name + " on line " + (lineIndex + 1));
                             else
                                 currentNode.AddCompleter(completer);
 
@@ -103,37 +103,37 @@ public class ChallengeGraph {
                             // State int
                             int meetOrExceed;
                             if(!int.TryParse(fields[2], out meetOrExceed)) {
-                                MalformedFileError(curLine, arrayIndex, "Could not parse 3rd field as an integer value");
+                                MalformedFileError(curLine, lineIndex, "Could not parse 3rd field as an integer value");
                             } else {
                                 StateInt completer = (StateInt)StateManager.FindVariable(fields[1]);
                                 if(completer == null)
-                                    Debug.LogError("Could not fetch StateInt " + fields[1] + " for challenge " + currentNode.Name + " on line " + (arrayIndex + 1));
+                                    Debug.LogError("Could not fetch StateInt " + fields[1] + " for challenge " + currentNode.Name + " on line " + (lineIndex + 1));
                                 else
                                     currentNode.AddCompleter(completer, meetOrExceed);
                             }
                         } else {
-                            NotEnoughFieldsError(arrayIndex);
+                            NotEnoughFieldsError(lineIndex);
                             break;
                         }
 
                     } else
-                        MalformedFileError(fields[0], arrayIndex, "Not between 'begin' and 'end' tags");
+                        MalformedFileError(fields[0], lineIndex, "Not between 'begin' and 'end' tags");
                     break;
                 case "h":
                     if(currentNode != null) {
                         if(fields.Length <= 1) {
-                            NotEnoughFieldsError(arrayIndex);
+                            NotEnoughFieldsError(lineIndex);
                             break;
                         }
 
                         currentNode.HintKey = fields[1];
                     } else
-                        MalformedFileError(fields[0], arrayIndex, "Not between 'begin' and 'end' tags");
+                        MalformedFileError(fields[0], lineIndex, "Not between 'begin' and 'end' tags");
                     break;
                 case "l":
                     if(currentNode != null) {
                         if(fields.Length <= 1) {
-                            NotEnoughFieldsError(arrayIndex);
+                            NotEnoughFieldsError(lineIndex);
                             break;
                         }
 
@@ -145,20 +145,20 @@ public class ChallengeGraph {
                         // the first match in that order.
                         m_nodesByLocation[fields[1]].Add(currentNode);
                     } else
-                        MalformedFileError(fields[0], arrayIndex, "Not between 'begin' and 'end' tags");
+                        MalformedFileError(fields[0], lineIndex, "Not between 'begin' and 'end' tags");
                     break;
                 case "i":
                 case "":
                     // Ignore this line
                     break;
                 default:
-                    MalformedFileError(fields[0], arrayIndex, "Did not know how to handle symbol");
+                    MalformedFileError(fields[0], lineIndex, "Did not know how to handle symbol");
                     break;
             }
 
             // Counts every line, including blank and ignored ones, so reported line numbers match
             // the file.
-            ++arrayIndex;
+            ++lineIndex;
         } // End while(not end of file)
     }
 
@@ -201,11 +201,11 @@ public class ChallengeGraph {
         return new List<ChallengeNode>(m_nodesByLocation[location]);
     }
 
-    private static void NotEnoughFieldsError(int arrayIndex) {
-        Debug.LogError("Challenge Graph: Not enough fields on line " + (arrayIndex + 1) + ". Remember: Tab separation required!");
+    private static void NotEnoughFieldsError(int lineIndex) {
+        Debug.LogError("Challenge Graph: Not enough fields on line " + (lineIndex + 1) + ". Remember: Tab separation required!");
     }
 
-    private static void MalformedFileError(string type, int arrayIndex, string explanation) {
-        Debug.LogError("Challenge Graph: Cannot '" + type + "' on line " + (arrayIndex + 1) + ": " + explanation);
+    private static void MalformedFileError(string type, int lineIndex, string explanation) {
+        Debug.LogError("Challenge Graph: Cannot '" + type + "' on line " + (lineIndex + 1) + ": " + explanation);
     }
 }
