@@ -27,8 +27,8 @@ public class HiddenObjectOnFound : MonoBehaviour {
     /// </summary>
     public static Coroutine OnFound(HiddenObject ho) {
         if(Exists(ho)) {
-            HiddenObjectOnFound establishedMe = m_extant[ho];
-            return establishedMe.StartCoroutine(establishedMe.OnFoundCoroutine(ho));
+            HiddenObjectOnFound handler = m_extant[ho];
+            return handler.StartCoroutine(handler.OnFoundCoroutine(ho));
         }
         return null;
     }
