@@ -267,13 +267,9 @@ public class Book : MonoBehaviour, IStateListener, IProfileData
 		GUI.skin = m_guiSkin;
 		GUI.matrix = AdjustedMatrix;
 		
-		Rect groupRect = GroupRect;
-		
-		GUI.BeginGroup(groupRect);
+		GUI.BeginGroup(GroupRect);
 
-		Rect labelRect = AdjustedRect(m_mapLabelRect);
-		
-		GUI.Label (labelRect, m_bubbleText);
+		GUI.Label (AdjustedRect(m_mapLabelRect), m_bubbleText);
 
 		GUI.EndGroup();
 	}
