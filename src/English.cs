@@ -11,8 +11,6 @@ public static class English {
 		int bPos = 0;
 		while (aPos < a.Length && bPos < b.Length) {
 			if (Char.IsDigit(a[aPos]) && Char.IsDigit(b[bPos])) {
-				int aNumStart = aPos;
-				int bNumStart = bPos;
 				int aNumLength = 0;
 				int bNumLength = 0;
 				while (aPos + aNumLength < a.Length && Char.IsDigit(a[aPos + aNumLength]))
