@@ -62,11 +62,11 @@ public class BonusItemTab : MonoBehaviour
 		}
 	}
 	
-	public static void Collect(Transform t, SpriteUV uv, SpriteMaterial mat, StateBool v)
+	public static void Collect(Transform trans, SpriteUV uv, SpriteMaterial mat, StateBool stateVar)
 	{
-		v.Value = true;
+		stateVar.Value = true;
 		ProfileManager.CurrentProfile.Save();
-		s_instance.StartCoroutine(s_instance.AnimateAcquisitionCoroutine(t, uv, mat, v));
+		s_instance.StartCoroutine(s_instance.AnimateAcquisitionCoroutine(trans, uv, mat, stateVar));
 	}
 
 	
