@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using K = UnityEngine.KeyCode;
 
-/// <summary>Jobs 17 and 18: the cheat code, hotkeys, twist gesture and the cheat panel.</summary>
+/// <summary>The cheat code, hotkeys, twist gesture and the cheat panel.</summary>
 public class CheatTests : GameTest
 {
 	StateBool m_flag = Var<StateBool>("flag");

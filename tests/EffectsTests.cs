@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 59: the scene effects.</summary>
+/// <summary>The scene effects.</summary>
 public class EffectsTests : GameTest {
 	static SpriteUV Uv(float u) {
 		SpriteUV uv = Var<SpriteUV>();

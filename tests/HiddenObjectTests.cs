@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 29: a hidden-object scene: list, finds, flydown, jade box, hint ring, penalty, scrolling, parade.</summary>
+/// <summary>A hidden-object scene: list, finds, flydown, jade box, hint ring, penalty, scrolling, parade.</summary>
 public class HiddenObjectTests : GameTest {
 	readonly HiddenObjectLabel[] m_labels = new HiddenObjectLabel[3];
 	readonly Sprite[] m_strikes = new Sprite[3];

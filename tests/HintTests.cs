@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 14, 15, 16 and 23 (all but skipping).</summary>
+/// <summary>Hints (all but skipping): the meter and its button, repeat hints, the map mark, the help voice, popups, the lockout indicator and the menu button.</summary>
 public class HintTests : GameTest {
 	readonly StateString m_loc = Var<StateString>();
 	readonly StateBool m_door = Var<StateBool>();

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 24-28: the inventory bar, pickups, using and merging items, the item parade, bonus items.</summary>
+/// <summary>The inventory bar, pickups, using and merging items, the item parade, bonus items.</summary>
 public class InventoryTests : GameTest {
 	static readonly StateInt[] s_noInts = new StateInt[0];
 	readonly StateBool m_haveA = Var<StateBool>(), m_usedA = Var<StateBool>(), m_merged = Var<StateBool>();

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 30: the journal.</summary>
+/// <summary>The journal.</summary>
 public class JournalTests : GameTest {
 	readonly StateBool[] m_unlocked = { Var<StateBool>(), Var<StateBool>(), Var<StateBool>() };
 	readonly StateBool m_tutorial = Var<StateBool>(), m_docksSeen = Var<StateBool>();

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 31: the scroll, its puzzle and the scroll button's dance.</summary>
+/// <summary>The scroll, its puzzle and the scroll button's dance.</summary>
 public class ScrollTests : GameTest {
 	readonly StateBool[] m_jade = { Var<StateBool>(), Var<StateBool>(), Var<StateBool>() };
 	readonly StateInt m_placed = Var<StateInt>();
