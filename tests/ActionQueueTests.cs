@@ -43,10 +43,10 @@ public class ActionQueueTests : GameTest {
 		Engine.RunSeconds(0.5f);
 		Assert.True(m_cog.eulerAngles.z > 30f);
 		Assert.Null(m_door.GetSpriteUV());
-		Assert.Equal(0, skip.layer);
+		Assert.Equal(Layer.Default, skip.layer);
 		Engine.RunSeconds(1f);
 		Assert.Same(m_uv, m_door.GetSpriteUV());
-		Assert.Equal(2, skip.layer);
+		Assert.Equal(Layer.IgnoreRaycast, skip.layer);
 		AssertNoErrors();
 	}
 
@@ -69,7 +69,7 @@ public class ActionQueueTests : GameTest {
 		Assert.Equal(angle, m_cog.eulerAngles.z);
 		Assert.Same(m_uv, m_door.GetSpriteUV());
 		Assert.False(SkippableLockout.Active());
-		Assert.Equal(2, skip.layer);
+		Assert.Equal(Layer.IgnoreRaycast, skip.layer);
 		AssertNoErrors();
 	}
 

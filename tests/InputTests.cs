@@ -66,13 +66,13 @@ public class InputTests : GameTest {
 	}
 
 	[Fact]
-	public void SoakSwallowsOneReleaseAndPhase4DeliversOne() {
+	public void SoakSwallowsOneReleaseAndAnUpPhaseDeliversOne() {
 		Log log = Box("Thing", 0, 0, 0, 100, typeof(Log)).GetComponent<Log>();
 		HybridInput.SoakNextInputUp = true;
 		Click(log.gameObject);
 		Click(log.gameObject);
 		Assert.Equal("down down up click ", log.m_text);
-		HybridInput.ProcessInput(4, ToScreen(Vector3.zero));
+		HybridInput.ProcessInput(HybridInput.kUp, ToScreen(Vector3.zero));
 		Assert.Equal("down down up click up ", log.m_text);
 	}
 
