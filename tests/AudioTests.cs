@@ -20,9 +20,9 @@ public class AudioTests : GameTest {
 	/// <summary>A music or ambience track: a minute-long clip of the name, at the priority, under the conditions.</summary>
 	static GameObject Track<T>(string clip, int priority, StateBool playIf = null, StateBool playUnless = null) where T : Component {
 		GameObject go = Make(clip, typeof(T));
-		dynamic v = go.GetComponent(typeof(T));
-		if (v is VarBGM) v.m_bgm = Clip(clip, 60f); else v.m_ambient = Clip(clip, 60f);
-		v.m_priority = priority; v.m_playIf = playIf; v.m_playUnless = playUnless;
+		dynamic track = go.GetComponent(typeof(T));
+		if (track is VarBGM) track.m_bgm = Clip(clip, 60f); else track.m_ambient = Clip(clip, 60f);
+		track.m_priority = priority; track.m_playIf = playIf; track.m_playUnless = playUnless;
 		return go;
 	}
 
@@ -100,16 +100,16 @@ public class AudioTests : GameTest {
 	public void PeriodicSoundWaitsForAnAllowedModeAndPlace() {
 		GameObject go = Make("periodic", typeof(MetaState), typeof(PeriodicAudio));
 		MetaState meta = go.GetComponent<MetaState>();
-		PeriodicAudio p = go.GetComponent<PeriodicAudio>();
+		PeriodicAudio periodic = go.GetComponent<PeriodicAudio>();
 		meta.m_states = new[] { new MetaStateInfo { id = 5 }, new MetaStateInfo { id = 7 } };
 		meta.m_state = 1;
-		p.m_info = new LinkedBool[0];
-		p.SyncToMetaState(meta);
-		p.m_info[1].val = false;
-		p.m_clips = new[] { Clip("owl", 3f) };
-		p.m_excludeNodesByPrefix = new[] { "Zoom" };
-		p.m_minSeconds = p.m_maxSeconds = 10f;
-		p.m_missedDelay = 5f;
+		periodic.m_info = new LinkedBool[0];
+		periodic.SyncToMetaState(meta);
+		periodic.m_info[1].val = false;
+		periodic.m_clips = new[] { Clip("owl", 3f) };
+		periodic.m_excludeNodesByPrefix = new[] { "Zoom" };
+		periodic.m_minSeconds = periodic.m_maxSeconds = 10f;
+		periodic.m_missedDelay = 5f;
 		m_place.Value = "ZoomDesk";
 		Engine.RunSeconds(12f);
 		meta.State = 0;
@@ -121,8 +121,8 @@ public class AudioTests : GameTest {
 		Engine.RunSeconds(13f);
 		Assert.Equal(2, AudioSource.HostPlayed.Count);
 		meta.m_states = new[] { meta.m_states[1], new MetaStateInfo { id = 9 } };
-		p.SyncToMetaState(meta);
-		Assert.Equal(new[] { "7False", "9True" }, System.Array.ConvertAll(p.m_info, b => b.msiID + "" + b.val));
+		periodic.SyncToMetaState(meta);
+		Assert.Equal(new[] { "7False", "9True" }, System.Array.ConvertAll(periodic.m_info, b => b.msiID + "" + b.val));
 		AssertNoErrors();
 	}
 
@@ -136,10 +136,10 @@ public class AudioTests : GameTest {
 	}
 
 	static SubtitledAudio Line(string clip, params SubtitleLine[] lines) {
-		SubtitledAudio sta = Var<SubtitledAudio>();
-		sta.audioClip = Clip(clip, 3f);
-		sta.lines = lines;
-		return sta;
+		SubtitledAudio audio = Var<SubtitledAudio>();
+		audio.audioClip = Clip(clip, 3f);
+		audio.lines = lines;
+		return audio;
 	}
 
 	[Fact]
