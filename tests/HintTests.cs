@@ -39,14 +39,14 @@ public class HintTests : GameTest {
 	[Fact]
 	public void FullMeterGivesHintPopup_NeedleAndLabelFollowMode() {
 		var go = Button(Make("hint", typeof(BoxCollider), typeof(HintButton)), 400);
-		var b = go.GetComponent<HintButton>();
-		b.m_hintLabel = Var<SpriteUV>();
-		b.m_cantSkipLabel = Var<SpriteUV>();
-		b.m_skipLabel = Var<SpriteUV>();
-		Sprite label = b.m_labelSprite = Spr();
-		Transform needle = b.m_needlePivot = Make("needle").transform;
-		b.m_fullRotation = 90;
-		b.m_needleSpeed = 1000;
+		var button = go.GetComponent<HintButton>();
+		button.m_hintLabel = Var<SpriteUV>();
+		button.m_cantSkipLabel = Var<SpriteUV>();
+		button.m_skipLabel = Var<SpriteUV>();
+		Sprite label = button.m_labelSprite = Spr();
+		Transform needle = button.m_needlePivot = Make("needle").transform;
+		button.m_fullRotation = 90;
+		button.m_needleSpeed = 1000;
 
 		Engine.RunSeconds(1);
 		Assert.InRange(needle.eulerAngles.z, 43, 46);
@@ -55,7 +55,7 @@ public class HintTests : GameTest {
 		Assert.Null(label.GetSpriteUV());
 		Assert.Empty(GUI.HostShown);
 		Engine.RunSeconds(1);
-		Assert.Same(b.m_hintLabel, label.GetSpriteUV());
+		Assert.Same(button.m_hintLabel, label.GetSpriteUV());
 		Click(go);
 		Engine.Frame();
 		Assert.Equal(new[] { "Label: Open door" }, GUI.HostShown);
@@ -66,16 +66,16 @@ public class HintTests : GameTest {
 		puzzle.m_skipTime = 2;
 		puzzle.Active = true;
 		Engine.RunSeconds(1);
-		Assert.Same(b.m_cantSkipLabel, label.GetSpriteUV());
+		Assert.Same(button.m_cantSkipLabel, label.GetSpriteUV());
 		Assert.InRange(needle.eulerAngles.z, 40, 46);
-		var q = Make("queue", typeof(SetSpriteUVAction), typeof(ActionQueue));
-		q.GetComponent<SetSpriteUVAction>().m_target = Spr();
-		q.GetComponent<SetSpriteUVAction>().m_time = 0.2f;
-		q.GetComponent<ActionQueue>().StartActionQueue();
+		var queue = Make("queue", typeof(SetSpriteUVAction), typeof(ActionQueue));
+		queue.GetComponent<SetSpriteUVAction>().m_target = Spr();
+		queue.GetComponent<SetSpriteUVAction>().m_time = 0.2f;
+		queue.GetComponent<ActionQueue>().StartActionQueue();
 		Engine.RunSeconds(0.5f);
-		Assert.Same(b.m_cantSkipLabel, label.GetSpriteUV());
+		Assert.Same(button.m_cantSkipLabel, label.GetSpriteUV());
 		Engine.RunSeconds(1.1f);
-		Assert.Same(b.m_skipLabel, label.GetSpriteUV());
+		Assert.Same(button.m_skipLabel, label.GetSpriteUV());
 		Assert.Equal(90, needle.eulerAngles.z, 1);
 		AssertNoErrors();
 	}
@@ -109,11 +109,11 @@ public class HintTests : GameTest {
 		Transform here = Make("here").transform;
 		Inactive<MapLocator>(l => {
 			l.m_indicator = here;
-			foreach (string n in new[] { "Hall", "Library" }) {
-				var at = Make(n, typeof(MapLocation)).GetComponent<MapLocation>();
-				at.m_nodeName = n;
-				at.transform.parent = l.transform;
-				at.transform.position = new Vector3(n.Length, 0, 0);
+			foreach (string node in new[] { "Hall", "Library" }) {
+				var location = Make(node, typeof(MapLocation)).GetComponent<MapLocation>();
+				location.m_nodeName = node;
+				location.transform.parent = l.transform;
+				location.transform.position = new Vector3(node.Length, 0, 0);
 			}
 		});
 		Assert.Equal(4, here.position.x);
