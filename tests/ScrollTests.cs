@@ -20,7 +20,7 @@ public class ScrollTests : GameTest {
 		return go;
 	}
 
-	static Sprite S(Transform parent) {
+	static Sprite ChildSprite(Transform parent) {
 		Sprite s = Spr();
 		s.transform.parent = parent;
 		return s;
@@ -28,9 +28,9 @@ public class ScrollTests : GameTest {
 
 	static SubtitledAudio[] Subs(string text) {
 		return Array.ConvertAll(new[] { 0, 1, 2 }, i => {
-			var a = Var<SubtitledAudio>();
-			a.lines = new[] { new SubtitleLine { endTime = 60f, text = text + i } };
-			return a;
+			var audio = Var<SubtitledAudio>();
+			audio.lines = new[] { new SubtitleLine { endTime = 60f, text = text + i } };
+			return audio;
 		});
 	}
 
@@ -53,10 +53,10 @@ public class ScrollTests : GameTest {
 		s.m_jadePlacedCountVar = m_placed;
 		s.m_jadeCollectedVars = m_jade;
 		s.m_scrollPageUVs = new[] { Var<SpriteUV>(), Var<SpriteUV>(), Var<SpriteUV>() };
-		s.m_jadePieces = new[] { S(t), S(t), S(t) };
-		s.m_mainPage = S(t);
-		s.m_altPage = S(t);
-		s.m_leftHead = s.m_rightHead = s.m_jadePlacementGlow = S(t);
+		s.m_jadePieces = new[] { ChildSprite(t), ChildSprite(t), ChildSprite(t) };
+		s.m_mainPage = ChildSprite(t);
+		s.m_altPage = ChildSprite(t);
+		s.m_leftHead = s.m_rightHead = s.m_jadePlacementGlow = ChildSprite(t);
 		s.m_jadePlacementGlow.gameObject.AddComponent<SpriteAnimation>().m_frames = new SpriteUV[0];
 		s.m_firstViewSubs = Subs("First ");
 		s.m_laterViewSubs = Subs("Page ");
@@ -141,13 +141,13 @@ public class ScrollTests : GameTest {
 	ScrollPuzzle MakePuzzle(params int[] order) {
 		ScrollPuzzle p = Make("puzzle", typeof(ScrollPuzzle), typeof(Animation), typeof(OnGUIText)).GetComponent<ScrollPuzzle>();
 		Transform root = p.transform;
-		Sprite c = S(root);
+		Sprite crescent = ChildSprite(root);
 		for (int i = 9; i >= 0; i--) {
-			var piece = m_pieces[i] = S(root).gameObject.AddComponent<ScrollPiece>();
+			var piece = m_pieces[i] = ChildSprite(root).gameObject.AddComponent<ScrollPiece>();
 			piece.m_socketsInto = i % 5 < 4 ? m_pieces[i + 1] : null;
 			piece.m_leftWidth = piece.m_failWidth = 50f;
 			piece.m_matchWidth = 10f;
-			piece.m_crescent = c;
+			piece.m_crescent = crescent;
 		}
 		p.m_pieces = Array.ConvertAll(order, i => m_pieces[i]);
 		p.m_slots = Array.ConvertAll(new[] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9 }, j => {
@@ -158,7 +158,7 @@ public class ScrollTests : GameTest {
 			slot.m_pieceHeld.transform.position = slot.transform.position;
 			return slot;
 		});
-		p.m_crescents = new[] { c, c };
+		p.m_crescents = new[] { crescent, crescent };
 		p.m_sectionFuseSFX1 = p.m_sectionFuseSFX2 = Clip("fuse");
 		p.m_assemblyFailSFX = Clip("fail");
 		p.m_assemblySuccessSFX = Clip("solved");
