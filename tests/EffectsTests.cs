@@ -29,8 +29,8 @@ public class EffectsTests : GameTest {
 		}
 		Engine.Frames(2);
 		Vector3 start = flies[0].transform.position;
-		Rect b = flies[0].m_boundary;
-		Assert.True(start.x == b.xMin || start.x == b.xMax || start.y == b.yMin || start.y == b.yMax);
+		Rect boundary = flies[0].m_boundary;
+		Assert.True(start.x == boundary.xMin || start.x == boundary.xMax || start.y == boundary.yMin || start.y == boundary.yMax);
 		Engine.RunSeconds(2f);
 		SpriteUV shown = frames.sprites[Mathf.FloorToInt(Time.time * 24f) % 4];
 		foreach (Butterfly fly in flies) {

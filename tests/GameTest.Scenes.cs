@@ -15,9 +15,9 @@ public abstract partial class GameTest {
 
 	/// <summary>A new asset, named when a name is given.</summary>
 	protected static T Var<T>(string name = null) where T : ScriptableObject {
-		T v = ScriptableObject.CreateInstance<T>();
-		if (name != null) v.name = name;
-		return v;
+		T asset = ScriptableObject.CreateInstance<T>();
+		if (name != null) asset.name = name;
+		return asset;
 	}
 
 	protected static AudioClip Clip(string name, float seconds = 0.5f) { return new AudioClip(name, seconds); }
