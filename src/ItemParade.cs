@@ -148,7 +148,7 @@ public class ItemParade : MonoBehaviour
 			
 			// Ignore-raycast layer while the item animates, so it cannot be collected
 			// mid-animation; it is reset to layer 0 once the animation ends.
-			itemSprite.gameObject.layer = 2;
+			itemSprite.gameObject.layer = Layer.IgnoreRaycast;
 			
 			BoxCollider itemCollider = itemSprite.GetComponent<BoxCollider>();
 			itemCollider.size = new Vector3(itemSprite.m_spriteUV.size.x, itemSprite.m_spriteUV.size.y, 0);
@@ -184,7 +184,7 @@ public class ItemParade : MonoBehaviour
 			}
 			
 			// Set it back to game layer.
-			itemSprite.gameObject.layer = 0;
+			itemSprite.gameObject.layer = Layer.Default;
 		}
 		
 	

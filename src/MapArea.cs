@@ -11,9 +11,9 @@ public class MapArea : MonoBehaviour
 		// Areas whose linked sprite is still hidden go to layer 2 so they cannot be hovered; areas
 		// with no linked sprite are always active.
 		if(!m_linkedSprite || m_linkedSprite.Visible)
-			Layer.SetLayerRecursive(gameObject, 0);
+			Layer.SetLayerRecursive(gameObject, Layer.Default);
 		else
-			Layer.SetLayerRecursive(gameObject, 2);
+			Layer.SetLayerRecursive(gameObject, Layer.IgnoreRaycast);
 	}
 	void Update()
 	{

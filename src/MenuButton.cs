@@ -31,6 +31,6 @@ public class MenuButton : Button3D
 			// visible.
 			text.Visible = GameGUIManager.Visible && !FullscreenFader.Visible && !Book.Open && !Scroll.Open;
 		}
-		gameObject.layer = GameGUIManager.Interactive ? 0 : 2;
+		gameObject.layer = GameGUIManager.Interactive ? Layer.Default : Layer.IgnoreRaycast;
 	}
 }

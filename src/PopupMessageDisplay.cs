@@ -78,7 +78,7 @@ public class PopupMessageDisplay : MonoBehaviour
 		int coroutineID = GetNewCoroutineID();
 		
 		m_showing = true;
-		Layer.SetLayerRecursive(gameObject, 0);
+		Layer.SetLayerRecursive(gameObject, Layer.Default);
 		
 		m_backdropSprite.FadeToSpriteUV(m_backdropSpriteUV, 0.25f);
 		text.Visible = true;
@@ -111,7 +111,7 @@ public class PopupMessageDisplay : MonoBehaviour
 			{
 				m_emitters[i].emit = false;
 			}
-			Layer.SetLayerRecursive(gameObject, 2);		
+			Layer.SetLayerRecursive(gameObject, Layer.IgnoreRaycast);		
 			m_showing = false;
 		}
 	}
@@ -137,7 +137,7 @@ public class PopupMessageDisplay : MonoBehaviour
 			Debug.Log("Multiple instances of PopupMessageDisplay.");
 
 		// Layer 2 keeps the hidden popup from catching input until a message is shown.
-		Layer.SetLayerRecursive(gameObject, 2);
+		Layer.SetLayerRecursive(gameObject, Layer.IgnoreRaycast);
 		for (int i = 0; i < m_emitters.Length; ++i)
 		{
 			m_emitters[i].emit = false;
