@@ -15,8 +15,8 @@ public class JournalPage : MonoBehaviour
 	public void Offset(Vector2 offset)
 	{
 		transform.position = new Vector3(
-			transform.position.x + offset.x*1f,
-			transform.position.y + offset.y*1f,
+			transform.position.x + offset.x*m_scaleFactor,
+			transform.position.y + offset.y*m_scaleFactor,
 			transform.position.z);
 		
 		m_textDisplay.m_rect.x += offset.x;
