@@ -24,6 +24,6 @@ public class MapSprite : MonoBehaviour
 		if(Visible)
 			GetComponent<Sprite>().SetSpriteUV(m_visibleSprite);
 		else
-			GetComponent<Sprite>().SetSpriteUV((SpriteUV)null);
+			GetComponent<Sprite>().SetSpriteUV(null);
 	}
 }

@@ -202,7 +202,7 @@ public class Scroll : MonoBehaviour
 
         // Counts collected jade, which can exceed the placed count; the difference is animated in
         // below.
-        int jadeCount = Array.FindAll(m_jadeCollectedVars, new Predicate<StateBool>(delegate(StateBool sb) { return sb.Value; })).Length;
+        int jadeCount = Array.FindAll(m_jadeCollectedVars, delegate(StateBool sb) { return sb.Value; }).Length;
 
         for (int i = 0; i < m_jadePieces.Length; i++)
         {
