@@ -218,14 +218,14 @@ public class Scroll : MonoBehaviour
 
         SetScrollHeads(0);
 
-        bool m_newScrollPage = false;
+        bool newScrollPage = false;
 
         // Each pass places one piece and increments the placed count, so this ends with placed ==
         // collected.
         while (jadeCount > m_jadePlacedCountVar.Value)
         {
             yield return StartCoroutine(PlaceNextJadePiece());
-            m_newScrollPage = true;
+            newScrollPage = true;
         }
 
         // With no jade there is no page to show, and the scroll stays closed apart from the
@@ -238,7 +238,7 @@ public class Scroll : MonoBehaviour
         {
             int page;
 
-            if (m_newScrollPage)
+            if (newScrollPage)
             {
                 // Newly placed jade jumps straight to the newest page, e.g. 4 pieces open page 3.
                 page = jadeCount - 1;
@@ -277,7 +277,7 @@ public class Scroll : MonoBehaviour
             m_mainPage.SyncWithAtlas();
             SetScrollHeads(1);
 
-            if (m_newScrollPage)
+            if (newScrollPage)
             {
                 Subtitles.PlaySubtitle(m_firstViewSubs[page]);
             }
@@ -489,9 +489,9 @@ public class Scroll : MonoBehaviour
     {
         sprite.m_rightBorder = Mathf.Clamp01(u);
         sprite.m_leftBorder = Mathf.Clamp01(-u);
-        Vector3 tmp = sprite.transform.position;
-        tmp.x = u * sprite.GetSpriteUV().size.x;
-        sprite.transform.position = tmp;
+        Vector3 position = sprite.transform.position;
+        position.x = u * sprite.GetSpriteUV().size.x;
+        sprite.transform.position = position;
         sprite.SyncWithAtlas();
     }
 
