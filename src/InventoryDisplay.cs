@@ -113,14 +113,14 @@ public class InventoryDisplay : MonoBehaviour, IProfileDependent, IStateListener
 		
 		for(int i = 0; i < m_inventoryItems.Length; i++) {
 			// Should we have one of these things right now?
-			int q = QuantityOughtToHave(m_inventoryItems[i]);
+			int quantity = QuantityOughtToHave(m_inventoryItems[i]);
 			
-			if(q > 0) {
+			if(quantity > 0) {
 				// Add that item.
 				
 				freshlist.Add(new InventoryDisplayItem() {
 					item = m_inventoryItems[i],
-					quantity = q
+					quantity = quantity
 				});
 			}
 		}
@@ -349,10 +349,10 @@ public class InventoryDisplay : MonoBehaviour, IProfileDependent, IStateListener
 		// Puts the item back in inventory, animates it if true.
 		bool noGo = true;
 		if(hitObject != null) {
-			ItemUser[] iu = hitObject.GetComponents<ItemUser>();
-			if(iu.Length > 0) {
-				for(int i = 0; i < iu.Length; i++) {
-					ItemUsage usage = iu[i].TryUsing(m_currentlySelectedItem);
+			ItemUser[] itemUsers = hitObject.GetComponents<ItemUser>();
+			if(itemUsers.Length > 0) {
+				for(int i = 0; i < itemUsers.Length; i++) {
+					ItemUsage usage = itemUsers[i].TryUsing(m_currentlySelectedItem);
 					if(usage == ItemUsage.Accepted) {
 						// An accepting user wins over earlier WrongItem answers, so the release is
 						// not reported as a refused drop.

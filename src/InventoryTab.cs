@@ -92,14 +92,14 @@ public class InventoryTab : MonoBehaviour, IProfileDependent
 		// reverse it.
 		Vector3 endingOffset = OughtToBeUp? m_extendedOffset: m_retractedOffset;
 
-		float u = 0;
-		while (u < m_transitionTime) {
-			transform.localPosition = Vector3.Lerp(startingOffset, endingOffset, Mathf.SmoothStep(0.0f, 1.0f, u / m_transitionTime));
+		float t = 0;
+		while (t < m_transitionTime) {
+			transform.localPosition = Vector3.Lerp(startingOffset, endingOffset, Mathf.SmoothStep(0.0f, 1.0f, t / m_transitionTime));
 			//Rebuild the inventory display.
 			InventoryDisplay.PleaseRebuildDisplay();
 			yield return 1;
 			if (myID != m_currentCoroutineID) yield break;
-			u += Time.deltaTime;
+			t += Time.deltaTime;
 		}
 		
 		transform.localPosition = endingOffset;
