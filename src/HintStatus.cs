@@ -54,17 +54,17 @@ public class HintStatus : MonoBehaviour, IProfileDependent {
 		{
 			if ((MonoBehaviour)RegisteredHintUser)
 			{
-				HintUsageMode u = RegisteredHintUser.OnHintRequest();
+				HintUsageMode usage = RegisteredHintUser.OnHintRequest();
 				// CONSUME closes the book and empties the meter; FALLTHROUGH asks the challenge
 				// graph instead; any other result does nothing.
-				if (u == HintUsageMode.CONSUME)
+				if (usage == HintUsageMode.CONSUME)
 				{
 					// Start: Clockwork-specific GUI edit.
 					Book.Open = false;
 					// End: Clockwork-specific GUI edit.
 					Empty();
 				}
-				else if (u == HintUsageMode.FALLTHROUGH)
+				else if (usage == HintUsageMode.FALLTHROUGH)
 				{
 					GiveChallengeGraphHint();
 				}			

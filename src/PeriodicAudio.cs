@@ -20,23 +20,23 @@ public class PeriodicAudio : MonoBehaviour {
         }
         // Rebuilds m_info in state order and keeps entries by id. New states start enabled;
         // entries for removed states are dropped.
-        LinkedBool[] newBool = new LinkedBool[ms.States.Length];
+        LinkedBool[] newInfo = new LinkedBool[ms.States.Length];
         for (int i=0; i < ms.States.Length; ++i) {
-            LinkedBool bl = null;
+            LinkedBool info = null;
             for (int j = 0; j < m_info.Length; j++) {
                 if (m_info[j].msiID == ms.States[i].id) {
-                    bl = m_info[j];
+                    info = m_info[j];
                     break;
                 }
             }
-            if (bl == null) {
-                bl = new LinkedBool();
-                bl.msiID = ms.States[i].id;
-                bl.val = true;
+            if (info == null) {
+                info = new LinkedBool();
+                info.msiID = ms.States[i].id;
+                info.val = true;
             }
-            newBool[i] = bl;
+            newInfo[i] = info;
         }
-        m_info = newBool;
+        m_info = newInfo;
     }
 
     protected void OnMetaStateChange(MetaState meta) {
