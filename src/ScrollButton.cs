@@ -64,8 +64,8 @@ public class ScrollButton : MonoBehaviour
     protected void Update()
     {
         renderer.enabled = GameGUIManager.Visible && m_visibleVar.Value;
-        // Layer 2 takes the button out of input while hidden, non-interactive or dancing.
-        gameObject.layer = (GameGUIManager.Interactive && m_visibleVar.Value && !m_dance) ? 0 : 2;
+        // IgnoreRaycast takes the button out of input while hidden, non-interactive or dancing.
+        gameObject.layer = (GameGUIManager.Interactive && m_visibleVar.Value && !m_dance) ? Layer.Default : Layer.IgnoreRaycast;
     }
 
     protected void OnInputUp()

@@ -47,7 +47,7 @@ public class SkipButton : MonoBehaviour
 
     protected void InstanceShow()
     {
-        Layer.SetLayerRecursive(gameObject, 0);
+        Layer.SetLayerRecursive(gameObject, Layer.Default);
         m_enabled = true;
         
         Sprite self = GetComponent<Sprite>();
@@ -65,8 +65,8 @@ public class SkipButton : MonoBehaviour
 
     protected void InstanceHide()
     {
-        // Layer 2 takes the button out of input while hidden; Show restores layer 0.
-        Layer.SetLayerRecursive(gameObject, 2);
+        // IgnoreRaycast takes the button out of input while hidden; Show restores Default.
+        Layer.SetLayerRecursive(gameObject, Layer.IgnoreRaycast);
         m_enabled = false;
         
         Sprite self = GetComponent<Sprite>();

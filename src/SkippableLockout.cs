@@ -17,7 +17,7 @@ public class SkippableLockout : MonoBehaviour {
 	public static void Add()
 	{
 		m_instance.m_count++;
-		Layer.SetLayerRecursive(m_instance.gameObject, 0);
+		Layer.SetLayerRecursive(m_instance.gameObject, Layer.Default);
 		if( m_instance.m_count == 1 )
 		{
 			foreach(var watcher in m_watchers)
@@ -39,7 +39,7 @@ public class SkippableLockout : MonoBehaviour {
 		m_instance.m_count--;
 		if(m_instance.m_count == 0 )
 		{
-			Layer.SetLayerRecursive(m_instance.gameObject, 2);
+			Layer.SetLayerRecursive(m_instance.gameObject, Layer.IgnoreRaycast);
 			LastLockoutEndTime = Time.time;
 			foreach(var watcher in m_watchers)
 			{
