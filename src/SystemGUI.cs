@@ -178,7 +178,7 @@ public abstract class SystemGUI : MonoBehaviour
 	/// <summary>
 	/// Which mode should return from the Settings?
 	/// </summary>
-	protected int					m_settingsReturnsTo		= 1; // 1 = Main Menu
+	protected int					m_settingsReturnsTo		= SystemGUIMode.MAIN;
 
 	/// <summary>
 	/// The name committed from the keyboard entry
@@ -393,17 +393,17 @@ public abstract class SystemGUI : MonoBehaviour
 				// show ads only on the main menu
 				if (BFGLibSettings.EnableBFGLib)
 				{
-					// Ads are shown only in mode 1 and hidden in every other mode.
-					if (value == 1)
+					// Ads are shown only in MAIN and hidden in every other mode.
+					if (value == SystemGUIMode.MAIN)
 						BFGLib.ShowAds();
 					else
 						BFGLib.HideAds();
 				}
 
 				// start a new entry on the name entry
-				if (value == 4)
+				if (value == SystemGUIMode.MAKENEW)
 				{
-					// Each entry into mode 4 starts a fresh keyboard entry on the Java side.
+					// Each entry into MAKENEW starts a fresh keyboard entry on the Java side.
 					JavaKeyboardManager.CallStatic("NewEntry");
 				}
 
@@ -438,7 +438,7 @@ public abstract class SystemGUI : MonoBehaviour
 	{
 		m_disallowProfileCreation	= false;
 		m_invalidNotification		= false;
-		CurrentMode = 4;
+		CurrentMode = SystemGUIMode.MAKENEW;
 	}
 	
 	protected static Rect CenteredRectFromSize(Vector2 size)
@@ -471,7 +471,7 @@ public abstract class SystemGUI : MonoBehaviour
 	
 	protected virtual bool _IsOpen
 	{
-		get { return (m_currentModeDisplayed != 0); }
+		get { return (m_currentModeDisplayed != SystemGUIMode.OFF); }
 	}
 	
 	public void ShowRatingTeaser(string unusedParam)
@@ -479,7 +479,7 @@ public abstract class SystemGUI : MonoBehaviour
 		if (RatingTeaser.ShowTeaser())
 		{
 			// A shown teaser closes the menu so it does not sit over the teaser.
-			CurrentMode = 0;
+			CurrentMode = SystemGUIMode.OFF;
 		}
 	}
 
@@ -490,7 +490,7 @@ public abstract class SystemGUI : MonoBehaviour
 			BFGLib.FlurryEvent("Opened Main Menu");
 		}
 
-		m_settingsReturnsTo = 1; // Main Menu
+		m_settingsReturnsTo = SystemGUIMode.MAIN;
 					
 		// With no profiles, the main menu opens the new profile dialog instead.
 		if (ProfileManager.Profiles.Length == 0)
@@ -499,14 +499,14 @@ public abstract class SystemGUI : MonoBehaviour
 		}
 		else
 		{
-			CurrentMode = 1;
+			CurrentMode = SystemGUIMode.MAIN;
 		}
 	}
 
 	protected virtual void _StartInGameMenu()
 	{
-		m_settingsReturnsTo = 6; // Ingame
-		CurrentMode = 6; // Ingame
+		m_settingsReturnsTo = SystemGUIMode.INGAME;
+		CurrentMode = SystemGUIMode.INGAME;
 	}
 
 	protected virtual void NotifyInvalid()
@@ -597,7 +597,7 @@ public abstract class SystemGUI : MonoBehaviour
 	{
 		// Escape or Menu opens the pause menu only when no system menu is active and the game GUI
 		// is visible, interactive and not locked out.
-		if ((CurrentMode == 0) && GameGUIManager.Visible && GameGUIManager.Interactive && !SkippableLockout.Active())
+		if ((CurrentMode == SystemGUIMode.OFF) && GameGUIManager.Visible && GameGUIManager.Interactive && !SkippableLockout.Active())
 		{
 			if (Input.GetKeyDown(KeyCode.Escape) || Input.GetKeyDown(KeyCode.Menu))
 			{
@@ -612,7 +612,7 @@ public abstract class SystemGUI : MonoBehaviour
 	{
 		// The blocker follows the logical mode. It is already active while a menu is still fading
 		// in and is still active while one fades out.
-		inputBlocker.gameObject.active = (m_currentModeLogical != 0);
+		inputBlocker.gameObject.active = (m_currentModeLogical != SystemGUIMode.OFF);
 		
 		if (!IsOpen)
 		{
@@ -630,34 +630,32 @@ public abstract class SystemGUI : MonoBehaviour
 		// slide as they fade.
 		GUI.matrix = Matrix4x4.TRS(Vector3.up * 10.0f * (1.0f - m_guiFadeParam), Quaternion.identity, Vector3.one) * AdjustedMatrix;;
 		
-		if (ProfileManager.Profiles.Length == 0 && CurrentMode != 4)
+		if (ProfileManager.Profiles.Length == 0 && CurrentMode != SystemGUIMode.MAKENEW)
 			OpenMakeNewDialog();
-		else if (ProfileToLoad == null && CurrentMode == 1) m_currentModeLogical = m_currentModeDisplayed = 2;
+		else if (ProfileToLoad == null && CurrentMode == SystemGUIMode.MAIN) m_currentModeLogical = m_currentModeDisplayed = SystemGUIMode.PROFILES;
 
-		// Mode numbers used throughout: 0 closed, 1 main menu, 2 profile list, 3 delete
-		// confirmation, 4 new profile entry, 5 settings, 6 in-game menu, 7 full-version-required
-		// error. Any other value draws nothing.
+		// Any other mode draws nothing.
 		switch (m_currentModeDisplayed)
 		{
-			case 1:
+			case SystemGUIMode.MAIN:
 				OnGUI_Main();
 				break;
-			case 2:
+			case SystemGUIMode.PROFILES:
 				OnGUI_Profiles();
 				break;
-			case 3:
+			case SystemGUIMode.CONFIRMDELETE:
 				OnGUI_ConfirmDelete();
 				break;
-			case 4:
+			case SystemGUIMode.MAKENEW:
 				OnGUI_MakeNew();
 				break;
-			case 5:
+			case SystemGUIMode.SETTINGS:
 				OnGUI_Settings();
 				break;
-			case 6:
+			case SystemGUIMode.INGAME:
 				OnGUI_InGame();
 				break;
-			case 7:
+			case SystemGUIMode.PROFILENEEDSFULLGAME:
 				OnGUI_ProfileRequiresFullGameError();
 				break;
 		}
@@ -685,7 +683,7 @@ public abstract class SystemGUI : MonoBehaviour
 		GUI.color = Color.white;
 
 		if (GUILayout.Button(LocalText.Get(kChangeProfileKey)))
-			CurrentMode = 2;
+			CurrentMode = SystemGUIMode.PROFILES;
 		
 		GUILayout.EndArea();
 	}
@@ -702,7 +700,7 @@ public abstract class SystemGUI : MonoBehaviour
 		OnGUI_Main_Menu_PlayButton();
 		
 		if (GUILayout.Button(LocalText.Get(kOptionsKey)))
-			CurrentMode = 5;
+			CurrentMode = SystemGUIMode.SETTINGS;
 		
 		if (GUILayout.Button(LocalText.Get(kExitKey)))
 			Application.Quit();
@@ -717,7 +715,7 @@ public abstract class SystemGUI : MonoBehaviour
 	{
 		if (GUILayout.Button(LocalText.Get(kPlayButtonKey)))
 		{
-			CurrentMode = 0;
+			CurrentMode = SystemGUIMode.OFF;
 			ProfileManager.SetCurrentProfile(ProfileToLoad);
 
 			// These values are read after SetCurrentProfile, so they refer to the profile just
@@ -810,7 +808,7 @@ public abstract class SystemGUI : MonoBehaviour
 			{
 				if (RatingTeaser.ShowTeaser())
 				{
-					CurrentMode = 0;
+					CurrentMode = SystemGUIMode.OFF;
 				}
 			}
 		}
@@ -864,13 +862,13 @@ public abstract class SystemGUI : MonoBehaviour
 			if (GUILayout.Button(profiles[i].Name, GUILayout.MaxWidth(m_profilesWidth - m_guiSkin.box.padding.left - m_guiSkin.box.padding.right - m_guiSkin.GetStyle("DeleteButton").CalcSize(new GUIContent(string.Empty)).x)))
 			{
 				ProfileToLoad = profiles[i];
-				CurrentMode = 1;
+				CurrentMode = SystemGUIMode.MAIN;
 			}
 			
 			if (GUILayout.Button(string.Empty, m_guiSkin.GetStyle("DeleteButton")))
 			{
 				m_profileToDelete = profiles[i];
-				CurrentMode = 3;
+				CurrentMode = SystemGUIMode.CONFIRMDELETE;
 			}
 			GUILayout.EndHorizontal();
 		}
@@ -891,7 +889,7 @@ public abstract class SystemGUI : MonoBehaviour
 		{
 			if (GUILayout.Button(LocalText.Get(kCancelKey)))
 			{
-				CurrentMode = 1;
+				CurrentMode = SystemGUIMode.MAIN;
 			}
 		}
 		
@@ -903,7 +901,7 @@ public abstract class SystemGUI : MonoBehaviour
 		
 		if (m_profileToDelete == null)
 		{
-			CurrentMode = 2;
+			CurrentMode = SystemGUIMode.PROFILES;
 			return ;
 		}
 		
@@ -925,12 +923,12 @@ public abstract class SystemGUI : MonoBehaviour
 			
 			m_profileToDelete.Delete();
 			
-			CurrentMode = 2;
+			CurrentMode = SystemGUIMode.PROFILES;
 		}
 		
 		if (GUILayout.Button(LocalText.Get(kDeleteCancelKey)))
 		{
-			CurrentMode = 2;
+			CurrentMode = SystemGUIMode.PROFILES;
 		}
 		EndFlexibleCenteredBox();	
 	}
@@ -976,7 +974,7 @@ public abstract class SystemGUI : MonoBehaviour
 					m_invalidNotification		= false;
 					m_disallowProfileCreation	= true;
 					m_typedName = string.Empty;
-					CurrentMode = 1;
+					CurrentMode = SystemGUIMode.MAIN;
 				}
 			}
 			else
@@ -992,7 +990,7 @@ public abstract class SystemGUI : MonoBehaviour
 				// cancel the entry
 				m_disallowProfileCreation = true;
 				JavaKeyboardManager.CallStatic("DismissEntry");
-				CurrentMode = 2;
+				CurrentMode = SystemGUIMode.PROFILES;
 			}
 		}
 		GUILayout.Space(10);
@@ -1056,8 +1054,8 @@ public abstract class SystemGUI : MonoBehaviour
 			// Settings are saved only through Ok. Closing any other way keeps the new volumes for
 			// the session but does not save them.
 			GameSettings.SaveSettings();
-			// Returns to the screen that opened settings: 1 from the main menu, 6 from the pause
-			// menu.
+			// Returns to the screen that opened settings: MAIN from the main menu, INGAME from the
+			// pause menu.
 			CurrentMode = m_settingsReturnsTo;
 		}
 		
@@ -1100,19 +1098,19 @@ public abstract class SystemGUI : MonoBehaviour
 		
 		if (GUILayout.Button(LocalText.Get(kResumeKey)))
 		{
-			CurrentMode = 0;
+			CurrentMode = SystemGUIMode.OFF;
 		}
 		
 		if (GUILayout.Button(LocalText.Get(kOptionsKey)))
 		{
-			CurrentMode = 5;
+			CurrentMode = SystemGUIMode.SETTINGS;
 		}
 		
 		if (GUILayout.Button(LocalText.Get(kExitToTitleKey)))
 		{		
 			// The book and hint state are reset before the title scene loads, so they do not carry
 			// over.
-			CurrentMode = 0;
+			CurrentMode = SystemGUIMode.OFF;
 			Book.Open = false;
 			Book.ResetAndHide();
 			HintStatus.ResetStatus();
@@ -1133,7 +1131,7 @@ public abstract class SystemGUI : MonoBehaviour
 		
 		if (GUILayout.Button(LocalText.Get(kOkKey)))
 		{
-			CurrentMode = 1;
+			CurrentMode = SystemGUIMode.MAIN;
 		}
 		
 		EndFlexibleCenteredBox();
