@@ -265,7 +265,7 @@ public abstract class SystemGUI : MonoBehaviour
 	public static Matrix4x4 AdjustedMatrix
 	{
 		// Adding forward makes the z scale 1 instead of 0.
-		get { return Matrix4x4.TRS((Vector3)GUIOrigin, Quaternion.identity, (Vector3)ResolutionRatio + Vector3.forward); }
+		get { return Matrix4x4.TRS(GUIOrigin, Quaternion.identity, (Vector3)ResolutionRatio + Vector3.forward); }
 	}
 
 	public static Matrix4x4 LocalAdjustedMatrix(Transform t)
@@ -526,17 +526,17 @@ public abstract class SystemGUI : MonoBehaviour
 		
 		// A transition takes two durations: one fading out, then one fading in. The displayed mode
 		// switches only at the midpoint. A duration of zero skips both loops and switches at once.
-		for (float i = 0.0f; i < guiTransitionDuration; i += Time.deltaTime)
+		for (float t = 0.0f; t < guiTransitionDuration; t += Time.deltaTime)
 		{
-			m_guiFadeParam = Mathf.Lerp(1.0f, 0.0f, i / guiTransitionDuration);
+			m_guiFadeParam = Mathf.Lerp(1.0f, 0.0f, t / guiTransitionDuration);
 			yield return 1;
 		}
 
 		m_currentModeDisplayed = newMode;
 		
-		for (float i = 0.0f; i < guiTransitionDuration; i += Time.deltaTime)
+		for (float t = 0.0f; t < guiTransitionDuration; t += Time.deltaTime)
 		{
-			m_guiFadeParam = Mathf.Lerp(0.0f, 1.0f, i / guiTransitionDuration);
+			m_guiFadeParam = Mathf.Lerp(0.0f, 1.0f, t / guiTransitionDuration);
 			yield return 1;
 		}
 		
@@ -628,7 +628,7 @@ public abstract class SystemGUI : MonoBehaviour
 		
 		// The whole GUI is shifted 10 units down at fade 0 and sits in place at fade 1, so screens
 		// slide as they fade.
-		GUI.matrix = Matrix4x4.TRS(Vector3.up * 10.0f * (1.0f - m_guiFadeParam), Quaternion.identity, Vector3.one) * AdjustedMatrix;;
+		GUI.matrix = Matrix4x4.TRS(Vector3.up * 10.0f * (1.0f - m_guiFadeParam), Quaternion.identity, Vector3.one) * AdjustedMatrix;
 		
 		if (ProfileManager.Profiles.Length == 0 && CurrentMode != SystemGUIMode.MAKENEW)
 			OpenMakeNewDialog();
@@ -1068,24 +1068,24 @@ public abstract class SystemGUI : MonoBehaviour
 		// is placed against.
 		GUILayout.EndVertical();
 
-		Rect lr = GUILayoutUtility.GetLastRect();
+		Rect boxRect = GUILayoutUtility.GetLastRect();
 		// The version rect is measured from the box's top-right corner. Its x value is the gap
 		// from the right edge, and its y value is the drop from the top.
-		Rect vr = new Rect(
-			lr.x + lr.width - m_versionRect.x - m_versionRect.width,
-			lr.y + m_versionRect.y,
+		Rect versionLabelRect = new Rect(
+			boxRect.x + boxRect.width - m_versionRect.x - m_versionRect.width,
+			boxRect.y + m_versionRect.y,
 			m_versionRect.width,
 			m_versionRect.height);
 
-		GUIStyle gs = new GUIStyle("BusinessLabel");
-		gs.alignment = TextAnchor.UpperRight;
+		GUIStyle versionStyle = new GUIStyle("BusinessLabel");
+		versionStyle.alignment = TextAnchor.UpperRight;
 
-		Color c = gs.normal.textColor;
+		Color c = versionStyle.normal.textColor;
 		c.a = 0.5f;
 
 		// The version text is drawn at half the style's text opacity.
 		GUI.contentColor = c;
-		GUI.Label(vr, VersionString, gs);
+		GUI.Label(versionLabelRect, VersionString, versionStyle);
 		GUI.contentColor = Color.white;
 		
 		GUILayout.FlexibleSpace();
