@@ -55,15 +55,15 @@ public class Zoomup : MonoBehaviour
         if(SystemInfox.IsD3D) // Hurray for the "Half-texel"
             transform.Translate(new Vector3(0.5f, 0.5f, 0f));
 
-        m_zoomupAspect = SystemGUI.ScreenLetterboxed ? SystemGUI.DesignAspectRatio : ((float)Screen.width/(float)Screen.height);
+        m_zoomupAspect = SystemGUI.ScreenLetterboxed ? SystemGUI.DesignAspectRatio : ((float)Screen.width/Screen.height);
 
         // A Zoomup dialog should cover the center of the screen.
         float totalHeight = Screen.height/1.6f*m_scalingFactor;
         // With letterboxing the width follows the design aspect, otherwise the screen aspect. At
         // 768 pixels high and scale 1, height is 480.
-        float totalWidth = (SystemGUI.ScreenLetterboxed ? SystemGUI.DesignAspectRatio : ((float)Screen.width/(float)Screen.height))*totalHeight;
-        float x = ((float)Screen.width-totalWidth)/2;
-        float y = ((float)Screen.height-totalHeight)/2;
+        float totalWidth = (SystemGUI.ScreenLetterboxed ? SystemGUI.DesignAspectRatio : ((float)Screen.width/Screen.height))*totalHeight;
+        float x = (Screen.width-totalWidth)/2;
+        float y = (Screen.height-totalHeight)/2;
 
 		m_openRect = new Rect(x, y, totalWidth, totalHeight);
 	}
