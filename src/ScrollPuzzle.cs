@@ -42,18 +42,18 @@ public class ScrollPuzzle : DWPuzzle
 	public void Swap(ScrollPiece x, ScrollPiece y)
 	{
 		// Both pieces must be in m_pieces; if either is missing its index stays -1.
-		int xx = -1, yy = -1;
+		int xIndex = -1, yIndex = -1;
 		for(int i = 0; i < m_pieces.Length; ++i) {
 			if(m_pieces[i] == x) {
-				xx = i;
+				xIndex = i;
 			}
 			if(m_pieces[i] == y) {
-				yy = i;
+				yIndex = i;
 			}
 		}
 		
-		m_pieces[yy] = x;
-		m_pieces[xx] = y;
+		m_pieces[yIndex] = x;
+		m_pieces[xIndex] = y;
 	}
 	
 	public override void Skip()
@@ -80,8 +80,8 @@ public class ScrollPuzzle : DWPuzzle
 		ScrollPiece[] bottom = new ScrollPiece[5];
 		Array.Copy(m_pieces, 5, bottom, 0, 5);
 		
-		foreach(ScrollPieceSlot sps in m_slots) {
-			sps.FadeOut();
+		foreach(ScrollPieceSlot slot in m_slots) {
+			slot.FadeOut();
 		}
 		
 		// The top row runs at the same time as the bottom row; only the bottom row is awaited, and
@@ -150,8 +150,8 @@ public class ScrollPuzzle : DWPuzzle
 		StartCoroutine(DisassembleSectionCoroutine(top));
 		yield return StartCoroutine(DisassembleSectionCoroutine(bottom));
 		
-		foreach(ScrollPieceSlot sps in m_slots) {
-			sps.FadeIn();
+		foreach(ScrollPieceSlot slot in m_slots) {
+			slot.FadeIn();
 		}
 		
 		SkippableLockout.Subtract();
