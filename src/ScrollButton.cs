@@ -137,18 +137,18 @@ public class ScrollButton : MonoBehaviour
         }
 
         // A temporary sprite copies the item's look and pose, then flies into the button.
-        GameObject o = new GameObject("Scroll Pickup Actor", new Type[]{ typeof(Sprite) });
-        Sprite s = o.GetComponent<Sprite>();
-        s.SpriteMaterial = material;
-        s.SetSpriteUV(spriteUV);
-        s.transform.position = trans.position;
-        s.transform.localScale = trans.localScale;
-        s.transform.eulerAngles = trans.eulerAngles;
+        GameObject actor = new GameObject("Scroll Pickup Actor", new Type[]{ typeof(Sprite) });
+        Sprite sprite = actor.GetComponent<Sprite>();
+        sprite.SpriteMaterial = material;
+        sprite.SetSpriteUV(spriteUV);
+        sprite.transform.position = trans.position;
+        sprite.transform.localScale = trans.localScale;
+        sprite.transform.eulerAngles = trans.eulerAngles;
 
-        Vector3 startScale = o.transform.localScale;
+        Vector3 startScale = actor.transform.localScale;
         Vector3 endScale = startScale * 0.25f;
 
-        Vector3 start = o.transform.position;
+        Vector3 start = actor.transform.position;
         // Placed 20 units in front of the button along z so it draws on top during the flight.
         start.z = transform.position.z - 20;
 
@@ -159,16 +159,16 @@ public class ScrollButton : MonoBehaviour
         for(float time = 0; time < duration; time += Time.deltaTime)
         {
             // The actor can be destroyed elsewhere mid-flight; stop moving it if so.
-            if(!o)
+            if(!actor)
                 break;
 
             float u = time / duration;
-            o.transform.position = Vector3.Lerp(start, transform.position, Mathf.SmoothStep(0, 1, u));
-            o.transform.localScale = Vector3.Lerp(startScale, endScale, Mathf.SmoothStep(0, 1, u));
+            actor.transform.position = Vector3.Lerp(start, transform.position, Mathf.SmoothStep(0, 1, u));
+            actor.transform.localScale = Vector3.Lerp(startScale, endScale, Mathf.SmoothStep(0, 1, u));
             yield return 1;
         }
 
-        if(o)
-            Destroy(o);
+        if(actor)
+            Destroy(actor);
     }
 }
