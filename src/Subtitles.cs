@@ -22,24 +22,24 @@ public class SubtitledAudio : ScriptableObject
     /// <summary>
     /// Compares the lines field by field; both null counts as different.
     /// </summary>
-    public bool HasIdenticalLineList(SubtitleLine[] o)
+    public bool HasIdenticalLineList(SubtitleLine[] other)
     {
-        if (lines == null || o == null)
+        if (lines == null || other == null)
         {
             return false;
         }
 
-        if (lines.Length != o.Length)
+        if (lines.Length != other.Length)
         {
             return false;
         }
 
         for (int i = 0; i < lines.Length; ++i)
         {
-                        if (lines[i].speaker != o[i].speaker ||
-                lines[i].startTime != o[i].startTime ||
-                lines[i].endTime != o[i].endTime ||
-                lines[i].text != o[i].text)
+                        if (lines[i].speaker != other[i].speaker ||
+                lines[i].startTime != other[i].startTime ||
+                lines[i].endTime != other[i].endTime ||
+                lines[i].text != other[i].text)
             {
                 return false;
             }
@@ -93,14 +93,14 @@ public class Subtitles : MonoBehaviour
 
     int m_currentTicket = 0;
 
-    public static void PlaySubtitle(SubtitledAudio sta)
+    public static void PlaySubtitle(SubtitledAudio subtitledAudio)
     {
-        if (sta.audioClip != null)
+        if (subtitledAudio.audioClip != null)
         {
-            AudioManager.PlayVoice(sta.audioClip);
+            AudioManager.PlayVoice(subtitledAudio.audioClip);
         }
 
-        s_instance.DisplayLines(sta.lines);
+        s_instance.DisplayLines(subtitledAudio.lines);
     }
 
     public static void HaltSubtitle()
