@@ -28,10 +28,10 @@ public class Zoomup : MonoBehaviour
 		// Divides by a fixed 1024x768 design resolution to turn the pixel rect into viewport
 		// fractions.
 		camera.rect = new Rect(
-			m_openRect.x / 1024f,
-			m_openRect.y / 768f,
-			m_openRect.width / 1024f,
-			m_openRect.height / 768f);
+			m_openRect.x / SystemGUI.DesignResolution.x,
+			m_openRect.y / SystemGUI.DesignResolution.y,
+			m_openRect.width / SystemGUI.DesignResolution.x,
+			m_openRect.height / SystemGUI.DesignResolution.y);
 	}
 
 	protected void Awake()
