@@ -105,8 +105,8 @@ public class AlchemySlot : MonoBehaviour
 	protected void OnMetaStateChange(MetaState meta)
 	{
 		if (meta.State == MetaState.ACTIVITY)
-			Layer.SetLayerRecursive(gameObject, 0);
+			Layer.SetLayerRecursive(gameObject, Layer.Default);
 		else
-			Layer.SetLayerRecursive(gameObject, 2);
+			Layer.SetLayerRecursive(gameObject, Layer.IgnoreRaycast);
 	}
 }

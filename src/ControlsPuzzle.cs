@@ -14,14 +14,14 @@ public class ControlsButton : MonoBehaviour
 	void Awake ()
 	{
 		// Buttons ignore input until TurnOn.
-		gameObject.layer = 2;
+		gameObject.layer = Layer.IgnoreRaycast;
 		m_glowUV = m_glow.GetSpriteUV();
 		m_glow.SetSpriteUV(null);
 	}
 	
 	public void TurnOn()
 	{
-		gameObject.layer = 0;
+		gameObject.layer = Layer.Default;
 	}
 	
 	public void OnInputUp()
