@@ -23,7 +23,7 @@ public class JigsawPiece : MonoBehaviour
             if (m_placed)
             {
                 transform.position = new Vector3(transform.position.x, transform.position.y, m_loosePieceZ);
-                Layer.SetLayerRecursive(gameObject, 0);
+                Layer.SetLayerRecursive(gameObject, Layer.Default);
                 Renderer[] rendComps = this.GetComponentsInChildren<Renderer>();
                 foreach (Renderer ren in rendComps)
                 {
@@ -38,7 +38,7 @@ public class JigsawPiece : MonoBehaviour
             else
             {
                 // Unplaced pieces go hidden onto layer 2 so they take no input.
-                Layer.SetLayerRecursive(gameObject, 2);
+                Layer.SetLayerRecursive(gameObject, Layer.IgnoreRaycast);
                 Renderer[] rendComps = this.GetComponentsInChildren<Renderer>();
                 foreach (Renderer ren in rendComps)
                 {
@@ -57,7 +57,7 @@ public class JigsawPiece : MonoBehaviour
             // it back.
             if (value)
             {
-                Layer.SetLayerRecursive(gameObject, 2);
+                Layer.SetLayerRecursive(gameObject, Layer.IgnoreRaycast);
             }
             m_locked = value;
         }

@@ -25,8 +25,8 @@ public class JigsawPuzzleItemCatcher : ItemUser
 		// Layer 2 is Unity's Ignore Raycast layer, so the catcher takes clicks only while an
 		// inventory item is selected.
 		if( InventoryDisplay.CurrentlySelectedItem == null )
-			Layer.SetLayerRecursive(gameObject, 2);
+			Layer.SetLayerRecursive(gameObject, Layer.IgnoreRaycast);
 		else
-			Layer.SetLayerRecursive(gameObject, 0);
+			Layer.SetLayerRecursive(gameObject, Layer.Default);
 	}
 }
