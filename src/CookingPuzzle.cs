@@ -127,7 +127,7 @@ public class CookingPuzzle : DWPuzzle
 		{
 			Vector2 correctionToUse = new Vector2(-90f, 60f);
 			Vector3 mousePos = Camera.main.WorldToScreenPoint(HybridInput.LastInputPosition + correctionToUse);
-			HybridInput.ProcessInput(4, new Vector2(mousePos.x, mousePos.y));
+			HybridInput.ProcessInput(HybridInput.kUp, new Vector2(mousePos.x, mousePos.y));
 			
 			// If that input made no reaction the item is still held, so it is returned with a
 			// hint.

@@ -81,7 +81,7 @@ public class Cryopuzzle : DWPuzzle
 	
 	protected void OnMetaStateChange(MetaState meta)
 	{
-		Active = (meta.State == 1);
+		Active = (meta.State == MetaState.ACTIVITY);
 	}
 	
 	protected override void Update()
