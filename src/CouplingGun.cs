@@ -31,7 +31,7 @@ public class CouplingGun : MonoBehaviour
 	protected void Start()
 	{
 		m_flashUV = m_flash.GetSpriteUV();
-		m_flash.SetSpriteUV((SpriteUV)null);
+		m_flash.SetSpriteUV(null);
 	}
 	
 	protected void Update()

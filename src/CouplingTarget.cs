@@ -21,7 +21,7 @@ public class CouplingTarget : MonoBehaviour
 			m_shotOff = value;
 			if (value)
 			{
-				m_crosshairs.SetSpriteUV((SpriteUV)null);
+				m_crosshairs.SetSpriteUV(null);
 			}
 		}
 	}

@@ -279,7 +279,7 @@ public class Cryopuzzle : DWPuzzle
 		
 		// complete engagement simulation
 		middle.GetComponent<Sprite>().SetSpriteUV(m_middleUVs[2]);
-		middle.m_symbol.SetSpriteUV((SpriteUV)null);
+		middle.m_symbol.SetSpriteUV(null);
 		middle.Empty = true;
 		
 		m_tubesEjected++;
