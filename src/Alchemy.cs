@@ -82,7 +82,7 @@ public class AlchemyMachine : DWPuzzle
 		// We need at least one item in the input slots.
 		if (System.Array.TrueForAll(
 			m_inputSlots,
-			delegate(AlchemySlot a) { return a.m_occupant == null; }))
+			delegate(AlchemySlot slot) { return slot.m_occupant == null; }))
 		{
 			AudioManager.PlaySFX(m_noGoSFX);
 			return;

@@ -36,25 +36,25 @@ public class AlchemySlot : MonoBehaviour
 		return ret;
 	}
 	
-	// Slides a, wherever it is, into this slot.
-	public void OccupySlotWith(AlchemyItem a)
+	// Slides item, wherever it is, into this slot.
+	public void OccupySlotWith(AlchemyItem item)
 	{
-		StartCoroutine(OccupySlotCoroutine(a));
+		StartCoroutine(OccupySlotCoroutine(item));
 	}
 	
-	protected IEnumerator OccupySlotCoroutine(AlchemyItem a)
+	protected IEnumerator OccupySlotCoroutine(AlchemyItem item)
 	{
 		// Fix to our stuff.
 		if (!m_isTrash)
 		{
-			m_occupant = a;
+			m_occupant = item;
 			m_attracting = true;	
 		}
 		
 		// Slide to the desired position.
-		while ((a.transform.position - transform.position).sqrMagnitude > 1f)
+		while ((item.transform.position - transform.position).sqrMagnitude > 1f)
 		{
-			a.transform.position = Vector3.MoveTowards(a.transform.position,
+			item.transform.position = Vector3.MoveTowards(item.transform.position,
 				transform.position,
 				kAttractRate * Time.deltaTime);
 			yield return 0;
@@ -63,11 +63,11 @@ public class AlchemySlot : MonoBehaviour
 		// Trash destroys the item; otherwise snap it into place.
 		if (m_isTrash)
 		{
-			Destroy(a.gameObject);
+			Destroy(item.gameObject);
 		}
 		else
 		{
-			a.transform.position = transform.position;
+			item.transform.position = transform.position;
 			m_attracting = false;
 		}
 	}
