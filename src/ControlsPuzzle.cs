@@ -77,14 +77,14 @@ public class ControlsPuzzle : DWPuzzle
 		}
 	}
 	
-	public void ButtonHit(int m_index) {
-		StartCoroutine(_ButtonHit(m_index));
+	public void ButtonHit(int index) {
+		StartCoroutine(_ButtonHit(index));
 	}
 	
-	protected IEnumerator _ButtonHit(int m_index){
+	protected IEnumerator _ButtonHit(int index){
 		// m_sequence holds 1-based button numbers, so index 1 is m_buttons[0].
-		if (m_index == m_sequence[m_progress]){
-			CorrectEffect(m_index-1);
+		if (index == m_sequence[m_progress]){
+			CorrectEffect(index-1);
 			// Level n needs the first n + 1 entries of the sequence. Completing the last of them
 			// lights bar n and moves up one level.
 			if (m_progress == m_level) {
@@ -106,8 +106,8 @@ public class ControlsPuzzle : DWPuzzle
 			// Any wrong press resets to level 0, hides every bar and replays the first step.
 			m_level = 0;
 			m_progress = 0;
-			foreach (Sprite level in m_progressBars){
-				level.renderer.enabled = false;
+			foreach (Sprite bar in m_progressBars){
+				bar.renderer.enabled = false;
 			}
 			yield return StartCoroutine(FailureEffect());
 			StartCoroutine(ShowSequence(0));
