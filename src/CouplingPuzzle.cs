@@ -11,9 +11,9 @@ public class CouplingPuzzle : MonoBehaviour
 	
 	public ActionQueue m_onCompleted;
 	
-	public void FireGunAt(CouplingTarget t)
+	public void FireGunAt(CouplingTarget target)
 	{
-		StartCoroutine(GunCoroutine(t));
+		StartCoroutine(GunCoroutine(target));
 	}
 	
 	protected void Start()
@@ -28,7 +28,7 @@ public class CouplingPuzzle : MonoBehaviour
 	/// Waits for the gun to settle on its last target with input frozen, then fires at the clicked
 	/// target unless an earlier click has already shot it off.
 	/// </summary>
-	protected IEnumerator GunCoroutine(CouplingTarget t)
+	protected IEnumerator GunCoroutine(CouplingTarget target)
 	{
 		// Held until the shot lands so a skip cannot cut in mid-shot.
 		SkippableLockout.Add();
@@ -38,11 +38,11 @@ public class CouplingPuzzle : MonoBehaviour
 			yield return 0;
 		}
 		
-		Boolean fire = !t.ShotOff;
+		Boolean fire = !target.ShotOff;
 		if (fire)
 		{
 			m_gun.Fire();
-			t.ShotOff = true;
+			target.ShotOff = true;
 		}
 		
 		m_gun.IgnoreInput = false;
@@ -54,7 +54,7 @@ public class CouplingPuzzle : MonoBehaviour
 	
 	protected void CheckCompleted()
 	{
-		if (Array.TrueForAll(m_targets, delegate(CouplingTarget t) { return t.ShotOff; }))
+		if (Array.TrueForAll(m_targets, delegate(CouplingTarget target) { return target.ShotOff; }))
 		{
 			m_onCompleted.MakeCritical();
 			m_onCompleted.StartActionQueue();
