@@ -174,8 +174,8 @@ public class JigsawPuzzle : DWPuzzle
 		// item, while the locked flags cover every piece.
 		if( m_piecePlaced.Value.Length == 0 )
 		{
-			JigsawPiece[] lameItemPieces = Array.FindAll( m_pieces, jp => jp.m_item != null );
-			m_piecePlaced.Value = new bool[lameItemPieces.Length];
+			JigsawPiece[] itemPieces = Array.FindAll( m_pieces, jp => jp.m_item != null );
+			m_piecePlaced.Value = new bool[itemPieces.Length];
 		}
 
 		if( m_pieceLocked.Value.Length == 0 )
