@@ -186,8 +186,7 @@ public class CookingPuzzle : DWPuzzle
 	{
 		for (Int32 i = 0; i < m_reactions.Length; ++i)
 		{
-			CookingReaction cr = m_reactions[i];
-			cr.AutoName();
+			m_reactions[i].AutoName();
 		}
 	}
 }

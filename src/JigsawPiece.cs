@@ -24,8 +24,7 @@ public class JigsawPiece : MonoBehaviour
             {
                 transform.position = new Vector3(transform.position.x, transform.position.y, m_loosePieceZ);
                 Layer.SetLayerRecursive(gameObject, Layer.Default);
-                Renderer[] rendComps = this.GetComponentsInChildren<Renderer>();
-                foreach (Renderer ren in rendComps)
+                foreach (Renderer ren in this.GetComponentsInChildren<Renderer>())
                 {
                     ren.enabled = true;
                 }
@@ -39,8 +38,7 @@ public class JigsawPiece : MonoBehaviour
             {
                 // Unplaced pieces go hidden onto layer 2 so they take no input.
                 Layer.SetLayerRecursive(gameObject, Layer.IgnoreRaycast);
-                Renderer[] rendComps = this.GetComponentsInChildren<Renderer>();
-                foreach (Renderer ren in rendComps)
+                foreach (Renderer ren in this.GetComponentsInChildren<Renderer>())
                 {
                     ren.enabled = false;
                 }
