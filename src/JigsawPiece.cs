@@ -23,9 +23,8 @@ public class JigsawPiece : MonoBehaviour
             if (m_placed)
             {
                 transform.position = new Vector3(transform.position.x, transform.position.y, m_loosePieceZ);
-                Layer.SetLayerRecursive(gameObject, 0);
-                Renderer[] rendComps = this.GetComponentsInChildren<Renderer>();
-                foreach (Renderer ren in rendComps)
+                Layer.SetLayerRecursive(gameObject, Layer.Default);
+                foreach (Renderer ren in this.GetComponentsInChildren<Renderer>())
                 {
                     ren.enabled = true;
                 }
@@ -38,9 +37,8 @@ public class JigsawPiece : MonoBehaviour
             else
             {
                 // Unplaced pieces go hidden onto layer 2 so they take no input.
-                Layer.SetLayerRecursive(gameObject, 2);
-                Renderer[] rendComps = this.GetComponentsInChildren<Renderer>();
-                foreach (Renderer ren in rendComps)
+                Layer.SetLayerRecursive(gameObject, Layer.IgnoreRaycast);
+                foreach (Renderer ren in this.GetComponentsInChildren<Renderer>())
                 {
                     ren.enabled = false;
                 }
@@ -57,7 +55,7 @@ public class JigsawPiece : MonoBehaviour
             // it back.
             if (value)
             {
-                Layer.SetLayerRecursive(gameObject, 2);
+                Layer.SetLayerRecursive(gameObject, Layer.IgnoreRaycast);
             }
             m_locked = value;
         }
