@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 34-42: alchemy, Caines safe and blocker, chest, clock, cogs, controls, cooking, coupling, cryo tubes.</summary>
+/// <summary>Alchemy, Caines safe and blocker, chest, clock, cogs, controls, cooking, coupling, cryo tubes.</summary>
 public class PuzzleTestsA : PuzzleTest {
 	/// <summary>These puzzles' sounds are short.</summary>
 	static AudioClip Clip(string name) { return Clip(name, 0.2f); }

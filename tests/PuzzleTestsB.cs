@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 43-50: fuses, jigsaw, lockpicking, loop trace, maze, memory, peg and base, persuasion.</summary>
+/// <summary>Fuses, jigsaw, lockpicking, loop trace, maze, memory, peg and base, persuasion.</summary>
 public class PuzzleTestsB : PuzzleTest {
 	/// <summary>Where a zoom-up's spot is.</summary>
 	static readonly Vector3 Spot = new Vector3(0f, 300f, 0f);

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 51-58: safe, starsign, steps, traffic, trigram, urn, vending machine, gem meter.</summary>
+/// <summary>Safe, starsign, steps, traffic, trigram, urn, vending machine, gem meter.</summary>
 public class PuzzleTestsC : PuzzleTest {
 	/// <summary>The puzzle scene, its boxes under a root in the activity mode.</summary>
 	public PuzzleTestsC() : base(true) { }
