@@ -49,9 +49,9 @@ public class PegAndBaseAccepter : ItemUser {
 		if (item == m_redPeg || item == m_bluePeg || item == m_baseRight || item == m_baseLeft) {
 			// Layer 0 shows the object while a puzzle item is selected; otherwise it sits on layer
 			// 2.
-			Layer.SetLayerRecursive(gameObject, 0);
+			Layer.SetLayerRecursive(gameObject, Layer.Default);
 		} else {
-			Layer.SetLayerRecursive(gameObject, 2);
+			Layer.SetLayerRecursive(gameObject, Layer.IgnoreRaycast);
 		}
 	}
 }

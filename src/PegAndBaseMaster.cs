@@ -91,9 +91,9 @@ public class PegAndBaseMaster : DWPuzzle
 			if (slot.Occupant)
 			{
 				if (RedPegsActive)
-					Layer.SetLayerRecursive(slot.Occupant.gameObject, 0);
+					Layer.SetLayerRecursive(slot.Occupant.gameObject, Layer.Default);
 				else
-					Layer.SetLayerRecursive(slot.Occupant.gameObject, 2);
+					Layer.SetLayerRecursive(slot.Occupant.gameObject, Layer.IgnoreRaycast);
 			}
 		}
 
@@ -107,9 +107,9 @@ public class PegAndBaseMaster : DWPuzzle
 			if (slot.Occupant)
 			{
 				if (BluePegsActive)
-					Layer.SetLayerRecursive(slot.Occupant.gameObject, 0);
+					Layer.SetLayerRecursive(slot.Occupant.gameObject, Layer.Default);
 				else
-					Layer.SetLayerRecursive(slot.Occupant.gameObject, 2);
+					Layer.SetLayerRecursive(slot.Occupant.gameObject, Layer.IgnoreRaycast);
 			}
 		}
 	}
