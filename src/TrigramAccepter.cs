@@ -33,11 +33,11 @@ public class TrigramAccepter : ItemUser
 
 		if (currentlySelectedItem == m_trigram)
 		{
-			Layer.SetLayerRecursive(gameObject, 0);
+			Layer.SetLayerRecursive(gameObject, Layer.Default);
 		}
 		else
 		{
-            Layer.SetLayerRecursive(gameObject, 2);
+            Layer.SetLayerRecursive(gameObject, Layer.IgnoreRaycast);
 		}
 	}
 }

@@ -105,7 +105,7 @@ public class TrigramMaster : DWPuzzle
 		AudioManager.PlaySFX(m_pickupTrigramSound);
 
 		// Prevent the back button from being opened while holding.
-		m_backButton.layer = 2;
+		m_backButton.layer = Layer.IgnoreRaycast;
 	}
 
 	public void DropFloatingTrigram()
@@ -143,7 +143,7 @@ public class TrigramMaster : DWPuzzle
 
 		AudioManager.PlaySFX(m_dropTrigramSound);
 
-		m_backButton.layer = 0;
+		m_backButton.layer = Layer.Default;
 	}
 	
 	public override void Skip()
@@ -262,7 +262,7 @@ public class TrigramMaster : DWPuzzle
 	{
 		for (int i = 0; i < m_trigrams.Length; ++i)
 		{
-			Layer.SetLayerRecursive(m_trigrams[i].gameObject, 2);
+			Layer.SetLayerRecursive(m_trigrams[i].gameObject, Layer.IgnoreRaycast);
 		}
 	}
 }

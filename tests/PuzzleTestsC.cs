@@ -227,11 +227,11 @@ public class PuzzleTestsC : PuzzleTest {
 		DragAndWait(new Vector2(-100f, 0f), new Vector2(-80f, 30f));
 		Assert.Equal("1 0", m.m_trigramStateVar.Value);
 		Press(new Vector2(-100f, 0f));
-		Assert.Equal(2, m.m_backButton.layer);
+		Assert.Equal(Layer.IgnoreRaycast, m.m_backButton.layer);
 		DragAndWait(new Vector2(-100f, 0f), new Vector2(90f, 0f));
 		Assert.Equal("0 1", m.m_trigramStateVar.Value);
 		Assert.Equal(new[] { "drop", "drop", "pick", "drop", "pick", "fanfare", "drop" }, Played);
-		Assert.Equal(new[] { 2, 0 }, new[] { m.m_trigrams[1].gameObject.layer, m.m_backButton.layer });
+		Assert.Equal(new[] { Layer.IgnoreRaycast, Layer.Default }, new[] { m.m_trigrams[1].gameObject.layer, m.m_backButton.layer });
 		AssertCompletedAfterASecond(m);
 	}
 
