@@ -29,9 +29,7 @@ public class TrigramAccepter : ItemUser
 	
 	protected void Update()
 	{
-		InventoryItem currentlySelectedItem = InventoryDisplay.CurrentlySelectedItem;
-
-		if (currentlySelectedItem == m_trigram)
+		if (InventoryDisplay.CurrentlySelectedItem == m_trigram)
 		{
 			Layer.SetLayerRecursive(gameObject, Layer.Default);
 		}

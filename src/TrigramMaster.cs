@@ -189,8 +189,7 @@ public class TrigramMaster : DWPuzzle
 	
 	protected void LoadState()
 	{
-		string serialized = m_trigramStateVar.Value;
-		string[] elements = serialized.Split(' ');
+		string[] elements = m_trigramStateVar.Value.Split(' ');
 			
 		for (int i = 0; i < elements.Length; ++i)
 		{
