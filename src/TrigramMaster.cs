@@ -193,12 +193,12 @@ public class TrigramMaster : DWPuzzle
 			
 		for (int i = 0; i < elements.Length; ++i)
 		{
-			int result = 0;
+			int id = 0;
 			// Any token that is not a number, such as "x", clears the slot; slots past the saved
 			// tokens are cleared as well.
-			if (int.TryParse(elements[i], out result))
+			if (int.TryParse(elements[i], out id))
 			{
-				m_trigrams[i].Glyph = GlyphByID(result);
+				m_trigrams[i].Glyph = GlyphByID(id);
 			}
 			else
 			{
