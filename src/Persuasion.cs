@@ -236,7 +236,7 @@ public class Persuasion : DWPuzzle
 		}
 		
 		// Find the current face UV
-		int newFace = (int)((float)m_currentClip / (float)m_clips.Length * (m_faceUVs.Length - 1));
+		int newFace = (int)((float)m_currentClip / m_clips.Length * (m_faceUVs.Length - 1));
 		if(newFace != m_currentFace) {
 			m_faceSprite.FadeToSpriteUV(m_faceUVs[newFace], 0.3f);
 			m_currentFace = newFace;

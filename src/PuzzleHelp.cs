@@ -41,7 +41,7 @@ public class PuzzleHelp : Button3D
 				// With no help available, the button is moved 500 units right and blanked rather
 				// than disabled.
 				transform.position = m_originalPosition + Vector3.right*500;
-				m_sprite.SetSpriteUV((SpriteUV)null);
+				m_sprite.SetSpriteUV(null);
 			}
 			else
 			{
