@@ -74,16 +74,16 @@ public class SafeSymbols : MonoBehaviour
 	{
 		// Turns the scroll offset into a symbol index; C# % keeps the sign of the dividend, so
 		// negative results are wrapped below.
-		int d = Mathf.RoundToInt((m_topToBottom ? -1 : 1) * (m_scroller.BgOffset.y - m_zeroPoint) * m_symbolCount) % m_symbolCount;
+		int symbol = Mathf.RoundToInt((m_topToBottom ? -1 : 1) * (m_scroller.BgOffset.y - m_zeroPoint) * m_symbolCount) % m_symbolCount;
 		
-		if(d < 0) {
-			d += m_symbolCount;
+		if(symbol < 0) {
+			symbol += m_symbolCount;
 		}
 		
-		m_symbol = d;
+		m_symbol = symbol;
 		// Rewrites the offset to the exact symbol position so rounding error does not build up
 		// over many scrolls.
-		m_scroller.BgOffset = new Vector2(0, (m_topToBottom ? -1 : 1) * d * m_symbolDistance + m_zeroPoint);
+		m_scroller.BgOffset = new Vector2(0, (m_topToBottom ? -1 : 1) * symbol * m_symbolDistance + m_zeroPoint);
 	}
 	
 	/// <summary>
