@@ -110,14 +110,14 @@ public class TrafficGrid : DWPuzzle {
 		// width alone.
 		m_cellSize = m_oppositeCorner.transform.localPosition.x / m_cellsX;
 		foreach (TrafficCar car in m_cars) {
-			Vector3 dragCarLocalPos = car.transform.localPosition;
+			Vector3 carLocalPos = car.transform.localPosition;
 			// Floor of local position over cell size, then recentred; a car at local x 2.7 cells
 			// lands in cell 2 and moves to 2.5 cells.
-			int x = Mathf.FloorToInt(dragCarLocalPos.x / m_cellSize);
-			int y = Mathf.FloorToInt(dragCarLocalPos.y / m_cellSize);
+			int x = Mathf.FloorToInt(carLocalPos.x / m_cellSize);
+			int y = Mathf.FloorToInt(carLocalPos.y / m_cellSize);
 			car.m_gridX = x;
 			car.m_gridY = y;
-			car.transform.localPosition = new Vector3((x + 0.5f) * m_cellSize, (y + 0.5f) * m_cellSize, dragCarLocalPos.z);
+			car.transform.localPosition = new Vector3((x + 0.5f) * m_cellSize, (y + 0.5f) * m_cellSize, carLocalPos.z);
 		}
 	}
 	
