@@ -214,7 +214,7 @@ public class PegAndBaseMaster : DWPuzzle
 	/// '0' removes a peg and '1' adds one without a sound; any other character leaves that slot
 	/// unchanged.
 	/// </summary>
-	public void EnforceState(PegType type, string s)
+	public void EnforceState(PegType type, string state)
 	{
 		PegSlot[] slots;
 		if (type == PegType.Red)
@@ -228,13 +228,13 @@ public class PegAndBaseMaster : DWPuzzle
 
 		for (int i = 0; i < slots.Length; ++i)
 		{
-			if (s[i] == '0' && slots[i].Occupant)
+			if (state[i] == '0' && slots[i].Occupant)
 			{
 				Destroy(slots[i].Occupant.gameObject);
 				slots[i].Occupant = null;
 			}
 
-			if (s[i] == '1' && !slots[i].Occupant)
+			if (state[i] == '1' && !slots[i].Occupant)
 			{
 				CreatePegInSlot(slots[i],type, false);
 			}
