@@ -6,7 +6,7 @@ public class PegLightBlinkAction : Action
 {
 	public PegAndBaseMaster m_pegMaster;
 	public float m_duration;
-	public const float m_glowInterval = 0.35f;
+	public const float kGlowInterval = 0.35f;
 
 	public override string ActionName
 	{
@@ -22,7 +22,7 @@ public class PegLightBlinkAction : Action
 		while(!m_skipping && Time.time < startTime+m_duration)
 		{
 			pegs[Random.Range(0, pegs.Length)].Glow();
-			yield return new WaitForSeconds(m_glowInterval);
+			yield return new WaitForSeconds(kGlowInterval);
 		}
 	}
 
