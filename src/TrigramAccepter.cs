@@ -29,15 +29,13 @@ public class TrigramAccepter : ItemUser
 	
 	protected void Update()
 	{
-		InventoryItem currentlySelectedItem = InventoryDisplay.CurrentlySelectedItem;
-
-		if (currentlySelectedItem == m_trigram)
+		if (InventoryDisplay.CurrentlySelectedItem == m_trigram)
 		{
-			Layer.SetLayerRecursive(gameObject, 0);
+			Layer.SetLayerRecursive(gameObject, Layer.Default);
 		}
 		else
 		{
-            Layer.SetLayerRecursive(gameObject, 2);
+            Layer.SetLayerRecursive(gameObject, Layer.IgnoreRaycast);
 		}
 	}
 }

@@ -105,7 +105,7 @@ public class TrigramMaster : DWPuzzle
 		AudioManager.PlaySFX(m_pickupTrigramSound);
 
 		// Prevent the back button from being opened while holding.
-		m_backButton.layer = 2;
+		m_backButton.layer = Layer.IgnoreRaycast;
 	}
 
 	public void DropFloatingTrigram()
@@ -143,7 +143,7 @@ public class TrigramMaster : DWPuzzle
 
 		AudioManager.PlaySFX(m_dropTrigramSound);
 
-		m_backButton.layer = 0;
+		m_backButton.layer = Layer.Default;
 	}
 	
 	public override void Skip()
@@ -189,17 +189,16 @@ public class TrigramMaster : DWPuzzle
 	
 	protected void LoadState()
 	{
-		string serialized = m_trigramStateVar.Value;
-		string[] elements = serialized.Split(' ');
+		string[] elements = m_trigramStateVar.Value.Split(' ');
 			
 		for (int i = 0; i < elements.Length; ++i)
 		{
-			int result = 0;
+			int id = 0;
 			// Any token that is not a number, such as "x", clears the slot; slots past the saved
 			// tokens are cleared as well.
-			if (int.TryParse(elements[i], out result))
+			if (int.TryParse(elements[i], out id))
 			{
-				m_trigrams[i].Glyph = GlyphByID(result);
+				m_trigrams[i].Glyph = GlyphByID(id);
 			}
 			else
 			{
@@ -262,7 +261,7 @@ public class TrigramMaster : DWPuzzle
 	{
 		for (int i = 0; i < m_trigrams.Length; ++i)
 		{
-			Layer.SetLayerRecursive(m_trigrams[i].gameObject, 2);
+			Layer.SetLayerRecursive(m_trigrams[i].gameObject, Layer.IgnoreRaycast);
 		}
 	}
 }
